@@ -1,0 +1,98 @@
+using UnityEngine;
+using ru.evrevex.spades;
+using ru.evrevex.spades.models;
+using GameNetworkAPI1;
+using ru.evrevex.spades.models;
+using Prime31;
+
+#if UNITY_ANDROID
+using SpecialOffer;
+using RevMob;
+using ChartBoost;
+#endif
+
+
+public class Help : SpadesUnityLogicAdvanced {
+
+	private HelpCollection collections;
+
+	public Help():base(){}
+	
+	public override void OnEnter(params object[] args)
+	{
+		Controller.MainGameMode = MainGameController.GameMode.Help;
+		collections = new HelpCollection();
+
+		ParentAdvanced.DoGlobalEvent(this,"on_init_help", new object[]{collections});
+		ParentAdvanced.DoGlobalEvent(this,"on_show_page", new object[]{3});
+		ParentAdvanced.DoGlobalEvent(this,"on_refresh_help", new object[]{0});
+		ParentAdvanced.DoGlobalEvent(this,"on_show_help", new object[]{collections.AddMainRules(),0});
+	}
+
+	public override void Btn(params object[] args)
+	{
+		Debug.Log((string)args[0]);
+		
+		switch((string)args[0])
+		{
+		case "btn_show_page":
+			args = (object[])args[1];
+
+			switch((int)args[0])
+			{
+			case 0:
+				Controller.SetActiveLogic("Lobby", new object[]{"key"});
+				break;
+			case 1:
+				Controller.SetActiveLogic("Shop", new object[]{"Help"});
+				break;
+			case 2:
+				Controller.SetActiveLogic("Leaderboard",new object[]{});
+				break;
+			case 4:
+				Controller.SetActiveLogic("Options", new object[]{});
+				break;
+			}
+			break;
+			
+			
+		case "btn_main_rules":
+			
+			ParentAdvanced.DoGlobalEvent(this,"on_refresh_help", new object[]{0});
+			ParentAdvanced.DoGlobalEvent(this,"on_show_help", new object[]{collections.AddMainRules(),0});
+			
+			break;
+			
+		case "btn_game_currency":
+			
+			ParentAdvanced.DoGlobalEvent(this,"on_refresh_help", new object[]{1});
+			
+			ParentAdvanced.DoGlobalEvent(this,"on_show_help", new object[]{collections.AddGameCurrency(),1});
+			
+			break;
+			
+		case "btn_tips_and_tricks":
+			
+			break;
+		
+		case "btn_friends":
+			Controller.SetActiveLogic("Lobby", new object[]{"Friends"});
+			break;
+			
+		case "btn_collections":
+			Controller.SetActiveLogic("Lobby", new object[]{"Collections"});
+			break;
+			
+		case "btn_back_to_previous":
+			Controller.SetActiveLogic("Lobby", new object[]{"key"});
+			break;
+		}
+	}
+	
+	
+	public override void OnExit(params object[] args)
+	{
+		collections.RemoveAll();
+		ParentAdvanced.DoGlobalEvent(this,"on_hide_help");
+	}
+}
