@@ -1,4 +1,3 @@
-using App;
 using ru.evrevex.logic;
 
 public class GWF_FriendsAssigner : AssignerBase, IAssigner

@@ -4,20 +4,15 @@ using ru.evrevex.spades.models;
 using LitJson;
 using System.Collections.Generic;
 using System;
+using ru.evrevex.spades.controllers;
 
 using ru.evrevex.spades.models;
-using Prime31;
 using System.Runtime.InteropServices;
 
 #if UNITY_ANDROID
-using SpecialOffer;
-using RevMob;
-using ChartBoost;
 
 #endif
 
-using GameNetworkAPI1;
-using Facebook.Unity;
 
 public class GameOver : SpadesUnityLogicAdvanced {
 

@@ -1,11 +1,8 @@
 using UnityEngine;
 using ru.evrevex.spades;
 using ru.evrevex.spades.models;
-using Facebook.Unity;
 
-using EvreVex.Spades.GameWithFriends;
 
-using Facebook.Unity.MiniJSON;
 
 using System.Linq;
 using LitJson;

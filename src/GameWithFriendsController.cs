@@ -195,7 +195,7 @@ public class GameWithFriendsController
         {
             for (int i = 0; i < gwfFriends.Count; i++)
             {
-                if (gwfFriends[i].Status == FriendModel.OnlineStatus.ONLINE)
+                if (gwfFriends[i].Status == FriendModel.OnlineStatus.online)
                 {
                     gwfFriends[i].IsShow = true;
                 }

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Newtonsoft.Json;
 using ru.evrevex.spades;
 using UnityEngine;
-using UnityEngine.Assertions;
 using UnityEngine.UI;
 using Random = System.Random;
 

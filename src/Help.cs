@@ -1,14 +1,9 @@
 using UnityEngine;
 using ru.evrevex.spades;
 using ru.evrevex.spades.models;
-using GameNetworkAPI1;
 using ru.evrevex.spades.models;
-using Prime31;
 
 #if UNITY_ANDROID
-using SpecialOffer;
-using RevMob;
-using ChartBoost;
 #endif
 
 

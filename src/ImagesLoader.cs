@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.IO;
 
-using UnityEngine.Assertions;
 
 using UniTools;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using ru.evrevex.spades;
 using ru.evrevex.spades.models;
 
-using GameNetworkAPI1;
 using ru.evrevex.spades.controllers;
 
 public class Invitation : SpadesUnityLogicAdvanced {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using ru.evrevex.logic;
-using Facebook.Unity;
 using ru.evrevex.spades.models;
 
 /// <summary>

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using ronin;
-using GoogleAnalyticsV4;
 
 /// <summary>
 /// Fixed list of in-app coin packs, keyed by store product id, plus the offer currently chosen for

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using ronin;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 /// <summary>

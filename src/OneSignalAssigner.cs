@@ -1,4 +1,3 @@
-using App;
 using ru.evrevex.logic;
 
 public class OneSignalAssigner : AssignerBase, IAssigner

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using ru.evrevex.logic;
+using ru.evrevex.spades;
 
 /// <summary>
 /// Settings screen: relays toggles and language choice as OnResult events and applies values pushed

@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using ExitGames.Client.Photon;
 using ru.evrevex.logic;
-using ru.evrevex.spades.enums;
 using ru.evrevex.spades.models;
 using ru.evrevex.spades.helpers;
 using ru.evrevex.spades;

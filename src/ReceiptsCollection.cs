@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using SimpleJSON;
 
 /// <summary>
 /// Receipt list searched by transaction id; duplicates are allowed and only the first match is

@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using ru.evrevex.spades;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using ru.evrevex.logic;
 using ru.evrevex.spades.models;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 
 /// <summary>

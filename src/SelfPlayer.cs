@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using ru.evrevex.spades.models;
-using ru.evrevex.spades.net;
 using Hashtable = ExitGames.Client.Photon.Hashtable;
 
 /// <summary>

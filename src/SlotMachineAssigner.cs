@@ -1,7 +1,6 @@
 using ru.evrevex.logic;
 using UnityEngine;
 
-using Slot;
 
 /// <summary>
 /// Bonus slot machine: show, spin and spin-count refresh; results go to the active logic.

@@ -2,7 +2,6 @@ using System;
 using ru.evrevex.spades;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Security;
 
 /// <summary>
 /// Wraps Unity IAP: registers the coin and spin products, starts purchases, and passes results and

@@ -577,6 +577,17 @@ namespace ru.evrevex.spades {
 		
 
 		public delegate void DChanged(params object[] args);
+
+		/// <summary>
+		/// The lobby's pages, by the index that btn_show_page and on_show_page carry.
+		/// </summary>
+		public enum PAGE {
+			LOBBY = 0,
+			SHOP,
+			LEADERBOARD,
+			HELP,
+			OPTIONS
+		}
 	}
 
 	public class TypeNameSerializationBinder : System.Runtime.Serialization.SerializationBinder {

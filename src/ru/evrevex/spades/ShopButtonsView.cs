@@ -1,4 +1,5 @@
 using UnityEngine;
+using ru.evrevex.logic;
 
 namespace ru.evrevex.spades{
 	/// <summary>

@@ -1,0 +1,40 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+
+/// <summary>
+/// The host's part: it makes the GameObject with GameMainLogic and the console screen, runs the
+/// frames and feeds each typed line to the screen. "wait S" lets S seconds of frames pass. End of
+/// input or Application.Quit ends it. Set SPADES_LOG=1 to see the game's log on stderr.
+/// </summary>
+public static class Program
+{
+	public static void Main()
+	{
+		UnityEngine.Debug.Quiet = Environment.GetEnvironmentVariable("SPADES_LOG") != "1";
+
+		new GameObject("GameMainLogic").AddComponent<GameMainLogic>();
+		ConsoleScreen screen = new GameObject("ConsoleScreen").AddComponent<ConsoleScreen>();
+		Engine.RunSeconds(0.5f);
+
+		string line;
+		while (!Engine.IsQuitting && (line = Console.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#"))
+				continue;
+
+			if (line.StartsWith("wait "))
+			{
+				Engine.RunSeconds(float.Parse(line.Substring(5), CultureInfo.InvariantCulture));
+				continue;
+			}
+
+			Console.WriteLine("> " + line);
+			screen.Send(line);
+			Engine.RunSeconds(0.1f);
+		}
+
+		PlayerPrefs.Save();
+	}
+}

@@ -1,0 +1,7 @@
+namespace ru.evrevex.spades.models
+{
+	public interface IAchievementItem
+	{
+		string Name { get; }
+	}
+}

@@ -1,0 +1,8 @@
+namespace ru.evrevex.spades.models
+{
+	public interface IHelp
+	{
+		HelpTypes Type { get; }
+		CategoryTypes Category { get; }
+	}
+}

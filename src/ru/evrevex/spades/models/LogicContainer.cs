@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+
+namespace ru.evrevex.spades.models
+{
+	/// <summary>
+	/// What one seat knows in a round: its hand, the bids around the table and the cards played in
+	/// the finished books.
+	/// </summary>
+	public class LogicContainer
+	{
+		public LogicContainer(List<Card> handCards)
+		{
+			HandCards = handCards;
+			PlayedCards = new List<string>();
+		}
+
+		public int PlayerId { get; set; }
+		public List<Card> HandCards { get; set; }
+		public List<string> PlayedCards { get; set; }
+
+		public int PlayerBid { get; set; }
+		public int PartnerBid { get; set; }
+		public int LeftBid { get; set; }
+		public int RightBid { get; set; }
+	}
+}

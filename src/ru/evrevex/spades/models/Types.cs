@@ -1,0 +1,25 @@
+namespace ru.evrevex.spades.models
+{
+	public enum GameTypes { SINGLE, ONLINE }
+
+	public enum PlayerTypes { SELF, AI, ONLINE, OFFLINE }
+
+	public enum CategoryTypes { MAIN_RULES, GAME_CURRENCY }
+
+	public enum HelpTypes { HEADER, TEXT, SIMPLE_TEXT, MARKER_TEXT, TABLE, REWARD, SPACING, BOTTOM }
+
+	public enum MFGTypes
+	{
+		SYSTEM,
+		SEND_COINS,
+		FRIENDSHIP_INCOMING_REQUEST,
+		FRIENDSHIP_OUTGOING_REQUEST,
+		FRIENDLIST_ITEM,
+		BLACKLIST_ITEM,
+		COLLECTIONS_INCOMING_ITEM,
+		COLLECTIONS_INCOMING_REQUEST,
+		COLLECTIONS_COMPLETED
+	}
+
+	public enum GiftCategories { FOOD, DRINKS, HATS, BLING_BLINGS, ROMANTICS, TOYS, SPORTS }
+}
