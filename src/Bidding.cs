@@ -362,8 +362,8 @@ public class Bidding : SpadesUnityLogicAdvanced {
 
         // Maps 4 to 0, so seat 4 reads players[0] while seats 1..3 keep their index.
         int id = playerId >= 4 ? playerId - 4 : playerId;
-        // Only AI players in single-player games get nil and blind-nil counts.
-        if (Controller.players[id].PlayerType == PlayerTypes.AI) {
+        // Only the local player, in single-player games, gets nil and blind-nil counts.
+        if (Controller.players[id].PlayerType == PlayerTypes.SELF) {
             // save player #id statistics...
             if (bid == 0)
             {

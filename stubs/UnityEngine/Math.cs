@@ -251,7 +251,16 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static readonly System.Random rng = new System.Random();
+        // The environment variable SPADES_SEED makes every run draw the same numbers.
+        private static System.Random rng = NewRng();
+
+        private static System.Random NewRng()
+        {
+            int seed;
+            return int.TryParse(System.Environment.GetEnvironmentVariable("SPADES_SEED"), out seed) ? new System.Random(seed) : new System.Random();
+        }
+
+        public static void InitState(int seed) => rng = new System.Random(seed);
 
         /// <summary>An int from min (inclusive) to max (exclusive); min when max is not above min.</summary>
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);

@@ -36,7 +36,15 @@ namespace ru.evrevex.spades.controllers
 			if (!IsSingle)
 				return;
 
-			List<string> deck = DeckFactory.CreateStringDeck().OrderBy(x => Guid.NewGuid()).ToList();
+			List<string> deck = DeckFactory.CreateStringDeck();
+			for (int i = deck.Count - 1; i > 0; i--)
+			{
+				int j = UnityEngine.Random.Range(0, i + 1);
+				string card = deck[i];
+				deck[i] = deck[j];
+				deck[j] = card;
+			}
+
 			var hands = new Dictionary<int, List<string>>();
 			for (int i = 1; i <= 4; i++)
 				hands[i] = deck.Skip((i - 1) * 13).Take(13).ToList();

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -18,12 +17,12 @@ namespace ru.evrevex.spades.helpers
 		}
 
 		/// <summary>
-		/// The others' cards are unknown in an online game, so their hands are filled from a shuffled
-		/// deck that only stands for them face down.
+		/// The others' cards are unknown in an online game: their hands are filled from this deck, which
+		/// only stands for them face down.
 		/// </summary>
 		public static List<string> CreateOnlineStringDeck()
 		{
-			return CreateStringDeck().OrderBy(x => Guid.NewGuid()).ToList();
+			return CreateStringDeck();
 		}
 	}
 }
