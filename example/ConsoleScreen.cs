@@ -19,6 +19,44 @@ public class ConsoleScreen : AssignerBase, IAssigner
 	protected override void HandleOnGlobalEvent(object sender, LogicEventArgs args)
 	{
 		Console.WriteLine(args.EventName + (args.Args.Length > 0 ? " " + string.Join(" ", args.Args.Select(Format)) : string.Empty));
+
+		// As the help view does: the pages of on_init_help's collection, those of the category shown.
+		if (args.EventName == "on_init_help")
+			help = (HelpCollection)args.Args[0];
+		if (args.EventName == "on_show_help" && help != null)
+			foreach (IHelp item in help.items.Where(x => x.Category == (CategoryTypes)(int)args.Args[1]))
+				Console.WriteLine("  help " + HelpLine(item));
+		LeaderboardRows(args);
+	}
+
+	HelpCollection help;
+
+	// As the leaderboard views do: the rows of the list given at init, again each time it is shown.
+	void LeaderboardRows(LogicEventArgs args)
+	{
+		string[] words = args.EventName.Split('_');
+		if (words.Length != 4 || words[1] != "leaderboard" || (words[3] != "init" && words[3] != "show"))
+			return;
+		if (words[3] == "init")
+			boards[words[2]] = (LeaderboardItemCollection)args.Args[0];
+		if (boards.ContainsKey(words[2]))
+			foreach (LeaderboardItemModel row in boards[words[2]].records)
+				Console.WriteLine("  row " + row.Place + " " + Format(row.Nickname) + " score " + row.Score + " level " + row.Level + " id " + row.Id + (row.ItsMe ? " me" : string.Empty));
+	}
+
+	readonly Dictionary<string, LeaderboardItemCollection> boards = new Dictionary<string, LeaderboardItemCollection>();
+
+	static string HelpLine(IHelp item)
+	{
+		if (item is TextHelpModel)
+			return item.Type + " " + Format(((TextHelpModel)item).Text);
+		if (item is HeaderHelpModel)
+			return item.Type + " " + Format(((HeaderHelpModel)item).Text);
+		if (item is RewardHelpModel)
+			return item.Type + " " + Format(((RewardHelpModel)item).Text) + " " + Format(((RewardHelpModel)item).Info);
+		if (item is TableHelpModel)
+			return item.Type + " " + Format(((TableHelpModel)item).Cells);
+		return item.Type.ToString();
 	}
 
 	public void Send(string line)
@@ -108,6 +146,8 @@ public class ConsoleScreen : AssignerBase, IAssigner
 		}
 		if (value is IEnumerable)
 			return "[" + string.Join(", ", ((IEnumerable)value).Cast<object>().Select(Format)) + "]";
+		if (value.GetType().Namespace == "ru.evrevex.spades.models")
+			return Newtonsoft.Json.JsonConvert.SerializeObject(value);
 		return value.ToString();
 	}
 }

@@ -4,5 +4,6 @@
 public enum AuthType
 {
 	ANONYMOUS,
-	Custom
+	Custom,
+	Facebook
 }

@@ -33,6 +33,8 @@ public class GameMainLogic : MonoBehaviour
 		oneSignal.AddComponent<OneSignalAssigner>();
 
 		new GameObject("UnityAds").AddComponent<UnityAdsController>();
+
+		new GameObject("FBApi").AddComponent<FBController>();
 	}
 
 	void Update()

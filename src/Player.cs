@@ -21,10 +21,7 @@ public class Player : IPlayer
 		this.playerType = playerType;
 	}
 	
-	/// <summary>
-	/// Excluded from JSON so serializing a player does not write its widgets.
-	/// </summary>
-	[JsonIgnore] Dictionary<WidgetTypes, IWidget> widgets { get; set; }
+	Dictionary<WidgetTypes, IWidget> widgets { get; set; }
 
 	public string Name
 	{
@@ -62,6 +59,10 @@ public class Player : IPlayer
 		}
 	}
 
+	/// <summary>
+	/// Excluded from JSON so serializing a player does not write its widgets.
+	/// </summary>
+	[JsonIgnore]
 	public Dictionary<WidgetTypes, IWidget> Widgets
 	{
 		get

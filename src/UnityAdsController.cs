@@ -19,8 +19,19 @@ public class UnityAdsController : AssignerBase, IAssigner
 	{
 		switch (args.EventName)
 		{
-			// Interstitial requests arrive on this event and reward videos on the one below; the
-			// event names must match what the logic sends.
+			// The logic's interstitial requests: Unity Ads loads by itself, and a show is handed on
+			// below only while ads are enabled; otherwise the logic is told none was loaded.
+			case "on_load_interstitial":
+				return;
+
+			case "on_show_interstitial":
+				if (GameMainLogic.Instance.Controller.AdEnable)
+					SendEvent(new LogicEventArgs("on_show_unity_interstitial"));
+				else
+					SendActiveLogic(new object[] { "end_interstitial_not_loaded", null });
+				return;
+
+			// Interstitial requests arrive on this event and reward videos on the one below.
 			case "_on_show_unity_interstitial":
 				ShowAd();
 				return;

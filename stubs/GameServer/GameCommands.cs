@@ -405,12 +405,16 @@ namespace GameServer
 			return m.Success ? m.Value : "";
 		}
 
-		/// <summary>receipt / send_receipt: adds the product's coins once per transactionId; answers cmd "receipt".</summary>
+		/// <summary>
+		/// receipt / send_receipt: adds the product's coins once per transactionId; answers cmd "receipt",
+		/// or for a spins product (bought at the daily bonus) answers as receipt_bonus.
+		/// </summary>
 		JsonObject Receipt(JsonObject p)
 		{
 			string tid = Str(p, "transactionId");
 			ServerPlayer me = Me(p);
 			string product = FindProduct(p);
+			if (ProductSpins.ContainsKey(product)) return ReceiptBonus(p);
 			JsonObject a;
 			if (me == null) a = Err("receipt", "player not found");
 			else if (!ProductCoins.ContainsKey(product) && !ProductSpins.ContainsKey(product)) a = Err("receipt", "Not valid receipt");

@@ -38,7 +38,8 @@ namespace UnityEngine
             Time.deltaTime = FrameTime;
             Time.totalTime += FrameTime;
 
-            while (posted.TryDequeue(out var action))
+            // Only what was posted before this frame runs now; what these post waits a frame.
+            for (int n = posted.Count; n > 0 && posted.TryDequeue(out var action); n--)
             {
                 try { action(); }
                 catch (Exception e) { Debug.LogException(e); }

@@ -70,6 +70,14 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Opens nothing; the last address asked for is kept.</summary>
+        public static string openedURL { get; private set; }
+
+        public static void OpenURL(string url)
+        {
+            openedURL = url;
+        }
+
         public static void Quit()
         {
             Engine.IsQuitting = true;

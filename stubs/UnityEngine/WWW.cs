@@ -21,6 +21,7 @@ namespace UnityEngine
         private byte[] body = Array.Empty<byte>();
         private string failure;
         private Texture2D tex;
+        private readonly Task fetch;
 
         public string url { get; }
 
@@ -31,7 +32,7 @@ namespace UnityEngine
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
-            Task.Run(() => Fetch(postData, headers));
+            fetch = Task.Run(() => Fetch(postData, headers));
         }
 
         private async Task Fetch(byte[] postData, Dictionary<string, string> headers)
@@ -72,7 +73,11 @@ namespace UnityEngine
 
         public bool isDone => done;
 
-        public override bool keepWaiting => !done;
+        /// <summary>
+        /// Frames here run faster than real time, so a frame that asks waits up to two real seconds
+        /// for the answer (a local server answers within the frame that yields on the request).
+        /// </summary>
+        public override bool keepWaiting => !done && !fetch.Wait(2000);
 
         /// <summary>Null on success; otherwise the failure text ("HTTP 404 Not Found", or the exception message).</summary>
         public string error => done ? failure : null;
