@@ -12,7 +12,8 @@ using ru.evrevex.spades.models;
 /// Stands for the scene's views: prints every global event with its values, one line each, and
 /// sends typed lines to the active logic as a view does.
 /// A line is an event name and its values: "text", 12, 1.5, true, null, card:10d (the hand's view
-/// of that card) and [ ... ] for a values array, e.g. btn_bid ["3"] or mod_player_info 7.
+/// of that card), table:black_spades (the online lobby's tile of that table) and [ ... ] for a
+/// values array, e.g. btn_bid ["3"] or mod_player_info 7.
 /// </summary>
 public class ConsoleScreen : AssignerBase, IAssigner
 {
@@ -111,6 +112,8 @@ public class ConsoleScreen : AssignerBase, IAssigner
 			return null;
 		if (word.StartsWith("card:"))
 			return CardViewOf(word.Substring(5));
+		if (word.StartsWith("table:"))
+			return GameMainLogic.Instance.Controller.tables.GetItem(word.Substring(6));
 		if (int.TryParse(word, NumberStyles.Integer, CultureInfo.InvariantCulture, out i))
 			return i;
 		if (float.TryParse(word.TrimEnd('f'), NumberStyles.Float, CultureInfo.InvariantCulture, out f))
@@ -137,6 +140,10 @@ public class ConsoleScreen : AssignerBase, IAssigner
 			return Convert.ToDouble(value).ToString(CultureInfo.InvariantCulture);
 		if (value is CardView)
 			return "card:" + ((CardView)value).name;
+		if (value is OnlineLobbyItemCollection)
+			return Format(((OnlineLobbyItemCollection)value).GetItems());
+		if (value is OnlineLobbyItem)
+			return "table:" + ((OnlineLobbyItem)value).Id + " bet " + ((OnlineLobbyItem)value).Bet + " players " + ((OnlineLobbyItem)value).PlayersCount + " wins " + ((OnlineLobbyItem)value).CurrentVictories + "/" + ((OnlineLobbyItem)value).RequiredVictories;
 		if (value is IDictionary)
 		{
 			StringBuilder sb = new StringBuilder("{");

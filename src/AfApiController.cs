@@ -19,7 +19,7 @@ public class AfApiController : GameComponentBase, IGameComponent
 
 	/// <summary>
 	/// args[0] holds the event's values: name, parameter dictionary, "POST". A dictionary without "cmd"
-	/// (GameOver's send_receipt) is sent under the event name.
+	/// (send_receipt of GameOver and ShopController) is sent under the event name.
 	/// </summary>
 	public void Request(params object[] args)
 	{

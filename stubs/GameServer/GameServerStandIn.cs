@@ -35,7 +35,7 @@ namespace GameServer
 		public List<KeyValuePair<string, JsonObject>> Requests { get; } = new List<KeyValuePair<string, JsonObject>>();
 
 		/// <summary>
-		/// seedFile: a seed to load; "" looks for seed.json next to the program, then in the current
+		/// seedFile: a seed to load; "" looks for GameServer.seed.json next to the program, then seed.json in the current
 		/// folder; null loads none. The env SPADES_SERVER_STATE names a state file, loaded when present.
 		/// </summary>
 		public GameServerStandIn(int port = DefaultPort, string seedFile = "", string stateFile = null)
@@ -48,12 +48,11 @@ namespace GameServer
 			Commands = new GameCommands(State);
 		}
 
+		/// <summary>The build copies seed.json next to the program as GameServer.seed.json (Photon's stand-in has a seed.json too).</summary>
 		static string FindSeed()
 		{
-			foreach (string dir in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() }) {
-				string path = Path.Combine(dir, "seed.json");
+			foreach (string path in new[] { Path.Combine(AppContext.BaseDirectory, "GameServer.seed.json"), Path.Combine(Directory.GetCurrentDirectory(), "seed.json") })
 				if (File.Exists(path)) return path;
-			}
 			return null;
 		}
 

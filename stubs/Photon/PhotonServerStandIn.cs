@@ -16,7 +16,7 @@ using UnityEngine;
 ///
 /// Events the game's PhotonMultiplayerController.OnEventCallHandler handles (push them with
 /// PushEvent; every content is a Hashtable with an int slice index at key (byte)205):
-///   30  deal: key 0 string[] own 13 cards, key 1 int leader actor
+///   30  deal: int (not byte) key 0 string[] own 13 cards, int key 1 int leader actor
 ///   10  game step: key (byte)0 int sub-code, key (byte)1 Hashtable payload, key (byte)2 int last command id
 ///       12 bid (payload key 0 int bid), 13 card (payload key 0 string card),
 ///       14 book won (payload key 0 int winner actor), 15 round score (payload keys 0..11 ints)

@@ -179,4 +179,16 @@ public class OnlineTests
 		Assert.Equal(new object[] { 1, "hi" }, host.Events("_on_message_received").Single().Args.Where((a, k) => k != 1));
 		Assert.Equal(new object[] { 1, 60, 300 }, host.Events("_on_ingame_time_bonus_start").Single().Args);
 	}
+
+	[Fact]
+	public void NotReadyErrorLeavesTheRoomWithAMessage()
+	{
+		var host = Lobby();
+		Engine.RunSeconds(1);
+		host.Send("btn_play", new object[] { host.Controller.tables.GetItem("black_spades") });
+		Assert.True(host.RunUntil(() => host.ActiveName == "FillRoom"));
+		PhotonServerStandIn.PushEvent(190, Ev());
+		Assert.True(host.RunUntil(() => host.ActiveName == "LeaveGame" && PhotonServerStandIn.ClientRoom == null));
+		Assert.Equal("not_press_ready", host.Events("on_show_system_message_panel").Last().Args[0]);
+	}
 }

@@ -7,11 +7,6 @@ using ru.evrevex.spades.models;
 
 public class ViewsTests
 {
-	static T Attach<T>(GameObject go) where T : Component
-	{
-		return go.AddComponent<T>();
-	}
-
 	/// <summary>A card as the scene's prefab holds it: a face with no art.</summary>
 	static CardView Card(string name)
 	{
@@ -34,7 +29,6 @@ public class ViewsTests
 	public void BookViewPlaysTheBooksOfASingleGame()
 	{
 		var host = new TestHost();
-		UnityEngine.Debug.Quiet = false; Debug.isDebugBuild = true; System.Console.SetError(new System.IO.StreamWriter("/tmp/views-log.txt") { AutoFlush = true });
 		var go = new GameObject("Book");
 		var book = go.AddComponent<BookView>();
 		book.cardPrefab = Card("CardPrefab").gameObject;
@@ -59,12 +53,9 @@ public class ViewsTests
 		};
 		host.Send("btn_single_game");
 
-		// Three books are played and taken only when the view answers end_add_card_to_book and
+		// Books are played and taken only when the view answers end_add_card_to_book and
 		// end_hide_cards_from_book.
-		int fr = 0;
-		host.RunUntil(() => { if (fr++ % 200 == 0) System.Console.Error.WriteLine("#F " + fr + " " + host.ActiveName + " " + (host.Controller.books == null ? -1 : host.Controller.books.Count) + " " + host.Screen.Events.Count + " " + Time.time); return false; }, 3000);
-		bool ok = host.RunUntil(() => host.Controller.books != null && host.Controller.books.Count == 3 && host.ActiveName == "Playing");
-		Assert.True(ok, host.ActiveName + " " + (host.Controller.books == null ? -1 : host.Controller.books.Count) + " " + string.Join(",", host.Screen.Events.Skip(host.Screen.Events.Count - 15).Select(e => e.EventName)));
+		Assert.True(host.RunUntil(() => host.Events("on_hide_cards_from_book").Count == 3 && host.ActiveName == "Playing"));
 	}
 
 	[Fact]
@@ -83,5 +74,73 @@ public class ViewsTests
 
 		Assert.True(lobby.activeSelf);
 		Assert.Single(host.Events("on_show_page_fast"));
+	}
+
+	[Fact]
+	public void PhotonControllerIsInitialisedAndItsChatMessageRelayed()
+	{
+		var host = new TestHost();
+		var chatView = new GameObject("ChatView");
+		chatView.AddComponent<Chat.ChatView>().ViewComponents = new Chat.ChatViewComponent[0];
+		var chat = chatView.AddComponent<ChatAssigner>();
+		host.Screen.Replies["on_deck_generate"] = e => new object[] { "end_deck_generate" };
+		host.Screen.Replies["on_online_lobby_show"] = e => new object[] { "end_online_lobby_show" };
+		host.Send("btn_online_lobby");
+		Assert.True(host.RunUntil(() => PhotonServerStandIn.SentOperations.Any(o => o.Command == 130)));
+		Engine.RunSeconds(1);
+		host.Send("btn_play", new object[] { host.Controller.tables.GetItem("black_spades") });
+		Assert.True(host.RunUntil(() => host.ActiveName == "FillRoom"));
+
+		// Seat 0 of the server is the client's own (seat 4), whose name the controller reads from
+		// the players Init handed it.
+		PhotonServerStandIn.PushEvent(121, new ExitGames.Client.Photon.Hashtable { { (byte)205, 0 }, { (byte)2, 0 }, { (byte)3, "hi" } });
+		Assert.True(host.RunUntil(() => host.Events("_on_message_received").Count > 0));
+		Assert.Equal(new object[] { 4, host.Controller.selfPlayer.Name, "hi" }, host.Events("_on_message_received")[0].Args);
+		Assert.Single(chat.Chat.ChatModel.History.Messages);
+	}
+
+	[Fact]
+	public void InvitePanelShowsTheInviteAndDeclinesIt()
+	{
+		var host = new TestHost();
+		var go = new GameObject("Invite");
+		var panel = go.AddComponent<SystemInvitePanelView>();
+		panel.userName = go.AddComponent<Text>();
+		panel.bet = go.AddComponent<Text>();
+		panel.limits = go.AddComponent<Text>();
+		panel.animation = go.AddComponent<Animation>();
+		Engine.RunFrames(1);
+
+		var invite = new Dictionary<string, object> { { "a", "Ann" }, { "p", "x:black_spades:y:z:77" } };
+		host.Send("mod_open_game_invite", new object[] { invite, true });
+		Assert.Equal("Ann", panel.userName.text);
+		Assert.Equal(host.Controller.tables.GetItem("black_spades").Bet.ToString(), panel.bet.text);
+
+		panel.OnDeclineClick();
+		Assert.Null(host.Controller.additionalData);
+		Assert.Single(host.Events("on_hide_system_invite_panel"));
+	}
+
+	[Fact]
+	public void ReadyDailyBonusButtonOpensTheDailyBonus()
+	{
+		var host = new TestHost();
+		var go = new GameObject("DailyBonusIndicator");
+		var indicator = go.AddComponent<DailyBonusIndicatorView>();
+		indicator.stickerObj = new GameObject("Sticker");
+		indicator.timerObj = new GameObject("Timer");
+		indicator.timerInfo = go.AddComponent<Text>();
+		indicator.animation = indicator.blickBigAnim = indicator.blickSmallAnim = go.AddComponent<Animation>();
+		indicator.buttonPanel = go.AddComponent<Button>();
+		go.AddComponent<DailyBonusIndicatorAssigner>();
+		Engine.RunFrames(1);
+
+		host.Controller.DoGlobalEvent(this, "on_daily_bonus_start_timer", 2);
+		Assert.False(indicator.buttonPanel.interactable);
+		Engine.RunSeconds(2.1f);
+		Assert.True(indicator.buttonPanel.interactable);
+
+		indicator.OnGetBonusClick();
+		Assert.Equal("DailyBonus", host.ActiveName);
 	}
 }
