@@ -19,14 +19,14 @@ public class UnityAdsController : AssignerBase, IAssigner
 	{
 		switch (args.EventName)
 		{
-			// The logic's interstitial requests: Unity Ads loads by itself, and a show is handed on
-			// below only while ads are enabled; otherwise the logic is told none was loaded.
+			// The logic's interstitial requests: Unity Ads loads by itself, and an ad is shown only
+			// while ads are enabled; otherwise the logic is told none was loaded.
 			case "on_load_interstitial":
 				return;
 
 			case "on_show_interstitial":
 				if (GameMainLogic.Instance.Controller.AdEnable)
-					SendEvent(new LogicEventArgs("on_show_unity_interstitial"));
+					ShowAd();
 				else
 					SendActiveLogic(new object[] { "end_interstitial_not_loaded", null });
 				return;
