@@ -168,12 +168,13 @@ public class ShopTests
 	{
 		var host = new TestHost();
 		host.Controller.AdEnable = enabled;
+		int shown = MainSettings.GA.Hits.Count(h => h == "event Ads/Show Interstitial Unity");
 		SingleGameTests.PlaySeatFour(host);
 		host.Screen.Replies["on_show_score_round"] = e => (bool)e.Args[1] ? null : new object[] { "btn_continue_game" };
 		host.Send("btn_single_game");
 
 		Assert.True(host.RunUntil(() => host.Events("on_show_interstitial").Any()));
 		Engine.RunFrames(3);
-		Assert.Equal(enabled ? 1 : 0, host.Events("_on_show_unity_interstitial").Count);
+		Assert.Equal(enabled ? 1 : 0, MainSettings.GA.Hits.Count(h => h == "event Ads/Show Interstitial Unity") - shown);
 	}
 }
