@@ -28,6 +28,10 @@ public class ConsoleScreen : AssignerBase, IAssigner
 			foreach (IHelp item in help.items.Where(x => x.Category == (CategoryTypes)(int)args.Args[1]))
 				Console.WriteLine("  help " + HelpLine(item));
 		LeaderboardRows(args);
+
+		// As the mail, friends and collections views do: each item added to on_init_X's list.
+		if (args.EventName.StartsWith("on_init_") && args.Args.Length > 0 && args.Args[0] is IMFGCollection)
+			((IMFGCollection)args.Args[0]).OnAdded += a => Console.WriteLine("  item " + Format(a[0]));
 	}
 
 	HelpCollection help;

@@ -38,6 +38,10 @@ public class SocialTests : IDisposable
 	TestHost Start(string prefsFile = null)
 	{
 		host = new TestHost(prefsFile);
+		// The seed's mail and friends are for the console; each test lists its own.
+		PhotonServerStandIn.Mails.Clear();
+		PhotonServerStandIn.FriendsOnline.Clear();
+		PhotonServerStandIn.FriendsOffline.Clear();
 		host.Screen.Replies["on_show_system_loader_panel"] = e => new object[] { "end_system_loader_show" };
 		foreach (string init in new[] { "on_init_mail", "on_init_friends", "on_init_collections" })
 			host.Screen.Replies[init] = e => { ((MFGCollection)e.Args[0]).OnAdded += a => listed.Add((IMFGModel)a[0]); return null; };
