@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// The host's part: it makes the GameObject with GameMainLogic and the console screen, runs the
 /// frames and feeds each typed line to the screen. "wait S" lets S seconds of frames pass. End of
-/// input or Application.Quit ends it. Set SPADES_LOG=1 to see the game's log on stderr.
+/// input quits through Application.Quit, as the game's own quit does. Set SPADES_LOG=1 to see the game's log on stderr.
 /// </summary>
 public static class Program
 {
@@ -35,6 +35,7 @@ public static class Program
 			Engine.RunSeconds(0.1f);
 		}
 
-		PlayerPrefs.Save();
+		if (!Engine.IsQuitting)
+			Application.Quit();
 	}
 }

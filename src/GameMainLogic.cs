@@ -1,10 +1,11 @@
 using UnityEngine;
 using ru.evrevex.spades;
+using ru.evrevex.spades.models;
 
 /// <summary>
 /// The start. It makes the game controller and the components that need no scene wiring, lets a
 /// frame pass so that every assigner subscribes, then initialises the controller and updates it
-/// every frame.
+/// every frame. A single game at the table is saved when the application pauses or quits.
 /// </summary>
 public class GameMainLogic : MonoBehaviour
 {
@@ -46,5 +47,26 @@ public class GameMainLogic : MonoBehaviour
 		}
 
 		Controller.OnUpdate(Time.deltaTime);
+	}
+
+	void OnApplicationPause(bool pauseStatus)
+	{
+		if (pauseStatus)
+			SaveSingleGame();
+	}
+
+	void OnApplicationQuit()
+	{
+		SaveSingleGame();
+	}
+
+	// As LeaveGame does: a single game at the table is saved, so that Continue brings it back.
+	void SaveSingleGame()
+	{
+		if (Controller.MainGameMode == MainGameController.GameMode.Single && Controller.game != null && Controller.game.gameType == GameTypes.SINGLE)
+		{
+			Controller.SaveSingleGame();
+			PlayerPrefs.Save();
+		}
 	}
 }

@@ -99,6 +99,13 @@ namespace UnityEngine
             PlayerPrefs.ClearCache();
         }
 
+        /// <summary>Calls a Unity message on every enabled behaviour, as Unity does before it quits.</summary>
+        internal static void SendToActive(string message)
+        {
+            foreach (var b in behaviours.ToArray())
+                if (!b.destroyed && b.enabledCalled) SendMessage(b, message);
+        }
+
         internal static IEnumerable<GameObject> AllGameObjects() => gameObjects.ToArray();
 
         internal static void RegisterGameObject(GameObject go) => gameObjects.Add(go);

@@ -78,9 +78,11 @@ namespace UnityEngine
             openedURL = url;
         }
 
+        /// <summary>Ends the frame loop; active behaviours get OnApplicationQuit, then PlayerPrefs are saved.</summary>
         public static void Quit()
         {
             Engine.IsQuitting = true;
+            Engine.SendToActive("OnApplicationQuit");
             PlayerPrefs.Save();
         }
     }

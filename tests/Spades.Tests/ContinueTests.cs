@@ -45,17 +45,22 @@ public class ContinueTests
 	}
 
 	/// <summary>
-	/// Leaves through the game menu, quits from the lobby and starts again on the same PlayerPrefs;
+	/// Leaves through the game menu and quits from the lobby, or quits at the table through the
+	/// engine as the host does when its input ends; then starts again on the same PlayerPrefs and
 	/// the start offers the saved game.
 	/// </summary>
-	static TestHost LeaveQuitAndStart(TestHost host, Action<string> asked = null)
+	static TestHost LeaveQuitAndStart(TestHost host, Action<string> asked = null, bool atTable = false)
 	{
-		host.Send("mod_game_menu");
-		host.Send("mod_game_leave");
-		Assert.Equal("Lobby", host.ActiveName);
-		host.Send("btn_escape_game");
-		Assert.Equal("escape_game", host.Events("on_show_system_message_panel").Last().Args[0]);
-		host.Send("btn_escape_game_yes");
+		if (atTable)
+			UnityEngine.Application.Quit();
+		else {
+			host.Send("mod_game_menu");
+			host.Send("mod_game_leave");
+			Assert.Equal("Lobby", host.ActiveName);
+			host.Send("btn_escape_game");
+			Assert.Equal("escape_game", host.Events("on_show_system_message_panel").Last().Args[0]);
+			host.Send("btn_escape_game_yes");
+		}
 		Assert.True(Engine.IsQuitting);
 
 		var again = Start(host.PrefsFile, asked);
@@ -63,10 +68,10 @@ public class ContinueTests
 		return again;
 	}
 
-	static TestHost Continue(TestHost host)
+	static TestHost Continue(TestHost host, bool atTable = false)
 	{
 		string left = Table(host), restored = null;
-		var again = LeaveQuitAndStart(host, t => restored = t);
+		var again = LeaveQuitAndStart(host, t => restored = t, atTable);
 		again.Send("btn_continue_single");
 		Assert.True(again.RunUntil(() => restored != null));
 		Assert.Equal(left, restored);
@@ -81,7 +86,7 @@ public class ContinueTests
 	}
 
 	[Fact]
-	public void GameLeftInBiddingAndInPlayIsContinuedToItsEnd()
+	public void GameLeftInBiddingAndInPlayOrQuitAtTheTableIsContinuedToItsEnd()
 	{
 		var server = new GameServerStandIn(GameServerStandIn.FreePort());
 		string url = MainSettings.apiUrl;
@@ -97,6 +102,10 @@ public class ContinueTests
 			Assert.True(host.RunUntil(() => host.ActiveName == "Playing" && host.Controller.hands[4].Count == 10));
 			HoldSeatFour(host);
 			host = Continue(host);
+
+			Assert.True(host.RunUntil(() => host.ActiveName == "Playing" && host.Controller.hands[4].Count == 7));
+			HoldSeatFour(host);
+			host = Continue(host, true);
 
 			Assert.True(host.RunUntil(() => host.Events("on_show_score_round").Any(e => (bool)e.Args[1])));
 			foreach (ScoreRoundInfo info in host.Controller.scoreRoundInfoList)
