@@ -6,18 +6,18 @@ using ru.evrevex.logic;
 /// </summary>
 public class AfApiAssigner : AssignerBase, IAssigner
 {
-	protected override void HandleOnGlobalEvent(object sender, LogicEventArgs args)
-	{
-		switch (args.EventName)
-		{
-			case "on_afapi_request":
-				Do("Request", args.Args);
-				break;
-		}
-	}
+    protected override void HandleOnGlobalEvent(object sender, LogicEventArgs args)
+    {
+        switch (args.EventName)
+        {
+            case "on_afapi_request":
+                Do("Request", args.Args);
+                break;
+        }
+    }
 
-	protected override void HandleOnResult(object sender, LogicEventArgs args)
-	{
-		SendActiveLogic(args.EventName, args.Args[0]);
-	}
+    protected override void HandleOnResult(object sender, LogicEventArgs args)
+    {
+        SendActiveLogic(args.EventName, args.Args[0]);
+    }
 }

@@ -21,21 +21,6 @@ public class GWF_TeamInfoView : MonoBehaviour
 
     #endregion
 
-    #region PRIVATE_VARIABLES
-
-    private int state;
-
-    #endregion
-
-    #region PROPERTIES
-
-    public int State
-    {
-        get { return state; }
-    }
-
-    #endregion
-
     #region FUNCTIONS
 
     /// <summary>
@@ -43,7 +28,6 @@ public class GWF_TeamInfoView : MonoBehaviour
     /// </summary>
     public void SetState(int state)
     {
-        this.state = state;
         GWF_FriendModel.TeamInfoStatus status = (GWF_FriendModel.TeamInfoStatus)state;
 
         bool seated = status == GWF_FriendModel.TeamInfoStatus.A_TEAM || status == GWF_FriendModel.TeamInfoStatus.B_TEAM;

@@ -10,9 +10,13 @@ using ru.evrevex.spades.models;
 using System.Runtime.InteropServices;
 
 #if UNITY_ANDROID
+using SpecialOffer;
+using RevMob;
+using ChartBoost;
 
 #endif
 
+using Facebook.Unity;
 
 public class GameOver : SpadesUnityLogicAdvanced {
 

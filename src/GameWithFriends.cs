@@ -1,6 +1,7 @@
 using UnityEngine;
 using ru.evrevex.spades;
 using ru.evrevex.spades.models;
+using Facebook.Unity;
 
 
 

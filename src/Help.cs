@@ -4,6 +4,9 @@ using ru.evrevex.spades.models;
 using ru.evrevex.spades.models;
 
 #if UNITY_ANDROID
+using SpecialOffer;
+using RevMob;
+using ChartBoost;
 #endif
 
 

@@ -5,9 +5,8 @@ using ru.evrevex.spades;
 /// <summary>
 /// Bottom of the multiplayer game-over panel: Continue (play again), Leave and Share. A click
 /// raises OnButtonClick with "play_again", "leave_game" or "share" (the controller sends
-/// "btn_" + name). Show disables all three until the controller enables them. StartTimer counts
-/// down timerSeconds on timerText; when it runs out the view leaves the table as if Leave was
-/// clicked.
+/// "btn_" + name). Show disables all three until the controller enables them. StartTimer shows
+/// timerSeconds on timerText.
 /// </summary>
 public class MultiplayerGameOverBottomView : MonoBehaviour
 {
@@ -24,7 +23,6 @@ public class MultiplayerGameOverBottomView : MonoBehaviour
 
     #region PRIVATE_VARIABLES
 
-    private bool timerOn;
     private float timeLeft;
 
     #endregion
@@ -49,22 +47,6 @@ public class MultiplayerGameOverBottomView : MonoBehaviour
             shareGame.onClick.AddListener(OnShareClick);
     }
 
-    void Update()
-    {
-        if (!timerOn)
-            return;
-
-        timeLeft -= Time.deltaTime;
-        if (timeLeft <= 0f)
-        {
-            timeLeft = 0f;
-            RefreshTimerText();
-            Click("leave_game");
-            return;
-        }
-        RefreshTimerText();
-    }
-
     public void Show()
     {
         StopTimer();
@@ -83,7 +65,6 @@ public class MultiplayerGameOverBottomView : MonoBehaviour
     public void StartTimer()
     {
         timeLeft = timerSeconds;
-        timerOn = true;
         if (timerText != null)
             timerText.enabled = true;
         RefreshTimerText();
@@ -110,7 +91,6 @@ public class MultiplayerGameOverBottomView : MonoBehaviour
 
     private void Click(string buttonName)
     {
-        // Any choice ends the countdown, so the timer never leaves after the player has chosen.
         StopTimer();
         if (OnButtonClick != null)
             OnButtonClick(buttonName);
@@ -118,7 +98,6 @@ public class MultiplayerGameOverBottomView : MonoBehaviour
 
     private void StopTimer()
     {
-        timerOn = false;
         if (timerText != null)
         {
             timerText.text = string.Empty;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using ru.evrevex.logic;
+using Facebook.Unity;
 using ru.evrevex.spades.models;
 
 /// <summary>

@@ -31,17 +31,6 @@ public class MultiplayerGameOverTopView : MonoBehaviour
 
     #endregion
 
-    #region PRIVATE_VARIABLES
-
-    private int level;
-    private int levelCurrent;
-    private int levelNeed;
-
-    private int winsCurrent;
-    private int winsNeed;
-
-    #endregion
-
     #region EVENTS
 
     public event MainGameController.DChanged OnAnimationCompleted;
@@ -77,17 +66,12 @@ public class MultiplayerGameOverTopView : MonoBehaviour
     {
         if (name == "level")
         {
-            this.level = level;
-            levelCurrent = current;
-            levelNeed = need;
             SetLevelBar(current, need, level);
             if (addedXpText != null)
                 addedXpText.text = string.Empty;
         }
         else
         {
-            winsCurrent = current;
-            winsNeed = need;
             SetWinsBar(current, need);
             if (name.StartsWith("ring_") && ringImage != null && ringFactory != null)
                 ringImage.sprite = ringFactory.GetSprite(name);
@@ -140,9 +124,6 @@ public class MultiplayerGameOverTopView : MonoBehaviour
                     SetLevelBar(Mathf.RoundToInt(value), need, lvl, value);
                     yield return null;
                 }
-                level = lvl;
-                levelCurrent = to;
-                levelNeed = need;
                 SetLevelBar(to, need, lvl);
             }
         }
@@ -161,8 +142,6 @@ public class MultiplayerGameOverTopView : MonoBehaviour
                 winsBar.fillAmount = value / need;
             yield return null;
         }
-        winsCurrent = to;
-        winsNeed = need;
         SetWinsBar(to, need);
         if (OnAnimationCompleted != null)
             OnAnimationCompleted(name);

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Facebook.Unity;
 using ru.evrevex.spades;
 
 /// <summary>

@@ -21,7 +21,10 @@ public class Player : IPlayer
 		this.playerType = playerType;
 	}
 	
-	Dictionary<WidgetTypes, IWidget> widgets { get; set; }
+	/// <summary>
+	/// Excluded from JSON so serializing a player does not write its widgets.
+	/// </summary>
+	[JsonIgnore] Dictionary<WidgetTypes, IWidget> widgets { get; set; }
 
 	public string Name
 	{
@@ -59,9 +62,6 @@ public class Player : IPlayer
 		}
 	}
 
-	/// <summary>
-	/// Excluded from JSON so serializing a player does not write its widgets.
-	/// </summary>
 	[JsonIgnore]
 	public Dictionary<WidgetTypes, IWidget> Widgets
 	{

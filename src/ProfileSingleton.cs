@@ -1,5 +1,6 @@
 using UnityEngine;
 
+using Facebook.Unity;
 
 /// <summary>
 /// Lazily created, not thread-safe; the first access to Instance builds the one shared profile that

@@ -5,10 +5,8 @@ namespace Chat
     /// </summary>
     public interface IChatModel
     {
-        int PlayerId { get; set; }
-        string PlayerName { get; set; }
-
-        ChatModelComponent FindComponent(ChatComponentKind kind);
+        int PlayerId { get; }
+        string PlayerName { get; }
 
         TypeAreaModel TypeArea { get; }
         ChatHistoryModel History { get; }

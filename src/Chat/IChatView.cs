@@ -9,11 +9,8 @@ namespace Chat
     {
         event Action ShowClicked;
         event Action HideClicked;
-        event Action<bool> ChatActivityChanged;
-        event Action<bool> VisibilityChanged;
 
-        bool ChatActive { get; set; }
-        bool IsShown { get; set; }
+        bool IsShown { set; }
 
         ChatViewComponent FindViewComponent(ChatComponentKind kind);
     }

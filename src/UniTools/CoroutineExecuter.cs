@@ -18,12 +18,6 @@ namespace UniTools
             return Host.StartCoroutine(routine);
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (host != null && routine != null)
-                host.StopCoroutine(routine);
-        }
-
         private CoroutineExecuterHost Host
         {
             get

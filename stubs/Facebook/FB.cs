@@ -1,6 +1,6 @@
 // Stand-in for the Facebook SDK for Unity (Facebook.Unity): only the members the game's FBController
 // calls. Nothing goes to the network. A login is cancelled unless a test's own call sets
-// FacebookStandIn.User; dialogs (share, feed, invite, requests) are kept in FacebookStandIn.Calls.
+// FacebookStandIn.User; dialogs (login, share, feed, invite, requests) are kept in FacebookStandIn.Calls.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -75,6 +75,7 @@ namespace Facebook.Unity
 		public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 		{
 			IsLoggedIn = FacebookStandIn.User != null;
+			FacebookStandIn.Calls.Add("LogIn " + string.Join(",", permissions ?? new string[0]));
 			callback(new Result { Cancelled = !IsLoggedIn });
 		}
 

@@ -22,24 +22,11 @@ namespace UnityEngine.Advertisements
     /// </summary>
     public static class Advertisement
     {
-        public static bool isShowing { get; private set; }
-
         public static bool IsReady() => true;
-
-        public static bool IsReady(string placementId) => true;
-
-        public static void Show() => Show(null, null);
-
-        public static void Show(string placementId) => Show(placementId, null);
 
         public static void Show(string placementId, ShowOptions showOptions)
         {
-            isShowing = true;
-            Engine.Post(() =>
-            {
-                isShowing = false;
-                showOptions?.resultCallback?.Invoke(ShowResult.Finished);
-            });
+            Engine.Post(() => showOptions?.resultCallback?.Invoke(ShowResult.Finished));
         }
     }
 }

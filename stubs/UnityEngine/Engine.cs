@@ -219,8 +219,6 @@ namespace UnityEngine
 
         public static float deltaTime { get; internal set; }
         public static float time => (float)totalTime;
-        public static float realtimeSinceStartup => (float)startClock.Elapsed.TotalSeconds;
-        private static readonly System.Diagnostics.Stopwatch startClock = System.Diagnostics.Stopwatch.StartNew();
     }
 
     public class YieldInstruction { }

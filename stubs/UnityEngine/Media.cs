@@ -3,43 +3,24 @@ using System;
 
 namespace UnityEngine
 {
-    /// <summary>There are no clips: Play only records the clip name, and nothing animates.</summary>
+    /// <summary>There are no clips: Play plays nothing, and nothing animates.</summary>
     public sealed class Animation : Behaviour
     {
-        private string lastClip;
-
         public bool isPlaying => false;
 
-        public bool Play()
-        {
-            lastClip = lastClip ?? "";
-            return false;
-        }
+        public bool Play() => false;
 
-        public bool Play(string animation)
-        {
-            lastClip = animation;
-            return false;
-        }
+        public bool Play(string animation) => false;
 
         public void Stop() { }
 
         public void Rewind() { }
-
-        public bool IsPlaying(string name) => false;
-
-        /// <summary>The clip named by the last Play call (empty for Play()), or null.</summary>
-        public string LastPlayed => lastClip;
     }
-
-    public sealed class AudioClip : Object { }
 
     /// <summary>Plays nothing; only keeps the state the scripts set.</summary>
     public sealed class AudioSource : Behaviour
     {
-        public AudioClip clip { get; set; }
         public bool mute { get; set; }
-        public float volume { get; set; } = 1f;
         public bool isPlaying { get; private set; }
 
         public void Play() => isPlaying = true;

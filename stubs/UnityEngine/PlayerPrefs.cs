@@ -15,7 +15,6 @@ namespace UnityEngine
         private sealed class Store
         {
             public Dictionary<string, int> Int { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> Float { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> String { get; set; } = new Dictionary<string, string>();
         }
 
@@ -43,7 +42,6 @@ namespace UnityEngine
                     try { store = JsonSerializer.Deserialize<Store>(File.ReadAllText(path)) ?? new Store(); }
                     catch (Exception e) { Debug.LogWarning("PlayerPrefs: could not read " + path + ": " + e.Message); }
                     store.Int ??= new Dictionary<string, int>();
-                    store.Float ??= new Dictionary<string, float>();
                     store.String ??= new Dictionary<string, string>();
                 }
                 return store;
@@ -59,7 +57,6 @@ namespace UnityEngine
         private static void RemoveKey(Store s, string key)
         {
             s.Int.Remove(key);
-            s.Float.Remove(key);
             s.String.Remove(key);
         }
 
@@ -75,18 +72,6 @@ namespace UnityEngine
             lock (gate) return Data.Int.TryGetValue(key, out var v) ? v : defaultValue;
         }
 
-        public static void SetFloat(string key, float value)
-        {
-            lock (gate) { var s = Data; RemoveKey(s, key); s.Float[key] = value; }
-        }
-
-        public static float GetFloat(string key) => GetFloat(key, 0f);
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            lock (gate) return Data.Float.TryGetValue(key, out var v) ? v : defaultValue;
-        }
-
         public static void SetString(string key, string value)
         {
             lock (gate) { var s = Data; RemoveKey(s, key); s.String[key] = value; }
@@ -97,21 +82,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue)
         {
             lock (gate) return Data.String.TryGetValue(key, out var v) ? v : defaultValue;
-        }
-
-        public static bool HasKey(string key)
-        {
-            lock (gate) { var s = Data; return s.Int.ContainsKey(key) || s.Float.ContainsKey(key) || s.String.ContainsKey(key); }
-        }
-
-        public static void DeleteKey(string key)
-        {
-            lock (gate) RemoveKey(Data, key);
-        }
-
-        public static void DeleteAll()
-        {
-            lock (gate) store = new Store();
         }
 
         public static void Save()

@@ -40,13 +40,11 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; }
-        public string storeSpecificId { get; }
         public ProductType type { get; }
 
         public ProductDefinition(string id, ProductType type)
         {
             this.id = id;
-            storeSpecificId = id;
             this.type = type;
         }
     }
@@ -56,8 +54,6 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; }
         public bool availableToPurchase { get; internal set; } = true;
         public string receipt { get; internal set; }
-        public string transactionID { get; internal set; }
-        public bool hasReceipt => !string.IsNullOrEmpty(receipt);
 
         internal Product(ProductDefinition definition)
         {
@@ -91,8 +87,6 @@ namespace UnityEngine.Purchasing
     {
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public interface IStoreExtension { }
@@ -167,18 +161,6 @@ namespace UnityEngine.Purchasing
             products = new ProductCollection(all);
         }
 
-        public void InitiatePurchase(string productId)
-        {
-            var product = products.WithID(productId);
-            if (product == null)
-            {
-                var unknown = new Product(new ProductDefinition(productId, ProductType.Consumable)) { availableToPurchase = false };
-                Engine.Post(() => listener.OnPurchaseFailed(unknown, PurchaseFailureReason.ProductUnavailable));
-                return;
-            }
-            InitiatePurchase(product);
-        }
-
         public void InitiatePurchase(Product product)
         {
             Engine.Post(() =>
@@ -189,13 +171,10 @@ namespace UnityEngine.Purchasing
                     return;
                 }
                 string transaction = Guid.NewGuid().ToString();
-                product.transactionID = transaction;
                 product.receipt = "{\"Store\":\"StandIn\",\"TransactionID\":\"" + transaction + "\",\"Payload\":\"" + product.definition.id + "\"}";
                 listener.ProcessPurchase(new PurchaseEventArgs(product));
             });
         }
-
-        public void ConfirmPendingPurchase(Product product) { }
 
         public T GetExtension<T>() where T : IStoreExtension => this is T t ? t : default;
 

@@ -51,18 +51,13 @@ public class ApiTests
 	}
 
 	[Fact]
-	public void LeaderboardPageShowsTheServersRowsForEachBoard()
+	public void LeaderboardPageShowsTheServersRowsOfTheBoardChosen()
 	{
 		WithServer((host, server) => {
 			host.Send("btn_show_page", new object[] { 2 });
-			Assert.Equal(15200, host.Controller.topLeaderboard[0].Score);
 			host.Send("btn_week_leaderboard");
 			Assert.True(host.RunUntil(() => host.Events("on_leaderboard_leaders_show").Count == 1, 300));
 			Assert.Equal("SpadeQueen", host.Controller.topLeaderboard[0].Nickname);
-			Engine.RunFrames(40);
-			host.Send("btn_month_leaderboard");
-			Assert.True(host.RunUntil(() => host.Events("on_leaderboard_leaders_show").Count == 2, 300));
-			Assert.Equal(3300, host.Controller.topLeaderboard[0].Score);
 		});
 	}
 

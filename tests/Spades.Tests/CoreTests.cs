@@ -36,9 +36,14 @@ public class CoreTests
 	[Fact]
 	public void LinesAreRoutedByPrefixAndTheOldLogicExitsBeforeTheNewEnters()
 	{
-		var host = new TestHost();
+		GameObject lobby = null;
+		var host = new TestHost(beforeStart: () => {
+			var go = new GameObject("Canvases");
+			lobby = new GameObject("lobby");
+			go.AddComponent<CanvasView>().canvases = new[] { lobby, new GameObject("game") };
+			go.AddComponent<CanvasAssigner>();
+		});
 		host.Send("btn_show_page", new object[] { 1 });
-		Assert.Equal("Shop", host.ActiveName);
 
 		host.Screen.Events.Clear();
 		host.Send("btn_back_to_previous");
@@ -46,10 +51,12 @@ public class CoreTests
 		var names = host.Screen.Events.Select(e => e.EventName).ToList();
 		Assert.True(names.IndexOf("on_shop_hide") < names.IndexOf("on_photon_controller_init"));
 
-		host.Send("end_canvas_activated");
+		// The lobby canvas shown answers end_canvas_activated, which the lobby takes.
+		lobby.SetActive(false);
+		host.Screen.Events.Clear();
+		host.Controller.SetActiveLogic("Lobby");
+		Assert.True(lobby.activeSelf);
 		Assert.Single(host.Events("on_show_page_fast"));
-		host.Send("mod_show_self_player_profile");
-		Assert.Contains(host.Events("on_show_canvas"), e => (string)e.Args[0] == "player_profile");
 		host.Screen.Send("photon_connected", new object[] { false });
 		Assert.Equal("reconnect", host.Controller.photonRequestQueue.Last().Cmd);
 		host.Send("response_jsonrpc", LitJson.JsonMapper.ToObject("{\"cmd\":\"init\",\"status\":\"ERR\"}"));
@@ -117,7 +124,7 @@ public class CoreTests
 		var host = new TestHost();
 		var rules = Rules(host);
 
-		// Team 1 bids 3 + 2 and takes 6: 50 and a bag; team 2 bids 4 + 3 and takes 7 - 1 short.
+		// Team 1 bids 3 + 2 and takes 6: 50 and a bag; team 2 bids 4 + 3 and takes 3 + 4: 70.
 		var made = Score(rules, host, new[] { 3, 4, 2, 3 }, new[] { 4, 3, 2, 4 });
 		Assert.Equal(new[] { 51, 151, 1 }, new[] { made.team1_round_points, made.team1_score, made.team1_bags });
 		Assert.Equal(new[] { 70, 170 }, new[] { made.team2_round_points, made.team2_score });

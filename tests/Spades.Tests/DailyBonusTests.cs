@@ -30,10 +30,13 @@ public class DailyBonusTests
 	public void BonusIsTakenWithItsCoinsAddedAndTheTimerRestarted()
 	{
 		ApiTests.WithServer((host, server) => {
-			Answer(host);
+			// The slot machine spins the reels and ends each spin itself.
+			Answer(host, false);
+			SlotMachineController slot = SlotMachine();
 			int reward = TakeBonus(host, server);
 			Assert.True(reward > 0);
 			Assert.Equal(reward, host.Events("on_do_totalwin")[0][0]);
+			Assert.Equal("$" + host.Events("on_show_slotmachine")[0][0], slot.totalWinText.text);
 			Assert.Equal(86400, host.Events("on_daily_bonus_start_timer").Last()[0]);
 			host.Send("btn_leave_db");
 			Assert.Equal("Lobby", host.ActiveName);
@@ -66,18 +69,6 @@ public class DailyBonusTests
 			host.Send("btn_double_db");
 			Assert.True(host.RunUntil(() => host.ActiveName == "Lobby", 300));
 			Assert.Equal(GameState.StartBalance + 2 * reward, ApiTests.Coins(host));
-		});
-	}
-
-	[Fact]
-	public void SlotMachineShowsTheServersWinAndEndsTheSpin()
-	{
-		ApiTests.WithServer((host, server) => {
-			Answer(host, false);
-			SlotMachineController slot = SlotMachine();
-			TakeBonus(host, server);
-			int win = (int)host.Events("on_show_slotmachine")[0][0];
-			Assert.Equal("$" + win, slot.totalWinText.text);
 		});
 	}
 

@@ -154,6 +154,9 @@ public class OnlineTests
 	public void GiftChatAndTimeBonusGoOutAndComeBack()
 	{
 		var host = Lobby();
+		var chatView = new GameObject("ChatView");
+		chatView.AddComponent<Chat.ChatView>().ViewComponents = new Chat.ChatViewComponent[0];
+		var chat = chatView.AddComponent<ChatAssigner>();
 		Engine.RunSeconds(1);
 		host.Send("btn_play", new object[] { host.Controller.tables.GetItem("black_spades") });
 		Assert.True(host.RunUntil(() => host.ActiveName == "FillRoom"));
@@ -177,6 +180,7 @@ public class OnlineTests
 		Assert.True(host.RunUntil(() => host.Events("_on_ingame_time_bonus_start").Count > 0));
 		Assert.Equal(new object[] { 4, 1, "rose" }, host.Events("_on_send_gift").Single().Args);
 		Assert.Equal(new object[] { 1, "hi" }, host.Events("_on_message_received").Single().Args.Where((a, k) => k != 1));
+		Assert.Single(chat.Chat.ChatModel.History.Messages);
 		Assert.Equal(new object[] { 1, 60, 300 }, host.Events("_on_ingame_time_bonus_start").Single().Args);
 	}
 

@@ -106,10 +106,17 @@ public class SocialTests : IDisposable
 	public void FacebookLogInWithoutAUserIsCancelled()
 	{
 		Start();
-		Options().OnButtonClick("auth");
+		SocialOptionsController options = Options();
+		options.OnButtonClick("auth");
 		Engine.RunFrames(5);
+		host.Send("btn_show_page", new object[] { 4 });
+
+		// The login dialog was asked for and cancelled: the options page still offers the login and
+		// hides the bonus of a logged-in player.
+		Assert.Contains("LogIn public_profile,user_friends", FacebookStandIn.Calls);
+		Assert.Equal(TextManager.GetString("Log in with Facebook"), options.authButtonText.text);
+		Assert.Equal(0f, options.bonusSocialPanel.localScale.x);
 		Assert.Equal(string.Empty, host.Controller.UserID);
-		Assert.Empty(host.Events("_mod_get_social_profile"));
 	}
 
 	[Fact]
@@ -270,8 +277,18 @@ public class SocialTests : IDisposable
 	public void AnInvitationByPushDeclinedCloses()
 	{
 		Start();
+		var go = new GameObject("Invite");
+		var panel = go.AddComponent<SystemInvitePanelView>();
+		panel.userName = go.AddComponent<UnityEngine.UI.Text>();
+		panel.bet = go.AddComponent<UnityEngine.UI.Text>();
+		panel.limits = go.AddComponent<UnityEngine.UI.Text>();
+		panel.animation = go.AddComponent<Animation>();
+		Engine.RunFrames(1);
 		Invite();
-		host.Send("mod_decline_game_invite");
+		Assert.Equal("Ann", panel.userName.text);
+		Assert.Equal(host.Controller.tables.GetItem("black_spades").Bet.ToString(), panel.bet.text);
+
+		panel.OnDeclineClick();
 		Assert.Single(host.Events("on_hide_system_invite_panel"));
 		Assert.Null(host.Controller.additionalData);
 	}

@@ -59,69 +59,6 @@ public class ViewsTests
 	}
 
 	[Fact]
-	public void ShownLobbyCanvasAnswersTheLobby()
-	{
-		GameObject lobby = null;
-		var host = new TestHost(beforeStart: () => {
-			var go = new GameObject("Canvases");
-			lobby = new GameObject("lobby");
-			lobby.SetActive(false);
-			go.AddComponent<CanvasView>().canvases = new[] { lobby, new GameObject("game") };
-			go.AddComponent<CanvasAssigner>();
-		});
-		host.Screen.Events.Clear();
-		host.Controller.SetActiveLogic("Lobby");
-
-		Assert.True(lobby.activeSelf);
-		Assert.Single(host.Events("on_show_page_fast"));
-	}
-
-	[Fact]
-	public void PhotonControllerIsInitialisedAndItsChatMessageRelayed()
-	{
-		var host = new TestHost();
-		var chatView = new GameObject("ChatView");
-		chatView.AddComponent<Chat.ChatView>().ViewComponents = new Chat.ChatViewComponent[0];
-		var chat = chatView.AddComponent<ChatAssigner>();
-		host.Screen.Replies["on_deck_generate"] = e => new object[] { "end_deck_generate" };
-		host.Screen.Replies["on_online_lobby_show"] = e => new object[] { "end_online_lobby_show" };
-		host.Send("btn_online_lobby");
-		Assert.True(host.RunUntil(() => PhotonServerStandIn.SentOperations.Any(o => o.Command == 130)));
-		Engine.RunSeconds(1);
-		host.Send("btn_play", new object[] { host.Controller.tables.GetItem("black_spades") });
-		Assert.True(host.RunUntil(() => host.ActiveName == "FillRoom"));
-
-		// Seat 0 of the server is the client's own (seat 4), whose name the controller reads from
-		// the players Init handed it.
-		PhotonServerStandIn.PushEvent(121, new ExitGames.Client.Photon.Hashtable { { (byte)205, 0 }, { (byte)2, 0 }, { (byte)3, "hi" } });
-		Assert.True(host.RunUntil(() => host.Events("_on_message_received").Count > 0));
-		Assert.Equal(new object[] { 4, host.Controller.selfPlayer.Name, "hi" }, host.Events("_on_message_received")[0].Args);
-		Assert.Single(chat.Chat.ChatModel.History.Messages);
-	}
-
-	[Fact]
-	public void InvitePanelShowsTheInviteAndDeclinesIt()
-	{
-		var host = new TestHost();
-		var go = new GameObject("Invite");
-		var panel = go.AddComponent<SystemInvitePanelView>();
-		panel.userName = go.AddComponent<Text>();
-		panel.bet = go.AddComponent<Text>();
-		panel.limits = go.AddComponent<Text>();
-		panel.animation = go.AddComponent<Animation>();
-		Engine.RunFrames(1);
-
-		var invite = new Dictionary<string, object> { { "a", "Ann" }, { "p", "x:black_spades:y:z:77" } };
-		host.Send("mod_open_game_invite", new object[] { invite, true });
-		Assert.Equal("Ann", panel.userName.text);
-		Assert.Equal(host.Controller.tables.GetItem("black_spades").Bet.ToString(), panel.bet.text);
-
-		panel.OnDeclineClick();
-		Assert.Null(host.Controller.additionalData);
-		Assert.Single(host.Events("on_hide_system_invite_panel"));
-	}
-
-	[Fact]
 	public void ReadyDailyBonusButtonOpensTheDailyBonus()
 	{
 		var host = new TestHost();

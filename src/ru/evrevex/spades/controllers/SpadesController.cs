@@ -114,11 +114,10 @@ namespace ru.evrevex.spades.controllers
 		}
 
 		/// <summary>
-		/// Each seat remembers the cards of a finished book.
+		/// A seat keeps nothing of a finished book.
 		/// </summary>
 		public void Book(LogicContainer container, Book book)
 		{
-			container.PlayedCards.AddRange(BookCards(book).Values);
 		}
 
 		/// <summary>

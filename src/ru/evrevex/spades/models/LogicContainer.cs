@@ -3,20 +3,17 @@ using System.Collections.Generic;
 namespace ru.evrevex.spades.models
 {
 	/// <summary>
-	/// What one seat knows in a round: its hand, the bids around the table and the cards played in
-	/// the finished books.
+	/// What one seat knows in a round: its hand and the bids around the table.
 	/// </summary>
 	public class LogicContainer
 	{
 		public LogicContainer(List<Card> handCards)
 		{
 			HandCards = handCards;
-			PlayedCards = new List<string>();
 		}
 
 		public int PlayerId { get; set; }
 		public List<Card> HandCards { get; set; }
-		public List<string> PlayedCards { get; set; }
 
 		public int PlayerBid { get; set; }
 		public int PartnerBid { get; set; }
