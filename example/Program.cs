@@ -26,7 +26,11 @@ public static class Program
 
 			if (line.StartsWith("wait "))
 			{
-				Engine.RunSeconds(float.Parse(line.Substring(5), CultureInfo.InvariantCulture));
+				float seconds;
+				if (float.TryParse(line.Substring(5), NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+					Engine.RunSeconds(seconds);
+				else
+					Console.WriteLine("error: wait takes seconds: " + line);
 				continue;
 			}
 

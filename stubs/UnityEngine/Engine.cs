@@ -19,6 +19,9 @@ namespace UnityEngine
         /// <summary>Set by Application.Quit.</summary>
         public static bool IsQuitting;
 
+        /// <summary>Gets each exception a script throws in a frame (a message, a coroutine, a posted action); Debug.LogException by default.</summary>
+        public static Action<Exception> OnException = Debug.LogException;
+
         internal static int frameCount;
 
         private static readonly List<GameObject> gameObjects = new List<GameObject>();
@@ -42,7 +45,7 @@ namespace UnityEngine
             for (int n = posted.Count; n > 0 && posted.TryDequeue(out var action); n--)
             {
                 try { action(); }
-                catch (Exception e) { Debug.LogException(e); }
+                catch (Exception e) { OnException(e); }
             }
 
             var snapshot = behaviours.ToArray();
@@ -135,7 +138,7 @@ namespace UnityEngine
             var m = FindMethod(target.GetType(), message);
             if (m == null) return null;
             try { return m.Invoke(target, null); }
-            catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+            catch (TargetInvocationException e) { OnException(e.InnerException ?? e); }
             return null;
         }
 
@@ -295,7 +298,7 @@ namespace UnityEngine
                 try { moved = top.MoveNext(); }
                 catch (Exception e)
                 {
-                    Debug.LogException(e);
+                    Engine.OnException(e);
                     done = true;
                     return;
                 }
