@@ -27,11 +27,11 @@ namespace GameServer
 		};
 		static readonly int[] SlotWins = { 100, 200, 500, 1000 };   // the only wins SlotMachineController shows
 
-		public static readonly string[] Methods = {
-			"init", "around", "weekly", "monthly", "all", "rings", "player_info", "friend_request", "unbind",
-			"send_coins", "send_mail_item", "request_item", "remove_gift", "get_bonus", "receipt", "send_receipt",
-			"receipt_bonus", "show_offer",
-		};
+		/// <summary>
+		/// The store's check of a receipt is outside: every receipt is refused as not valid unless a test sets this
+		/// in-process (no start, setting or file does).
+		/// </summary>
+		public bool AcceptReceipts;
 
 		/// <summary>The result object of a method, or null when the method is unknown.</summary>
 		public JsonObject Handle(string method, JsonObject p)
@@ -39,7 +39,7 @@ namespace GameServer
 			p = p ?? new JsonObject();
 			switch (method) {
 				case "init": return Init(p);
-				case "around": case "weekly": case "monthly": case "all": return Board(method, p);
+				case "around": case "weekly": case "monthly": return Board(method, p);
 				case "rings": return Rings(p);
 				case "player_info": return PlayerInfo(p);
 				case "friend_request": return FriendRequest(p);
@@ -406,7 +406,7 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// receipt / send_receipt: adds the product's coins once per transactionId; answers cmd "receipt",
+		/// receipt / send_receipt: when receipts are accepted, adds the product's coins once per transactionId; answers cmd "receipt",
 		/// or for a spins product (bought at the daily bonus) answers as receipt_bonus.
 		/// </summary>
 		JsonObject Receipt(JsonObject p)
@@ -417,7 +417,7 @@ namespace GameServer
 			if (ProductSpins.ContainsKey(product)) return ReceiptBonus(p);
 			JsonObject a;
 			if (me == null) a = Err("receipt", "player not found");
-			else if (!ProductCoins.ContainsKey(product) && !ProductSpins.ContainsKey(product)) a = Err("receipt", "Not valid receipt");
+			else if (!AcceptReceipts || !ProductCoins.ContainsKey(product)) a = Err("receipt", "Not valid receipt");
 			else {
 				a = Ok("receipt");
 				bool repeat = tid != "" && me.Transactions.Contains(tid);
@@ -436,7 +436,7 @@ namespace GameServer
 			return a;
 		}
 
-		/// <summary>receipt_bonus: a bought pack of slot spins at the daily bonus (5spins), each win added to the balance.</summary>
+		/// <summary>receipt_bonus: when receipts are accepted, a bought pack of slot spins at the daily bonus (5spins), each win added to the balance.</summary>
 		JsonObject ReceiptBonus(JsonObject p)
 		{
 			string tid = Str(p, "transactionId");
@@ -444,7 +444,7 @@ namespace GameServer
 			string product = FindProduct(p);
 			JsonObject a;
 			if (me == null) a = Err("receipt_bonus", "player not found");
-			else if (!ProductSpins.ContainsKey(product) || (tid != "" && me.Transactions.Contains(tid))) a = Err("receipt_bonus", "Not valid receipt");
+			else if (!AcceptReceipts || !ProductSpins.ContainsKey(product) || (tid != "" && me.Transactions.Contains(tid))) a = Err("receipt_bonus", "Not valid receipt");
 			else {
 				int[] wins = Spin(ProductSpins[product]);
 				me.Balance += wins.Sum();

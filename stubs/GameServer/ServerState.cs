@@ -155,12 +155,6 @@ namespace GameServer
 			return left <= 0 ? 0 : (int)Math.Ceiling(left);
 		}
 
-		/// <summary>Adds the result of a game (a test's way to move the leaderboards).</summary>
-		public void AddScore(ServerPlayer p, int score, int exp)
-		{
-			p.Score += score; p.ScoreWeek += score; p.ScoreMonth += score; p.Exp += exp;
-		}
-
 		public class SeedFile { public List<ServerPlayer> Players; }
 	}
 }

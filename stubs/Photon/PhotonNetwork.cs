@@ -28,8 +28,6 @@ public static class PhotonNetwork
 
     public static bool inRoom => networkingPeer.State == ClientState.Joined && room != null;
 
-    public static bool connected => connectionState == ConnectionState.Connected;
-
     public static ConnectionState connectionState
     {
         get

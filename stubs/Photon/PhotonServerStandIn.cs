@@ -1,9 +1,10 @@
-// Stand-in for the game's Photon server: a plain in-process server with its own state (rooms, players, lobby tables, mail, friends) that answers the client calls of the PhotonNetwork stand-in. It does not rebuild the real server; tests fill its state and push what the real server would send.
+// Stand-in for the game's Photon server: a plain in-process server with its own state (rooms, players, lobby tables, mail, friends) that answers the client calls of the PhotonNetwork stand-in. The client's profile is the game's HTTP server's record of its uid, as the real servers share one account store. It does not rebuild the real server; tests fill its state and push what the real server would send.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Text.Json;
 using System.Text.Json.Nodes;
 using ExitGames.Client.Photon;
@@ -93,7 +94,12 @@ public static class PhotonServerStandIn
 
     // ---- State a test (or seed.json) fills ----
 
-    /// <summary>Set on the client's actor when it enters a room (with "state" = "join" or "rejoin"); balance1, balance2 (if set) and exp also answer command 130.</summary>
+    /// <summary>
+    /// The game's HTTP server (SPADES_API_URL, as the client reads it), whose record of the client's uid is the client's profile:
+    /// set on the client's actor when it enters a room (with "state" = "join" or "rejoin"); balance1, balance2 and exp answer command 130.
+    /// </summary>
+    public static string AccountServer;
+    /// <summary>The client's profile when no AccountServer answers.</summary>
     public static Hashtable PlayerProfile;
     public static List<LobbyTable> Tables;
     public static List<MailItem> Mails;
@@ -103,14 +109,10 @@ public static class PhotonServerStandIn
     public static List<string> FriendsIgnored;
     /// <summary>Int arrays answered at keys 2 and 3 when the mail with that id is claimed (command 150); empty arrays when not set.</summary>
     public static Dictionary<int, (int[] Key2, int[] Key3)> ClaimRewards;
-    /// <summary>Commands answered with success false at key 0.</summary>
-    public static HashSet<short> FailingCommands;
     /// <summary>Written as "cacheIndex" into rooms that do not set it.</summary>
     public static int CacheIndex;
     /// <summary>When true, connecting fails (OnFailedToConnectToPhoton, then OnDisconnectedFromPhoton).</summary>
     public static bool RefuseConnections;
-    /// <summary>When false, pings (operation 249) get no answer.</summary>
-    public static bool AnswerPings;
 
     // ---- What the server saw ----
 
@@ -124,6 +126,7 @@ public static class PhotonServerStandIn
     public static ServerActor ClientActor { get; private set; }
 
     private static int roomCounter;
+    private static readonly HttpClient Http = new HttpClient { Timeout = TimeSpan.FromSeconds(2) };
 
     static PhotonServerStandIn()
     {
@@ -139,6 +142,7 @@ public static class PhotonServerStandIn
 
     private static void ResetServer()
     {
+        AccountServer = Environment.GetEnvironmentVariable("SPADES_API_URL") ?? "http://127.0.0.1:8787/";
         PlayerProfile = new Hashtable { { "username", "Player" }, { "exp", 0 }, { "avatar", string.Empty }, { "balance1", 1000 } };
         Tables = new List<LobbyTable>();
         Mails = new List<MailItem>();
@@ -146,10 +150,8 @@ public static class PhotonServerStandIn
         FriendsOffline = new List<string>();
         FriendsIgnored = new List<string>();
         ClaimRewards = new Dictionary<int, (int[], int[])>();
-        FailingCommands = new HashSet<short>();
         CacheIndex = 2;
         RefuseConnections = false;
-        AnswerPings = true;
         Rooms = new List<ServerRoom>();
         SentEvents = new List<SentEvent>();
         SentOperations = new List<SentOperation>();
@@ -215,36 +217,6 @@ public static class PhotonServerStandIn
         });
     }
 
-    /// <summary>Another player's properties change (a null value removes the key): OnPhotonPlayerPropertiesChanged.</summary>
-    public static void SetRemotePlayerProperties(int actorNumber, Hashtable properties)
-    {
-        var room = ClientRoom;
-        var actor = RemoteActor(actorNumber);
-        Merge(actor.Properties, properties);
-        var changes = properties.Copy();
-        ToClientInRoom(room, () =>
-        {
-            var p = PhotonNetwork.room.players.FirstOrDefault(x => x.ID == actorNumber);
-            if (p == null) return;
-            p.MergeProperties(changes);
-            PunBehaviour_Deliver(b => b.OnPhotonPlayerPropertiesChanged(new object[] { p, changes }));
-        });
-    }
-
-    /// <summary>Another player goes inactive or comes back: isInactive changes and OnPlayerInactive(new object[] { actorNumber, inactive }).</summary>
-    public static void SetPlayerInactive(int actorNumber, bool inactive)
-    {
-        var room = ClientRoom;
-        var actor = RemoteActor(actorNumber);
-        actor.IsInactive = inactive;
-        ToClientInRoom(room, () =>
-        {
-            var p = PhotonNetwork.room.players.FirstOrDefault(x => x.ID == actorNumber);
-            if (p != null) p.isInactive = inactive;
-            PunBehaviour_Deliver(b => b.OnPlayerInactive(new object[] { actorNumber, inactive }));
-        });
-    }
-
     /// <summary>Sends an event to the client in its room; it arrives through PhotonNetwork.OnEventCall.</summary>
     public static void PushEvent(byte code, object content, int senderId = 0)
     {
@@ -255,28 +227,6 @@ public static class PhotonServerStandIn
             return;
         }
         ToClientInRoom(room, () => PhotonNetwork.DeliverEvent(code, content, senderId));
-    }
-
-    /// <summary>An error of the game's server plugin: OnPluginError with Parameters[0] = errorCode (5002, 5006, 5008 are read).</summary>
-    public static void PushPluginError(int errorCode, string message = "")
-    {
-        Engine.Post(() =>
-        {
-            if (!ClientConnected) return;
-            var response = new OperationResponse { OperationCode = 0, ReturnCode = -1, DebugMessage = message };
-            response.Parameters[0] = errorCode;
-            PunBehaviour_Deliver(b => b.OnPluginError(response));
-        });
-    }
-
-    /// <summary>OnSetSliceIndex(sliceIndex).</summary>
-    public static void PushSliceIndex(int sliceIndex)
-    {
-        Engine.Post(() =>
-        {
-            if (!ClientConnected) return;
-            PunBehaviour_Deliver(b => b.OnSetSliceIndex(sliceIndex));
-        });
     }
 
     /// <summary>The connection is lost: the client's actor stays in its room as inactive (for ReconnectAndRejoin); OnConnectionFail, then OnDisconnectedFromPhoton.</summary>
@@ -421,7 +371,6 @@ public static class PhotonServerStandIn
         if (!ClientConnected) return;
         if (operationCode == PingOperationCode)
         {
-            if (!AnswerPings) return;
             Respond(new OperationResponse { OperationCode = PingOperationCode, ReturnCode = 0 });
             return;
         }
@@ -455,51 +404,99 @@ public static class PhotonServerStandIn
 
     private static Hashtable AnswerCommand(short command, Hashtable data)
     {
-        bool ok = !FailingCommands.Contains(command);
         switch (command)
         {
             case 130: // online lobby info: ok, balance1, balance2, exp, tables
+            {
+                var profile = ClientProfile();
                 return new Hashtable
                 {
-                    { (byte)0, ok },
-                    { (byte)1, ToInt(PlayerProfile["balance1"]) },
-                    { (byte)2, ToInt(PlayerProfile["balance2"]) },
-                    { (byte)3, ToInt(PlayerProfile["exp"]) },
+                    { (byte)0, true },
+                    { (byte)1, ToInt(profile["balance1"]) },
+                    { (byte)2, ToInt(profile["balance2"]) },
+                    { (byte)3, ToInt(profile["exp"]) },
                     { (byte)4, string.Join(",", Tables.Select(t => t.Id + ":" + t.Amount + ":" + t.Players + ":" + t.CurrentVictories + ":" + t.RequiredVictories)) },
                 };
+            }
             case 132: // mail of one type: ok, {"mails":[...]}
             {
                 int type = ToInt(data[(byte)1]);
                 string json = "{\"mails\":[" + string.Join(",", Mails.Where(m => m.Type == type).Select(m => m.Json)) + "]}";
-                return new Hashtable { { (byte)0, ok }, { (byte)1, ok ? json : string.Empty } };
+                return new Hashtable { { (byte)0, true }, { (byte)1, json } };
             }
             case 133: // acknowledge mail: the mails are removed
-                if (ok && data[(byte)0] is int[] ids) Mails.RemoveAll(m => ids.Contains(MailId(m)));
-                return new Hashtable { { (byte)0, ok } };
+                if (data[(byte)0] is int[] ids) Mails.RemoveAll(m => ids.Contains(JsonId(m.Json)));
+                return Ok();
+            case 134: // friendship mail answer (key 0 the mail, key 1 0 accept, 1 block, 2 decline): the mail is removed, its sender becomes a friend or ignored
+            {
+                int id = ToInt(data[(byte)0]), action = ToInt(data[(byte)1]);
+                var mail = Mails.FirstOrDefault(m => JsonId(m.Json) == id);
+                if (Mails.Remove(mail) && action != 2) (action == 0 ? FriendsOffline : FriendsIgnored).Add(FriendOfMail(mail.Json));
+                return Ok();
+            }
             case 135: // friend request to a player in the room: ok, that actor number
-                return new Hashtable { { (byte)0, ok }, { (byte)1, ToInt(data[(byte)1]) } };
+                return new Hashtable { { (byte)0, true }, { (byte)1, ToInt(data[(byte)1]) } };
+            case 136: // remove friend: key 0 its id, key 1 0 from the friends, 2 from the ignored
+            {
+                int id = ToInt(data[(byte)0]);
+                foreach (var list in ToInt(data[(byte)1]) == 2 ? new[] { FriendsIgnored } : new[] { FriendsOnline, FriendsOffline })
+                    list.RemoveAll(f => JsonId(f) == id);
+                return Ok();
+            }
             case 141: // import friends: ok, the friends JSON
             {
                 string json = "{\"friends_online\":[" + string.Join(",", FriendsOnline) + "],\"friends_offline\":[" + string.Join(",", FriendsOffline)
                               + "],\"ignore\":[" + string.Join(",", FriendsIgnored) + "]}";
-                return new Hashtable { { (byte)0, ok }, { (byte)1, ok ? json : string.Empty } };
+                return new Hashtable { { (byte)0, true }, { (byte)1, json } };
             }
             case 150: // claim the reward of a mail: ok when that mail exists (it is removed), id, two int arrays
             {
                 int id = ToInt(data[(byte)0]);
-                bool claimed = ok && Mails.RemoveAll(m => MailId(m) == id) > 0;
+                bool claimed = Mails.RemoveAll(m => JsonId(m.Json) == id) > 0;
                 ClaimRewards.TryGetValue(id, out var reward);
                 return new Hashtable { { (byte)0, claimed }, { (byte)1, id }, { (byte)2, reward.Key2 ?? new int[0] }, { (byte)3, reward.Key3 ?? new int[0] } };
             }
-            case 134: // friendship mail answer
-            case 136: // remove friend
             case 137: // game invitation
             case 138: // reset new-friend marks
             case 140: // get friends (PunClient does not read the answer)
-                return new Hashtable { { (byte)0, ok } };
+                return Ok();
             default:
                 return null;
         }
+    }
+
+    private static Hashtable Ok() => new Hashtable { { (byte)0, true } };
+
+    /// <summary>The friend entry of a friendship mail's sender: its "player_id", username and avatar, offline.</summary>
+    private static string FriendOfMail(string mailJson)
+    {
+        var mail = JsonNode.Parse(mailJson);
+        return new JsonObject
+        {
+            ["id"] = JsonId(mailJson, "player_id"), ["username"] = mail["username"]?.DeepClone(), ["avatar"] = mail["avatar"]?.DeepClone(),
+            ["status"] = 0, ["balance1"] = 0, ["acc"] = "", ["bonus"] = false, ["new"] = true,
+        }.ToJsonString();
+    }
+
+    /// <summary>
+    /// The client's profile (username, avatar, exp, balance1, balance2) from the game's HTTP server's record of the uid it
+    /// connected with, asked with the "init" the client sends too; PlayerProfile when no such server answers.
+    /// </summary>
+    private static Hashtable ClientProfile()
+    {
+        try
+        {
+            string body = new JsonObject { ["jsonrpc"] = "2.0", ["method"] = "init", ["params"] = new JsonObject { ["cmd"] = "init", ["uid"] = ClientUserId }, ["id"] = 1 }.ToJsonString();
+            using var answer = Http.PostAsync(AccountServer, new StringContent(body, System.Text.Encoding.UTF8, "application/json")).Result;
+            var r = JsonNode.Parse(answer.Content.ReadAsStringAsync().Result)?["result"];
+            if ((string)r?["status"] == "OK")
+                return new Hashtable { { "username", (string)r["username"] }, { "avatar", (string)r["avatar"] }, { "exp", (int)r["exp"] }, { "balance1", (int)r["balance"] }, { "balance2", (int)r["balance2"] } };
+        }
+        catch (Exception e)
+        {
+            Debug.Log("PhotonServerStandIn: no account at " + AccountServer + " (" + e.Message + "); the seed's profile is used.");
+        }
+        return PlayerProfile;
     }
 
     // ---- Helpers ----
@@ -542,7 +539,7 @@ public static class PhotonServerStandIn
         return actor;
     }
 
-    /// <summary>The client is in the room: OnJoinedRoom, then the server sets the player's profile and state.</summary>
+    /// <summary>The client is in the room: OnJoinedRoom, the others' properties, then the server sets the player's profile and state.</summary>
     private static void EnterRoom(ServerRoom room, ServerActor actor, string state)
     {
         ClientRoom = room;
@@ -561,8 +558,11 @@ public static class PhotonServerStandIn
         Peer.GameServerAddress = NetworkingPeer.InProcessGameAddress;
         Peer.State = ClientState.Joined;
         PunBehaviour_Deliver(b => b.OnJoinedRoom());
+        // As PUN reads the join answer: the properties of each player already in the room.
+        foreach (var p in view.players.Where(p => p != local))
+            PunBehaviour_Deliver(b => b.OnPhotonPlayerPropertiesChanged(new object[] { p, p.customProperties.Copy() }));
 
-        var changes = PlayerProfile.Copy();
+        var changes = ClientProfile().Copy();
         changes["state"] = state;
         Merge(actor.Properties, changes);
         local.MergeProperties(changes);
@@ -631,9 +631,9 @@ public static class PhotonServerStandIn
 
     private static int ToInt(object value) => value == null ? 0 : Convert.ToInt32(value, CultureInfo.InvariantCulture);
 
-    private static int MailId(MailItem mail)
+    private static int JsonId(string json, string key = "id")
     {
-        try { return JsonNode.Parse(mail.Json)?["id"]?.GetValue<int>() ?? -1; }
+        try { return JsonNode.Parse(json)?[key]?.GetValue<int>() ?? -1; }
         catch (Exception) { return -1; }
     }
 
@@ -644,7 +644,9 @@ public static class PhotonServerStandIn
     /// { "profile": { "username": "...", "exp": 0, "avatar": "...", "balance1": 1000 },
     ///   "tables": [ { "id": "black_spades", "amount": 100, "players": 0, "currentVictories": 0, "requiredVictories": 5 } ],
     ///   "mails": [ { "type": 1, "mail": { "id": 1, "msg_id": 0, ... } } ],
-    ///   "friends": { "friends_online": [ ... ], "friends_offline": [ ... ], "ignore": [ ... ] } }
+    ///   "friends": { "friends_online": [ ... ], "friends_offline": [ ... ], "ignore": [ ... ] },
+    ///   "rooms": [ { "name": "...", "properties": { "C0": 1000 }, "players": [ { "username": "...", "exp": 0, ... } ] } ] }
+    /// A friendship mail's "player_id" is the id its sender gets as a friend.
     /// </summary>
     private static void LoadSeed(string path)
     {
@@ -653,8 +655,7 @@ public static class PhotonServerStandIn
         {
             using var doc = JsonDocument.Parse(File.ReadAllText(path), new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip });
             var root = doc.RootElement;
-            if (root.TryGetProperty("profile", out var profile))
-                foreach (var p in profile.EnumerateObject()) PlayerProfile[p.Name] = JsonValue(p.Value);
+            if (root.TryGetProperty("profile", out var profile)) Merge(PlayerProfile, Properties(profile));
             if (root.TryGetProperty("tables", out var tables))
                 foreach (var t in tables.EnumerateArray())
                     Tables.Add(new LobbyTable
@@ -674,11 +675,26 @@ public static class PhotonServerStandIn
                 FillRaw(friends, "friends_offline", FriendsOffline);
                 FillRaw(friends, "ignore", FriendsIgnored);
             }
+            if (root.TryGetProperty("rooms", out var rooms))
+                foreach (var r in rooms.EnumerateArray())
+                {
+                    string name = r.GetProperty("name").GetString();
+                    AddRoom(name, Properties(r.GetProperty("properties")));
+                    foreach (var player in r.GetProperty("players").EnumerateArray())
+                        AddRemotePlayer(player.GetProperty("username").GetString(), Properties(player), name);
+                }
         }
         catch (Exception e)
         {
             Debug.LogError("PhotonServerStandIn: could not read " + path + ": " + e.Message);
         }
+    }
+
+    private static Hashtable Properties(JsonElement obj)
+    {
+        var h = new Hashtable();
+        foreach (var p in obj.EnumerateObject()) h[p.Name] = JsonValue(p.Value);
+        return h;
     }
 
     private static int IntProp(JsonElement e, string name) => e.TryGetProperty(name, out var v) ? v.GetInt32() : 0;

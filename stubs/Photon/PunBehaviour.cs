@@ -36,11 +36,6 @@ namespace Photon
             }
         }
 
-        internal static void ForgetAll()
-        {
-            lock (live) live.Clear();
-        }
-
         /// <summary>Calls the callback on each live behaviour; an exception is logged and the others still run.</summary>
         internal static void Deliver(Action<PunBehaviour> callback)
         {

@@ -96,6 +96,7 @@ public class DailyBonusTests
 			Assert.True((bool)host.Events("on_refresh_dailybonus_buttons")[0][0]);
 
 			UnityEngine.Purchasing.StoreStandIn.PayPurchases = true;
+			server.Commands.AcceptReceipts = true;
 			try {
 				host.Send("btn_spin_buy");
 				Assert.True(host.RunUntil(() => host.Events("on_do_totalwin").Count == 2, 3000));

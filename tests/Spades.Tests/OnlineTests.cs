@@ -30,13 +30,18 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void TableIsJoinedAndLeft()
+	public void TableIsJoinedWithThePlayersSeatedThereShownAndLeft()
 	{
 		var host = Lobby();
+		PhotonServerStandIn.AddRoom("waiting", new Hashtable { { "C0", 100 } });
+		PhotonServerStandIn.AddRemotePlayer("Ann", null, "waiting");
+		PhotonServerStandIn.AddRemotePlayer("Bob", null, "waiting");
 		Engine.RunSeconds(1);
 		host.Send("btn_play", new object[] { host.Controller.tables.GetItem("black_spades") });
 		Assert.True(host.RunUntil(() => host.ActiveName == "FillRoom"));
-		Assert.Equal(100, PhotonServerStandIn.ClientRoom.Properties["C0"]);
+		Assert.Equal("waiting", PhotonServerStandIn.ClientRoom.Name);
+		Assert.Equal(new[] { "Ann", "Bob" }, host.Controller.players.Skip(2).Select(p => p.Name));
+		Assert.Equal(new object[] { "Ann", "Bob" }, host.Events("_on_refresh_player_panel").Take(2).Select(e => e.Args[1]));
 		host.Send("mod_game_leave");
 		Assert.True(host.RunUntil(() => host.ActiveName == "OnlineLobby" && PhotonServerStandIn.ClientRoom == null));
 	}

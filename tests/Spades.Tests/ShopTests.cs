@@ -100,6 +100,7 @@ public class ShopTests
 			Assert.True(Wait(host, () => host.Events("on_refresh_lobby_player_info").Count > 1));
 			int before = Balance(host);
 			StoreStandIn.PayPurchases = true;
+			server.Commands.AcceptReceipts = true;
 			var view = OpenShop(host, new List<LogicEventArgs>());
 
 			view.OnItemClick(0);
@@ -117,6 +118,7 @@ public class ShopTests
 	public void ReceiptLeftFromAnEarlierRunIsSentAgainAndCredited()
 	{
 		WithServer(server => {
+			server.Commands.AcceptReceipts = true;
 			var host = new TestHost(null, () => {
 				server.State.AddPlayer(new ServerPlayer { Uid = MainSettings.UUID });
 				var saved = new ReceiptCollection();

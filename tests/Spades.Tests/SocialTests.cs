@@ -158,7 +158,7 @@ public class SocialTests : IDisposable
 		host.Send("btn_mail_action", new object[] { "confirm", listed[0] });
 		host.Send("btn_mail_action", new object[] { "accept", listed[1] });
 		Assert.True(Until(() => Sent(134) && Sent(150)));
-		Assert.Single(PhotonServerStandIn.Mails);
+		Assert.Empty(PhotonServerStandIn.Mails);
 	}
 
 	const string Friend = "{\"id\":7,\"username\":\"Ann\",\"avatar\":\"\",\"status\":1,\"balance1\":90000,\"acc\":\"fb7\",\"bonus\":true,\"new\":true}";
