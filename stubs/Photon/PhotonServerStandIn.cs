@@ -479,24 +479,53 @@ public static class PhotonServerStandIn
     }
 
     /// <summary>
-    /// The client's profile (username, avatar, exp, balance1, balance2) from the game's HTTP server's record of the uid it
-    /// connected with, asked with the "init" the client sends too; PlayerProfile when no such server answers.
+    /// The client's profile, in the shapes SelfPlayer.Refresh reads, from the game's HTTP server's record of the uid it
+    /// connected with: "init" (which the client sends too) answers its id, "player_info" that id's record; PlayerProfile
+    /// when no such server answers.
     /// </summary>
     private static Hashtable ClientProfile()
     {
         try
         {
-            string body = new JsonObject { ["jsonrpc"] = "2.0", ["method"] = "init", ["params"] = new JsonObject { ["cmd"] = "init", ["uid"] = ClientUserId }, ["id"] = 1 }.ToJsonString();
-            using var answer = Http.PostAsync(AccountServer, new StringContent(body, System.Text.Encoding.UTF8, "application/json")).Result;
-            var r = JsonNode.Parse(answer.Content.ReadAsStringAsync().Result)?["result"];
-            if ((string)r?["status"] == "OK")
-                return new Hashtable { { "username", (string)r["username"] }, { "avatar", (string)r["avatar"] }, { "exp", (int)r["exp"] }, { "balance1", (int)r["balance"] }, { "balance2", (int)r["balance2"] } };
+            var init = AccountCall("init", new JsonObject { ["uid"] = ClientUserId });
+            var p = (string)init?["status"] == "OK" ? AccountCall("player_info", new JsonObject { ["uid"] = ClientUserId, ["player_id"] = (int)init["id"] })?["player"] : null;
+            if (p != null)
+            {
+                var stats = Table(p["stats"]);
+                stats["last_games"] = p["stats"]["last_games"].AsArray().Select(b => (bool)b).ToArray();
+                return new Hashtable
+                {
+                    { "username", (string)p["username"] }, { "avatar", (string)p["avatar"] }, { "exp", (int)p["exp"] },
+                    { "balance1", (int)p["balance1"] }, { "balance2", (int)p["balance2"] }, { "stats", stats },
+                    { "rewards", new Hashtable { { "rings", Table(p["rewards"]["rings"]) }, { "cups", Table(p["rewards"]["cups"]) } } },
+                    { "gifts", p["gifts"].AsArray().Select(Table).ToArray() },
+                    { "collectionItems", p["collectionItems"].AsArray().Select(Table).ToArray() },
+                };
+            }
         }
         catch (Exception e)
         {
             Debug.Log("PhotonServerStandIn: no account at " + AccountServer + " (" + e.Message + "); the seed's profile is used.");
         }
         return PlayerProfile;
+    }
+
+    /// <summary>One JSON-RPC call to the game's HTTP server: its "result".</summary>
+    private static JsonNode AccountCall(string cmd, JsonObject parameters)
+    {
+        parameters["cmd"] = cmd;
+        string body = new JsonObject { ["jsonrpc"] = "2.0", ["method"] = cmd, ["params"] = parameters, ["id"] = 1 }.ToJsonString();
+        using var answer = Http.PostAsync(AccountServer, new StringContent(body, System.Text.Encoding.UTF8, "application/json")).Result;
+        return JsonNode.Parse(answer.Content.ReadAsStringAsync().Result)?["result"];
+    }
+
+    /// <summary>A JSON object's strings and numbers (as int) as a Hashtable; other values are left out.</summary>
+    private static Hashtable Table(JsonNode obj)
+    {
+        var h = new Hashtable();
+        foreach (var pair in obj.AsObject())
+            if (pair.Value is JsonValue v) h[pair.Key] = v.TryGetValue(out string s) ? s : (object)(int)v;
+        return h;
     }
 
     // ---- Helpers ----

@@ -8,9 +8,9 @@ using ru.evrevex.spades.models;
 
 public class OnlineTests
 {
-	static TestHost Lobby()
+	static TestHost Lobby(TestHost host = null)
 	{
-		var host = new TestHost();
+		host = host ?? new TestHost();
 		host.Screen.Replies["on_deck_generate"] = e => new object[] { "end_deck_generate" };
 		host.Screen.Replies["on_online_lobby_show"] = e => new object[] { "end_online_lobby_show" };
 		host.Send("btn_online_lobby");
@@ -32,18 +32,25 @@ public class OnlineTests
 	[Fact]
 	public void TableIsJoinedWithThePlayersSeatedThereShownAndLeft()
 	{
-		var host = Lobby();
-		PhotonServerStandIn.AddRoom("waiting", new Hashtable { { "C0", 100 } });
-		PhotonServerStandIn.AddRemotePlayer("Ann", null, "waiting");
-		PhotonServerStandIn.AddRemotePlayer("Bob", null, "waiting");
-		Engine.RunSeconds(1);
-		host.Send("btn_play", new object[] { host.Controller.tables.GetItem("black_spades") });
-		Assert.True(host.RunUntil(() => host.ActiveName == "FillRoom"));
-		Assert.Equal("waiting", PhotonServerStandIn.ClientRoom.Name);
-		Assert.Equal(new[] { "Ann", "Bob" }, host.Controller.players.Skip(2).Select(p => p.Name));
-		Assert.Equal(new object[] { "Ann", "Bob" }, host.Events("_on_refresh_player_panel").Take(2).Select(e => e.Args[1]));
-		host.Send("mod_game_leave");
-		Assert.True(host.RunUntil(() => host.ActiveName == "OnlineLobby" && PhotonServerStandIn.ClientRoom == null));
+		ApiTests.WithServer((host, server) => {
+			PhotonServerStandIn.AccountServer = server.Url;
+			server.State.ByUid(host.Controller.DeviceId).CollectionItems.Add(new GameServer.ServerCollectionItem { Id = "0_1", Count = 3, Progress = 4 });
+			Lobby(host);
+			PhotonServerStandIn.AddRoom("waiting", new Hashtable { { "C0", 100 } });
+			PhotonServerStandIn.AddRemotePlayer("Ann", null, "waiting");
+			PhotonServerStandIn.AddRemotePlayer("Bob", null, "waiting");
+			Engine.RunSeconds(1);
+			host.Send("btn_play", new object[] { host.Controller.tables.GetItem("black_spades") });
+			Assert.True(host.RunUntil(() => host.ActiveName == "FillRoom"));
+			Assert.Equal("waiting", PhotonServerStandIn.ClientRoom.Name);
+			Assert.Equal(new[] { "Ann", "Bob" }, host.Controller.players.Skip(2).Select(p => p.Name));
+			Assert.Equal(new object[] { "Ann", "Bob" }, host.Events("_on_refresh_player_panel").Take(2).Select(e => e.Args[1]));
+			// The server's record of the player reaches the player's widgets on entering the room.
+			var item = ((ItemCollectionsWidget)host.Controller.selfPlayer.Widgets[WidgetTypes.ITEM_COLLECTIONS]).collections[0].items[1];
+			Assert.Equal((3, 4), (item.count, item.currentValueProgress));
+			host.Send("mod_game_leave");
+			Assert.True(host.RunUntil(() => host.ActiveName == "OnlineLobby" && PhotonServerStandIn.ClientRoom == null));
+		});
 	}
 
 	static Hashtable Ev(params object[] kv)
