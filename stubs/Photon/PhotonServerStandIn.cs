@@ -408,7 +408,7 @@ public static class PhotonServerStandIn
         {
             case 130: // online lobby info: ok, balance1, balance2, exp, tables
             {
-                var profile = ClientProfile();
+                var profile = ClientProfile(false);
                 return new Hashtable
                 {
                     { (byte)0, true },
@@ -480,27 +480,30 @@ public static class PhotonServerStandIn
 
     /// <summary>
     /// The client's profile, in the shapes SelfPlayer.Refresh reads, from the game's HTTP server's record of the uid it
-    /// connected with: "init" (which the client sends too) answers its id, "player_info" that id's record; PlayerProfile
-    /// when no such server answers.
+    /// connected with: "init" (which the client sends too) answers username, avatar, exp, the balances and the id; with
+    /// the record, "player_info" of that id adds stats, rewards, gifts and collectionItems. PlayerProfile when no such
+    /// server answers.
     /// </summary>
-    private static Hashtable ClientProfile()
+    private static Hashtable ClientProfile(bool withRecord)
     {
         try
         {
-            var init = AccountCall("init", new JsonObject { ["uid"] = ClientUserId });
-            var p = (string)init?["status"] == "OK" ? AccountCall("player_info", new JsonObject { ["uid"] = ClientUserId, ["player_id"] = (int)init["id"] })?["player"] : null;
-            if (p != null)
+            var r = AccountCall("init", new JsonObject { ["uid"] = ClientUserId });
+            if ((string)r?["status"] == "OK")
             {
-                var stats = Table(p["stats"]);
-                stats["last_games"] = p["stats"]["last_games"].AsArray().Select(b => (bool)b).ToArray();
-                return new Hashtable
+                var profile = new Hashtable { { "username", (string)r["username"] }, { "avatar", (string)r["avatar"] }, { "exp", (int)r["exp"] }, { "balance1", (int)r["balance"] }, { "balance2", (int)r["balance2"] } };
+                var p = withRecord ? AccountCall("player_info", new JsonObject { ["uid"] = ClientUserId, ["player_id"] = (int)r["id"] })?["player"]?.Deserialize<JsonElement>() : null;
+                if (p is JsonElement record)
                 {
-                    { "username", (string)p["username"] }, { "avatar", (string)p["avatar"] }, { "exp", (int)p["exp"] },
-                    { "balance1", (int)p["balance1"] }, { "balance2", (int)p["balance2"] }, { "stats", stats },
-                    { "rewards", new Hashtable { { "rings", Table(p["rewards"]["rings"]) }, { "cups", Table(p["rewards"]["cups"]) } } },
-                    { "gifts", p["gifts"].AsArray().Select(Table).ToArray() },
-                    { "collectionItems", p["collectionItems"].AsArray().Select(Table).ToArray() },
-                };
+                    var stats = Properties(record.GetProperty("stats"));
+                    stats["last_games"] = record.GetProperty("stats").GetProperty("last_games").EnumerateArray().Select(b => b.GetBoolean()).ToArray();
+                    profile["stats"] = stats;
+                    var rewards = record.GetProperty("rewards");
+                    profile["rewards"] = new Hashtable { { "rings", Properties(rewards.GetProperty("rings")) }, { "cups", Properties(rewards.GetProperty("cups")) } };
+                    profile["gifts"] = record.GetProperty("gifts").EnumerateArray().Select(Properties).ToArray();
+                    profile["collectionItems"] = record.GetProperty("collectionItems").EnumerateArray().Select(Properties).ToArray();
+                }
+                return profile;
             }
         }
         catch (Exception e)
@@ -517,15 +520,6 @@ public static class PhotonServerStandIn
         string body = new JsonObject { ["jsonrpc"] = "2.0", ["method"] = cmd, ["params"] = parameters, ["id"] = 1 }.ToJsonString();
         using var answer = Http.PostAsync(AccountServer, new StringContent(body, System.Text.Encoding.UTF8, "application/json")).Result;
         return JsonNode.Parse(answer.Content.ReadAsStringAsync().Result)?["result"];
-    }
-
-    /// <summary>A JSON object's strings and numbers (as int) as a Hashtable; other values are left out.</summary>
-    private static Hashtable Table(JsonNode obj)
-    {
-        var h = new Hashtable();
-        foreach (var pair in obj.AsObject())
-            if (pair.Value is JsonValue v) h[pair.Key] = v.TryGetValue(out string s) ? s : (object)(int)v;
-        return h;
     }
 
     // ---- Helpers ----
@@ -591,7 +585,7 @@ public static class PhotonServerStandIn
         foreach (var p in view.players.Where(p => p != local))
             PunBehaviour_Deliver(b => b.OnPhotonPlayerPropertiesChanged(new object[] { p, p.customProperties.Copy() }));
 
-        var changes = ClientProfile().Copy();
+        var changes = ClientProfile(true).Copy();
         changes["state"] = state;
         Merge(actor.Properties, changes);
         local.MergeProperties(changes);
