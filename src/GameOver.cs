@@ -48,7 +48,7 @@ public class GameOver : SpadesUnityLogicAdvanced {
 			Controller.tables.currentGame.RequiredVictories,
 			-1});
 
-		ParentAdvanced.DoGlobalEvent(this,"on_show_game_over");
+		ParentAdvanced.DoGlobalEvent(this,"on_show_game_over", Controller.game.team1_score, Controller.game.team2_score);
 
 	}
 

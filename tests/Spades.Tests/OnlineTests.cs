@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using ExitGames.Client.Photon;
 using ru.evrevex.logic;
@@ -130,11 +131,23 @@ public class OnlineTests
 	public void GameOverShowsTheResultAndAchievementsThenLeaves()
 	{
 		var host = Dealt();
+		// The game-over view shows the two totals it is given.
+		Text[] Texts(int n) => Enumerable.Range(0, n).Select(i => new GameObject().AddComponent<Text>()).ToArray();
+		var view = new GameObject("GameOver").AddComponent<GameOverView>();
+		view.totalScoreText = Texts(2);
+		view.winnerHeaderText = Texts(2);
+		view.rewardCoinsText = view.playerNamesText = Texts(4);
+		view.textToChangePosition = view.winnerStickerPositions = new[] { new GameObject().transform as RectTransform, new GameObject().transform as RectTransform };
+		view.winnerStickerAnim = view.gameObject.AddComponent<Animation>();
+		view.timer = view.timerText = new GameObject();
+		view.gameObject.AddComponent<GameOverAssigner>();
 		host.Screen.Replies["on_show_game_over"] = e => new object[] { "end_show_game_over" };
 		host.Screen.Replies["on_show_achievement"] = e => new object[] { "end_show_achievement" };
 		PlayRound(host, 130);
 		PhotonServerStandIn.PushEvent(50, Ev((byte)0, "win", (byte)3, 200, (byte)4, 7, (byte)5, 40, (byte)6, 40, (byte)7, false, (byte)8, new string[0], (byte)9, 1, (byte)10, 240));
 		Assert.True(host.RunUntil(() => host.ActiveName == "GameOver"));
+		Assert.Equal(new[] { "TOTAL -60", "TOTAL 130" }, view.totalScoreText.Select(t => t.text));
+		Assert.Equal("WINNERS", view.winnerHeaderText[1].text);
 		Assert.True(host.RunUntil(() => host.Events("on_bottom_view_enable_buttons").Count > 0));
 		var shown = host.Events("on_show_achievement").Select(e => ((IAchievementItem)e.Args[0]).GetType().Name).ToList();
 		Assert.Equal(new[] { "LevelAchievementItem", "CurrentWinAchievementItem", "RewardAchievementItem", "XpAchievementItem", "RatingAchievementItem" }, shown);
