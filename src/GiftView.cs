@@ -143,8 +143,9 @@ public class GiftView : MonoBehaviour
     {
         t = Mathf.Clamp01(t);
         float x = from.x + (to.x - from.x) * t;
-        // Only x is interpolated and y is taken from the curve; z is always 0.
-        return new Vector3(x, GetY(x), 0);
+        // Only x is interpolated and y is taken from the curve; z is always 0. Start and end on
+        // one vertical line have no such curve, so y then goes straight from start to end.
+        return new Vector3(x, from.x == to.x ? from.y + (to.y - from.y) * t : GetY(x), 0);
     }
 
     float GetY(float x)
@@ -161,7 +162,8 @@ public class GiftView : MonoBehaviour
         float y2 = 0;
         float x3 = endPosition.x;
         float y3 = endPosition.y;
-        // When start and end x are equal, x2 - x1 is 0 and the coefficients divide by zero.
+        // When start and end x are equal, x2 - x1 is 0 and the coefficients divide by zero;
+        // ParabolaLerp then does not use them.
         a = (y3 - ((x3 * (y2 - y1) + x2 * y1 - x1 * y2) / (x2 - x1))) / (x3 * (x3 - x1 - x2) + x1 * x2);
         b = (y2 - y1) / (x2 - x1) - a * (x1 + x2);
         c = (x2 * y1 - x1 * y2) / (x2 - x1) + a * x1 * x2;

@@ -59,6 +59,19 @@ public class ViewsTests
 	}
 
 	[Fact]
+	public void GiftFliesToASeatStraightAboveItsStart()
+	{
+		new TestHost();
+		var go = new GameObject("Gift");
+		var gift = go.AddComponent<GiftView>();
+		gift.image = go.AddComponent<Image>();
+		gift.rectTransform = (RectTransform)go.transform;
+		gift.Show(new Vector3(0, -400, 0), new Vector3(0, 300, 0), null);
+		Engine.RunSeconds(3.5f);
+		Assert.Equal(new Vector3(0, 300, 0), gift.rectTransform.localPosition);
+	}
+
+	[Fact]
 	public void ReadyDailyBonusButtonOpensTheDailyBonus()
 	{
 		var host = new TestHost();
