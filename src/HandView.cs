@@ -311,6 +311,7 @@ public class HandView : GameComponentBase, IGameComponent
                     // Matched by object name, which holds the card id.
                     if (activeCards.IndexOf(card.name) == -1)
                     {
+                        card.isActivated = false;
                         card.SetColor(new Color(0.8f, 0.8f, 0.8f));
                     }
                 }

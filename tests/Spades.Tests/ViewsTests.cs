@@ -59,6 +59,32 @@ public class ViewsTests
 	}
 
 	[Fact]
+	public void GreyedCardOfTheHandIsNotPlayed()
+	{
+		var host = new TestHost();
+		var hand = new GameObject("Hand").AddComponent<HandView>();
+		hand.gameObject.AddComponent<HandAssigner>();
+		hand.cardPrefab = Card("CardPrefab").gameObject;
+		hand.cardContainer = new GameObject("Container");
+		hand.cardEdgeLeftPosition = hand.cardSelectedPosition = new GameObject("Edge").transform;
+		var played = new List<object>();
+		hand.OnResult += (s, e) => played.Add(e.Args[0]);
+		Engine.RunFrames(20);
+		var cards = hand.cardContainer.GetComponentsInChildren<CardView>();
+		cards[0].name = "2c";
+		cards[1].name = "3c";
+
+		// Only 3c may be played: a touch raises a card, a second touch plays it.
+		host.Controller.DoGlobalEvent(this, "on_set_active_cards_in_hand", true, new List<string> { "3c" });
+		cards[0].CardTouch();
+		cards[0].CardTouch();
+		cards[0].CardSwipe();
+		cards[1].CardTouch();
+		cards[1].CardTouch();
+		Assert.Equal(new object[] { cards[1] }, played);
+	}
+
+	[Fact]
 	public void GiftFliesToASeatStraightAboveItsStart()
 	{
 		new TestHost();
