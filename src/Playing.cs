@@ -354,7 +354,7 @@ public class Playing : SpadesUnityLogicAdvanced
 
                     DoGlobalEvent(this, "on_set_active_cards_in_hand", false);
 
-                    DoGlobalEvent(this, "on_refresh_angle", Controller.hands[Controller.playLogicContainer.currentIndex]);
+                    DoGlobalEvent(this, "on_refresh_angle", Controller.hands[4]);
                 }
                 break;
 

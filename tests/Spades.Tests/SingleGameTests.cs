@@ -85,5 +85,8 @@ public class SingleGameTests
 		Assert.Equal(refused, (string)host.Events("on_set_player_card_to_hand")[0].Args[1]);
 		Assert.Contains(refused, host.Controller.hands[4]);
 		Assert.Equal(4, host.Controller.playLogicContainer.currentIndex);
+		// Once seat 4 plays a legal card, its own hand is fanned again.
+		host.Send(Select(((List<string>)host.Events("on_set_active_cards_in_hand")[0].Args[1])[0]));
+		Assert.Same(host.Controller.hands[4], host.Events("on_refresh_angle")[0].Args[0]);
 	}
 }
