@@ -71,6 +71,8 @@ public class PlayerBidPanelView : MonoBehaviour {
 				bidView.RefreshBid(TextManager.GetString("READY"), "ready_off");
 				levelObj.SetActive(false);
                 SetDefaultGifts (true);
+				// The default gift shows on an empty seat, but no gift can be sent to it.
+				giftButton.interactable = false;
 				break;
 			case "ready_off":
 				panelBkgImage.sprite = panelBkgSprites[1];
