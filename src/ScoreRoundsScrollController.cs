@@ -72,8 +72,8 @@ public class ScoreRoundsScrollController : GameComponentBase,
 
         mainButton.interactable = false;
         isGameOver = false;
-        // Started before SetData, but the coroutine waits one second first, so currentItem already
-        // points at the last round when it reads it.
+        // Started before SetData, but the coroutine waits one second first, so Count already
+        // holds the number of rounds when it reads it.
         StartCoroutine(ShowGameOver((bool)args[1], (int)args[2], (int)args[3]));
 
         SetData(scoreRoundInfoList.Count);
@@ -109,11 +109,11 @@ public class ScoreRoundsScrollController : GameComponentBase,
         this.isGameOver = isGameOver;
         if (this.isGameOver)
         {
-            goldFrameImage.transform.SetParent(_views[mas[currentItem]].transform, false);
-            teamWinnerText[0].transform.SetParent(_views[mas[currentItem]].transform, false);
-            teamWinnerText[1].transform.SetParent(_views[mas[currentItem]].transform, false);
-            teamTotalScoreBg[0].transform.SetParent(_views[mas[currentItem]].transform, false);
-            teamTotalScoreBg[1].transform.SetParent(_views[mas[currentItem]].transform, false);
+            goldFrameImage.transform.SetParent(_views[mas[Count - 1]].transform, false);
+            teamWinnerText[0].transform.SetParent(_views[mas[Count - 1]].transform, false);
+            teamWinnerText[1].transform.SetParent(_views[mas[Count - 1]].transform, false);
+            teamTotalScoreBg[0].transform.SetParent(_views[mas[Count - 1]].transform, false);
+            teamTotalScoreBg[1].transform.SetParent(_views[mas[Count - 1]].transform, false);
 
             teamWinnerText[0].enabled = true;
             teamWinnerText[1].enabled = true;
