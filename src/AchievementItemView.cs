@@ -45,7 +45,6 @@ public class AchievementItemView : MonoBehaviour
 				iconImage.enabled = true;
 				iconImage.sprite = iconSprites [0];
                 headerItemText.text = TextManager.GetString("achievement " + titleItem);
-			    // The xp case below also appends "$" to its value.
 			    resultText.text = (int)args[0] + "$";
 				bkgFake [0].enabled = false;
 				bkgFake [1].enabled = false;
@@ -59,7 +58,7 @@ public class AchievementItemView : MonoBehaviour
 				iconImage.enabled = true;
 				iconImage.sprite = iconSprites [1];
 				headerItemText.text = TextManager.GetString("achievement " + titleItem);
-				resultText.text = (int)args[0] + "$";
+				resultText.text = ((int)args[0]).ToString();
 				bkgFake [0].enabled = false;
 				bkgFake [1].enabled = false;
 			}
