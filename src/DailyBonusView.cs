@@ -30,7 +30,7 @@ public class DailyBonusView : GameComponentBase, IGameComponent {
         Localization();
     }
     
-    public void Show (params object[] args) {
+    public override void Show (params object[] args) {
 
         // As elsewhere, arguments arrive wrapped inside args[0]; args[0] here is the streak day
         // passed to the row.
@@ -54,7 +54,7 @@ public class DailyBonusView : GameComponentBase, IGameComponent {
 
     }
 
-    public void Hide (params object[] args) {
+    public override void Hide (params object[] args) {
         
         animation.Play("DailyBonusAnim_HIDE");
         megaBonusAnimation.Play("GamePanelHide");

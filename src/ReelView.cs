@@ -147,7 +147,9 @@ public class ReelView : MonoBehaviour {
     }
 
     public void Spin() {
-        if (moving == false) {
+        // A spin waiting for its first move is not started a second time.
+        if (moving == false && state == ReelState.IDLE) {
+            state = ReelState.START_UP;
             StartCoroutine(StartSpin_UP());
         }
     }

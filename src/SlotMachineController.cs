@@ -129,7 +129,7 @@ public class SlotMachineController : GameComponentBase, IGameComponent
     /// args wraps [0] win coins, which must be 0 or a key of dict, and [1] the multiplier; the
     /// multiplier badge shows only above 1.
     /// </summary>
-    public void Show(params object[] args)
+    public override void Show(params object[] args)
     {
         args = args[0] as object[];
         currentWinCoins = (int)args[0];
@@ -158,7 +158,7 @@ public class SlotMachineController : GameComponentBase, IGameComponent
         reels[2].InitIdle(GetSymbols(SetSpecialSymbol(thirdReelSymbols, currentWinCoins, ref startSymbols[2])));
     }
 
-    public void Hide(params object[] args)
+    public override void Hide(params object[] args)
     {
         totalWinText.text = string.Empty;
         totalWinCoins = 0;
@@ -219,14 +219,17 @@ public class SlotMachineController : GameComponentBase, IGameComponent
     }
 
     /// <summary>
-    /// Writes into the shared per-reel list, so changes persist between calls. A win puts a symbol
-    /// of the matching rank second from the end of the strip, which is where the spin stops.
+    /// Works on a copy of the per-reel list, so a loss stops on the strip's own symbol. A win puts
+    /// a symbol of the matching rank second from the end of the strip, which is where the spin
+    /// stops.
     /// </summary>
     List<string> SetSpecialSymbol(List<string> _symbols, int dictKey, ref string startSpecSymbol)
     {
+        _symbols = new List<string>(_symbols);
         _symbols[1] = startSpecSymbol;
         if (dictKey == 0)
         {
+            startSpecSymbol = _symbols[_symbols.Count - 2];
             return _symbols;
         }
         // Throws KeyNotFoundException for a win not in 100, 200, 500 or 1000.

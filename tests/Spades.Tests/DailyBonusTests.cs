@@ -41,6 +41,11 @@ public class DailyBonusTests
 			host.Send("btn_leave_db");
 			Assert.Equal("Lobby", host.ActiveName);
 			Assert.Equal(GameState.StartBalance + reward, ApiTests.Coins(host));
+
+			// A losing spin after a win does not stop on three symbols of one rank.
+			slot.Show(new object[] { new object[] { 100, 1 } });
+			slot.Show(new object[] { new object[] { 0, 1 } });
+			Assert.NotEqual(1, slot.reels.Select(r => r.symbols[r.symbols.Count - 2].name.Split('_')[0]).Distinct().Count());
 		});
 	}
 
