@@ -16,15 +16,16 @@ public class LeaderboardComponentView : GameComponentBase, IGameComponent
 	
 	public override event DLogicEvent OnResult;
 	
-	public void Show(params object[] args)
+	public override void Show(params object[] args)
 	{
+		Hide();
 		StartCoroutine(ShowViews());
 	}
 	
 	private IEnumerator ShowViews()
 	{
-		// Items are created 0.3 seconds after showing; any items created earlier by Init remain as
-		// well.
+		// Items are created 0.3 seconds after showing; Show first removes any items created
+		// earlier by Init, so each record gets one row.
 		yield return new WaitForSeconds(0.3f);
 		
 		for(int i = 0; i < collection.Count; i++)
@@ -33,8 +34,10 @@ public class LeaderboardComponentView : GameComponentBase, IGameComponent
 		}
 	}
 	
-	public void Hide(params object[] args)
+	public override void Hide(params object[] args)
 	{
+		// A show still waiting to create its items is stopped.
+		StopAllCoroutines();
 		// Every view is destroyed and removed from the list so that it stops receiving avatar
 		// callbacks.
 		while(views.Count > 0)

@@ -58,6 +58,14 @@ public class ApiTests
 			host.Send("btn_week_leaderboard");
 			Assert.True(host.RunUntil(() => host.Events("on_leaderboard_leaders_show").Count == 1, 300));
 			Assert.Equal("SpadeQueen", host.Controller.topLeaderboard[0].Nickname);
+
+			// Under the friends tab the weekly board asked is the friends' one.
+			Engine.RunSeconds(1.1f);
+			host.Send("btn_friends_leaderboard");
+			Assert.True(host.RunUntil(() => host.Events("on_leaderboard_leaders_show").Count == 2, 300));
+			Engine.RunSeconds(1.1f);
+			host.Send("btn_week_leaderboard");
+			Assert.Equal(1, ((System.Collections.Generic.Dictionary<string, object>)host.Events("on_afapi_request").Last()[1])["friends"]);
 		});
 	}
 

@@ -80,4 +80,25 @@ public class ViewsTests
 		indicator.OnGetBonusClick();
 		Assert.Equal("DailyBonus", host.ActiveName);
 	}
+
+	[Fact]
+	public void LeaderboardShowsEachRowOnce()
+	{
+		new TestHost();
+		var row = new GameObject("Row").AddComponent<LeaderboardScoreItemView>();
+		row.place = row.name = row.score = row.level = row.gameObject.AddComponent<Text>();
+		row.flags = new[] { row.gameObject.AddComponent<Image>(), row.gameObject.AddComponent<Image>() };
+		row.bigFlagSprites = row.smallFlagSprites = new Sprite[2];
+		var board = new GameObject("Board").AddComponent<LeaderboardComponentView>();
+		board.itemPrefab = row.gameObject;
+		board.content = new GameObject("Content");
+		var rows = new LeaderboardItemCollection();
+		rows.Add(new LeaderboardItemModel(1, 1, 900, "Ann", "", 10, false));
+		rows.Add(new LeaderboardItemModel(2, 2, 800, "Bob", "", 10, true));
+
+		board.Do("Init", new object[] { rows });
+		board.Do("Show");
+		Engine.RunSeconds(0.5f);
+		Assert.Equal(2, board.content.transform.childCount);
+	}
 }

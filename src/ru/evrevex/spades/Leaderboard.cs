@@ -88,6 +88,8 @@ namespace ru.evrevex.spades{
                     }
                     this.oldTopIndexButton = this.currentTopIndexButton;
                     this.currentTopIndexButton = 0;
+                    this.oldBottomIndexButtom = this.currentBottomIndexBottom;
+                    this.currentBottomIndexBottom = 2;
                     this.ParentAdvanced.DoGlobalEvent(this, "on_refresh_leaderboard_buttons", "top", 0);
                     // Switching the top row resets the bottom row to lifetime, since both main and
                     // friends use the "around" request.
@@ -100,6 +102,8 @@ namespace ru.evrevex.spades{
                     }
                     this.oldTopIndexButton = this.currentTopIndexButton;
                     this.currentTopIndexButton = 1;
+                    this.oldBottomIndexButtom = this.currentBottomIndexBottom;
+                    this.currentBottomIndexBottom = 2;
                     this.ParentAdvanced.DoGlobalEvent(this, "on_refresh_leaderboard_buttons", "top", 1);
                     this.ParentAdvanced.DoGlobalEvent(this, "on_refresh_leaderboard_buttons", "bottom", 2);
                     // friends = 1 asks the server for the friends-only ranking.
@@ -109,28 +113,31 @@ namespace ru.evrevex.spades{
                     if (!this.refreshViews) {
                         return;
                     }
+                    this.oldTopIndexButton = this.currentTopIndexButton;
                     this.oldBottomIndexButtom = this.currentBottomIndexBottom;
                     this.currentBottomIndexBottom = 0;
                     this.ParentAdvanced.DoGlobalEvent(this, "on_refresh_leaderboard_buttons", "bottom", 0);
-                    this.RequestLeaderboard("weekly");
+                    this.RequestLeaderboard("weekly", this.currentTopIndexButton);
                     break;
                 case "btn_month_leaderboard":
                     if (!this.refreshViews) {
                         return;
                     }
+                    this.oldTopIndexButton = this.currentTopIndexButton;
                     this.oldBottomIndexButtom = this.currentBottomIndexBottom;
                     this.currentBottomIndexBottom = 1;
                     this.ParentAdvanced.DoGlobalEvent(this, "on_refresh_leaderboard_buttons", "bottom", 1);
-                    this.RequestLeaderboard("monthly");
+                    this.RequestLeaderboard("monthly", this.currentTopIndexButton);
                     break;
                 case "btn_lifetime_leaderboard":
                     if (!this.refreshViews) {
                         return;
                     }
+                    this.oldTopIndexButton = this.currentTopIndexButton;
                     this.oldBottomIndexButtom = this.currentBottomIndexBottom;
                     this.currentBottomIndexBottom = 2;
                     this.ParentAdvanced.DoGlobalEvent(this, "on_refresh_leaderboard_buttons", "bottom", 2);
-                    this.RequestLeaderboard("around");
+                    this.RequestLeaderboard("around", this.currentTopIndexButton);
                     break;
                 case "btn_friends":
                     this.Controller.SetActiveLogic("Lobby", "Friends");
