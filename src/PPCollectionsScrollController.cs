@@ -36,13 +36,16 @@ public class PPCollectionsScrollController : MonoBehaviour
         {
             // Offset so the first swap happens only after about one item has scrolled past.
             _y = _content.anchoredPosition.y - ItemHeight + 300;
-            if (_y < 250)   // стоим на месте ничего не делаем
-                return;
+            if (_y < 250)   // at the top the first row is in place
+                _y = 250;
 
             int cur_ind = Mathf.FloorToInt(_y / ItemHeight);
 
             if (_oldInd == cur_ind)
                 return;
+            // A flick past several rows in one frame moves one row at a time; Update is called
+            // again below until the pool reaches the row shown.
+            cur_ind = cur_ind > _oldInd ? _oldInd + 1 : _oldInd - 1;
 
             if (cur_ind > _oldInd)
             {
@@ -80,6 +83,7 @@ public class PPCollectionsScrollController : MonoBehaviour
                     _views[viewInd].ShowCollectionData(cur_ind, collections[cur_ind]);
             }
             _oldInd = cur_ind;
+            Update();
         }
     }
 

@@ -48,6 +48,7 @@ public class PPRewardsView : PlayerProfileComponentBase, IGameComponent
             return;
         }
         currentTabIndex = (int) args[0];
+        switchController.SetActiveTab(currentTabIndex);
         switch ((int) args[0])
         {
             case 0:
@@ -108,21 +109,24 @@ public class PPRewardsView : PlayerProfileComponentBase, IGameComponent
             }
         }
 
+        // The cups tab (1) shows the cup of the item, the rings tab its ring.
+        IWidget widget = currentTabIndex == 1 ? rewardsCupWidget : rewardsRingWidget;
+        string kind = currentTabIndex == 1 ? "CUP" : "RING";
         Debug.Log(items[index].title);
-        nameText.text = items[index].title + " RING";
+        nameText.text = items[index].title + " " + kind;
         infoText.text = TextManager.GetString("PLAY") + " \"" +
-            items[index].title + "\" " + TextManager.GetString("TABLE TO GET THIS RING!");
+            items[index].title + "\" " + TextManager.GetString("TABLE TO GET THIS " + kind + "!");
 
         //обновляем состояние карточек с количеством начиляемого золота
-        List<string> widgetKeys = ((RewardsWidget) rewardsRingWidget).rewards.Keys.ToList();
+        List<string> widgetKeys = ((RewardsWidget) widget).rewards.Keys.ToList();
         string key = widgetKeys[index];
 
         for (int i = 0; i < rewardViews.Length; i++)
         {
-            if (i < ((RewardsWidget) rewardsRingWidget).rewards[key].rewards.Length)
+            if (i < ((RewardsWidget) widget).rewards[key].rewards.Length)
             {
                 rewardViews[i].gameObject.SetActive(true);
-                rewardViews[i].SetReward(((RewardsWidget) rewardsRingWidget).rewards[key].rewards[i]);
+                rewardViews[i].SetReward(((RewardsWidget) widget).rewards[key].rewards[i]);
             }
             else
             {
@@ -142,6 +146,8 @@ public class PPRewardsView : PlayerProfileComponentBase, IGameComponent
         rewardsCupWidget = (IWidget)args[1];
         // Starts on the ring list with the first ring selected, so at least one ring reward is
         // expected.
+        currentTabIndex = 0;
+        switchController.SetActiveTab(0);
         Refresh(rewardsRingWidget);
         HandleOnRingClick(new object[] { 0 });
     }

@@ -52,9 +52,9 @@ public class SendGiftsWidget : Widget
 		items.Add (new SendGiftItem("0_2", "Donut", 0, GiftCategories.FOOD, "25_c", -1));
 		items.Add (new SendGiftItem("0_3", "Ice cream", 0, GiftCategories.FOOD, "50_c", -1));
 		items.Add (new SendGiftItem("0_4", "Cake", 0, GiftCategories.FOOD, "100_c", -1));
-		items.Add (new SendGiftItem("0_5", "Strawberry", 0, GiftCategories.FOOD, "100_с", -1));
-		items.Add (new SendGiftItem("0_6", "Hamburger", 0, GiftCategories.FOOD, "100_с", -1));
-		items.Add (new SendGiftItem("0_8", "French fries", 0, GiftCategories.FOOD, "100_с", -1));
+		items.Add (new SendGiftItem("0_5", "Strawberry", 0, GiftCategories.FOOD, "100_c", -1));
+		items.Add (new SendGiftItem("0_6", "Hamburger", 0, GiftCategories.FOOD, "100_c", -1));
+		items.Add (new SendGiftItem("0_8", "French fries", 0, GiftCategories.FOOD, "100_c", -1));
 		items.Add (new SendGiftItem("0_7", "Steak", 0, GiftCategories.FOOD, "500_c", -1));
 
 		//drinks
@@ -64,8 +64,8 @@ public class SendGiftsWidget : Widget
 		items.Add (new SendGiftItem("1_9", "Energy drink", 0, GiftCategories.DRINKS, "200_c", -1));
 		items.Add (new SendGiftItem("1_3", "Milk", 0, GiftCategories.DRINKS, "250_c", -1));
 		items.Add (new SendGiftItem("1_4", "Beer", 0, GiftCategories.DRINKS, "300_c", -1));
-		items.Add (new SendGiftItem("1_5", "Whiskey", 0, GiftCategories.DRINKS, "500_с", -1));
-		items.Add (new SendGiftItem("1_6", "Champagne", 1, GiftCategories.DRINKS, "1000_с", -1));
+		items.Add (new SendGiftItem("1_5", "Whiskey", 0, GiftCategories.DRINKS, "500_c", -1));
+		items.Add (new SendGiftItem("1_6", "Champagne", 1, GiftCategories.DRINKS, "1000_c", -1));
 		items.Add (new SendGiftItem("1_7", "Cognac", 1, GiftCategories.DRINKS, "1000_c", -1));
 		items.Add (new SendGiftItem("1_8", "Calvados", 2, GiftCategories.DRINKS, "2500_c", -1));
 

@@ -22,11 +22,11 @@ public class XpBarView : MonoBehaviour {
         {
             xpInfo.text = currentXp + "/" + needXp;
 
-            // Both strings must parse as numbers. The bar shows the remaining part: 30/120 gives
-            // fill 0.75.
+            // Both strings must parse as numbers. The bar shows the part gained: 30/120 gives
+            // fill 0.25.
             float globalFillAmount = float.Parse(currentXp) / float.Parse(needXp);
 
-            xpBarSpr.fillAmount = 1f - globalFillAmount;
+            xpBarSpr.fillAmount = globalFillAmount;
         }
     }
 }

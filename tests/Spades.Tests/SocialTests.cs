@@ -230,6 +230,8 @@ public class SocialTests : IDisposable
 		Assert.Equal(6, ((List<IWidget>)main.Args[2]).Count);
 		foreach (string e in new[] { "on_set_statistics_widgets", "on_set_send_gifts_widgets", "on_set_collections_widgets", "on_set_rewards_widgets" })
 			Assert.Single(host.Events(e));
+		// Every gift is priced in a currency that its view knows.
+		Assert.All(((SendGiftsWidget)host.Events("on_set_send_gifts_widgets")[0][0]).items, i => Assert.Matches("_[cd]$", i.cost));
 		host.Send("mod_show_self_player_profile_collections");
 		Assert.Contains(host.Events("on_show_player_profile"), e => e.Args.Length == 1 && (string)e.Args[0] == "collections");
 	}

@@ -101,4 +101,89 @@ public class ViewsTests
 		Engine.RunSeconds(0.5f);
 		Assert.Equal(2, board.content.transform.childCount);
 	}
+
+	[Fact]
+	public void CollectionsListFollowsAFlickOfSeveralRows()
+	{
+		new TestHost();
+		var scroll = new GameObject("Scroll").AddComponent<PPCollectionsScrollController>();
+		scroll._content = new GameObject("Content").AddComponent<RectTransform>();
+		scroll._views = Enumerable.Range(0, 4).Select(i => {
+			var view = new GameObject("View").AddComponent<ItemCollectionView>();
+			view.gameObject.AddComponent<RectTransform>();
+			view.titleCollection = new GameObject("Title").AddComponent<Text>();
+			view.lockedText = view.rewardText = view.gameObject.AddComponent<Text>();
+			view.lockedImage = view.gameObject.AddComponent<Image>();
+			view.items = new CollectItemView[0];
+			view.rewardViews = new ItemCollectionRewardView[0];
+			return view;
+		}).ToArray();
+		Engine.RunFrames(1);
+		scroll.SetCollections(Enumerable.Range(0, 10).Select(i => new ItemCollection("c" + i, new string[0], true, false, false, 0, new List<CollectItem>())).ToList());
+		scroll.scrollIsActive = true;
+
+		// Each pooled view shows one of the rows in sight, down three rows and back to the top.
+		foreach (var (y, shown) in new[] { (1000f, "c3 c4 c5 c6"), (0f, "c0 c1 c2 c3") }) {
+			scroll._content.anchoredPosition = new Vector2(0, y);
+			Engine.RunFrames(1);
+			Assert.Equal(shown, string.Join(" ", scroll._views.Select(v => v.titleCollection.text).OrderBy(t => t)));
+		}
+	}
+
+	[Fact]
+	public void ProfileShowsTheCupsUnderTheCupsTabAndTheXpGained()
+	{
+		new TestHost();
+		System.Func<Text> text = () => new GameObject("Text").AddComponent<Text>();
+		System.Func<Image> image = () => new GameObject("Image").AddComponent<Image>();
+		var view = new GameObject("Rewards").AddComponent<PPRewardsView>();
+		view.nameText = text();
+		view.infoText = text();
+		view.switchController = new GameObject("Tabs").AddComponent<PPSwitchTabController>();
+		view.switchController.countTabs = 2;
+		view.switchController.tabs = Enumerable.Range(0, 2).Select(i => {
+			var tab = new GameObject("Tab").AddComponent<ru.evrevex.spades.SwitchTabItemView>();
+			tab.indexTab = i;
+			tab.activeTabStateObjects = new GameObject("On");
+			tab.inactiveTabStateObjects = new GameObject("Off");
+			return tab;
+		}).ToArray();
+		var rings = new RewardsWidget("REWARD_RINGS", false);
+		var cups = new RewardsWidget("REWARD_CUPS", false);
+		cups.rewards["black_spades"].rewards = new[] { "7_d" };
+		view.ringAndCupFactory = new GameObject("Factory").AddComponent<RingAndCupFactory>();
+		view.ringAndCupFactory.sprites = rings.rewards.Keys.SelectMany(k => new[] { new Sprite { name = "ring_" + k }, new Sprite { name = "cup_" + k } }).ToArray();
+		view.items = Enumerable.Range(0, 7).Select(i => {
+			var item = new GameObject("Ring").AddComponent<RewardRingItemView>();
+			item.indexRing = i;
+			item.ringImage = item.striker = item.frame = image();
+			item.countRings = text();
+			return item;
+		}).ToArray();
+		view.rewardViews = Enumerable.Range(0, 2).Select(i => {
+			var reward = new GameObject("Reward").AddComponent<ItemCollectionRewardView>();
+			reward.rewardImage = image();
+			reward.rewardText = text();
+			reward.rewardSprites = new Sprite[5];
+			return reward;
+		}).ToArray();
+		Engine.RunFrames(2);
+		object[] widgets = { new object[] { rings, cups } };
+
+		view.SetWidgets(widgets);
+		view.switchController.tabs[1].OnClick();
+		view.items[0].OnClick();
+		Assert.Equal("7", view.rewardViews[0].rewardText.text);
+		Assert.EndsWith("CUP", view.nameText.text);
+		// The next profile opens on the rings, and its cups tab then shows the cups.
+		view.SetWidgets(widgets);
+		view.switchController.tabs[1].OnClick();
+		Assert.Equal("cup_black_spades", view.items[0].ringImage.sprite.name);
+
+		var xp = new GameObject("Xp").AddComponent<XpBarView>();
+		xp.currentLvl = xp.xpInfo = text();
+		xp.xpBarSpr = image();
+		xp.ShowXp("2", "30", "120");
+		Assert.Equal(0.25f, xp.xpBarSpr.fillAmount);
+	}
 }
