@@ -25,6 +25,7 @@ public class HelpController : GameComponentBase
 
     private List<IGameComponent>         views;
     private HelpCollection               collection;
+    private CategoryTypes                shownCategory;
 
     // Use this for initialization
     void Start ()
@@ -47,6 +48,7 @@ public class HelpController : GameComponentBase
         // The category comes boxed as an int and is cast to int before the enum cast; a boxed enum
         // value would fail to unbox here.
         CategoryTypes category = (CategoryTypes)(int)args[1];
+        shownCategory = category;
 
         // With isShow set, only existing views are re-parented; nothing new is created.
         if (isShow)
@@ -157,6 +159,9 @@ public class HelpController : GameComponentBase
 
         var view = go.GetComponent<IGameComponent>();
         view.Do("Init", item);
+        // An entry still generated for a category no longer shown is hidden with the others.
+        if (item.Category != shownCategory)
+            view.Hide(contentToHide.transform);
 
         views.Add(view);
     }

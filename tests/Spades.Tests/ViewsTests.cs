@@ -186,4 +186,32 @@ public class ViewsTests
 		xp.ShowXp("2", "30", "120");
 		Assert.Equal(0.25f, xp.xpBarSpr.fillAmount);
 	}
+
+	/// <summary>A help entry that keeps its model.</summary>
+	class HelpEntry : HelpView
+	{
+		public override void Do(params object[] args) { if ((string)args[0] == "Init") model = (IHelp)args[1]; }
+	}
+
+	[Fact]
+	public void HelpPageShowsOnlyTheCategoryChosenWhileEntriesAreMade()
+	{
+		var host = new TestHost();
+		var entry = new GameObject("Entry").AddComponent<HelpEntry>();
+		entry.rectTransform = entry.gameObject.AddComponent<RectTransform>();
+		var help = new GameObject("Help").AddComponent<HelpController>();
+		help.headerPrefab = help.textPrefab = help.simpleTextPrefab = help.markerTextPrefab = entry.gameObject;
+		help.rewardPrefab = help.tablePrefab = help.bottomPrefab = help.spacingPrefab = entry.gameObject;
+		help.content = new GameObject("Content");
+		help.contentToHide = new GameObject("Hidden");
+		help.gameObject.AddComponent<HelpAssigner>();
+		Engine.RunFrames(1);
+
+		host.Send("btn_show_page", new object[] { 3 });
+		host.Send("btn_game_currency");
+		Engine.RunFrames(100);
+		var currency = new HelpCollection();
+		currency.AddGameCurrency();
+		Assert.Equal(currency.items.Count, help.content.transform.childCount);
+	}
 }
