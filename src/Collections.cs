@@ -156,7 +156,7 @@ public class Collections : SpadesUnityLogicAdvanced {
                 Debug.Log((bool)args[0]);
                 foreach (IMFGModel model in collectionsMail.Models) {
                     // Claimed mail is marked read by id; the first match stops the search.
-                    if (model.Id == (int)args[1]) {
+                    if ((bool)args[0] && model.Id == (int)args[1]) {
                         model.NotRead = false;
                         break;
                     }
