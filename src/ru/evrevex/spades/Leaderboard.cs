@@ -214,7 +214,7 @@ namespace ru.evrevex.spades{
                             }
                             // Only the "around" result is saved, so the cached view on the next
                             // entry is always the all-time one.
-                            if ((string)data["cmd"] == "around") {
+                            if ((string)data["cmd"] == "around" && this.currentTopIndexButton == 0) {
                                 this.Controller.SaveLeaderboard();
                             }
                             // Starts the one-second cooldown before the next request can be made.
