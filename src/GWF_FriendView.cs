@@ -57,6 +57,7 @@ public class GWF_FriendView : MonoBehaviour
 
     public void Destroy()
     {
+        model.OnRefreshed -= Model_OnRefreshed;
         DestroyObject(gameObject);
     }
 

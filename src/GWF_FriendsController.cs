@@ -50,6 +50,9 @@ public class GWF_FriendsController : GameComponentBase, IGameComponent
     List<GWF_FriendModel> models;
     public override void Show(params object[] args)
     {
+        // Views of an earlier Show are removed first, so the list holds only this Show's views.
+        Hide();
+
         // Arguments arrive nested: args[0] is itself an object array whose first element is the
         // friend model list.
         args = args[0] as object[];
@@ -61,14 +64,14 @@ public class GWF_FriendsController : GameComponentBase, IGameComponent
 
 
 
-        // Show after an earlier Show with no Hide appends new views to the existing list.
         FriendsGenerate();
     }
 
     public override void Hide(params object[] args)
     {
-        // Handlers are removed before each view is destroyed so later clicks or transitions do not
-        // reach this controller.
+        // The generation stops, and handlers are removed before each view is destroyed so later
+        // clicks or transitions do not reach this controller.
+        StopAllCoroutines();
         if (friends != null)
         {
             while (friends.Count > 0)
@@ -95,8 +98,8 @@ public class GWF_FriendsController : GameComponentBase, IGameComponent
         if (friends == null)
             friends = new List<GWF_FriendView>();
 
-        // Resets the counter so indexes into models and friends line up with a freshly emptied
-        // list, which holds only if Hide ran first.
+        // Resets the counter so indexes into models and friends line up with the list that Show
+        // emptied.
         currentCount = 0;
 
         StartCoroutine(AutoGenerationFriends());

@@ -80,4 +80,36 @@ public class ViewsTests
 		indicator.OnGetBonusClick();
 		Assert.Equal("DailyBonus", host.ActiveName);
 	}
+
+	[Fact]
+	public void FriendsToPlayWithAreListedOnceEachShow()
+	{
+		var host = new TestHost();
+		var row = new GameObject("FriendRow").AddComponent<GWF_FriendView>();
+		row.name = row.gameObject.AddComponent<Text>();
+		row.teamInfoView = row.gameObject.AddComponent<GWF_TeamInfoView>();
+		row.container = row.gameObject.AddComponent<RectTransform>();
+		row.colors = new Color[3];
+		var go = new GameObject("Friends");
+		var list = go.AddComponent<GWF_FriendsController>();
+		list.topView = go.AddComponent<GWF_FriendsTopView>();
+		list.searchForFriendsView = go.AddComponent<GWF_SearchForFriendsView>();
+		list.rectTransform = go.AddComponent<RectTransform>();
+		list.content = new GameObject("Content").transform;
+		list.friendPrefab = row.gameObject;
+		list.textObjects = new Text[0];
+		go.AddComponent<GWF_FriendsAssigner>();
+		Engine.RunFrames(1);
+		var models = new[] { "Ann", "Bob", "Cid" }.Select((n, i) => new GWF_FriendModel(i, n, "", 1, 100)).ToList();
+
+		// Hidden while its rows are still being made, then shown twice.
+		host.Controller.DoGlobalEvent(this, "gwf_show_friends", models);
+		host.Controller.DoGlobalEvent(this, "gwf_hide_friends");
+		Engine.RunSeconds(0.5f);
+		Assert.Equal(0, list.content.childCount);
+		host.Controller.DoGlobalEvent(this, "gwf_show_friends", models);
+		host.Controller.DoGlobalEvent(this, "gwf_show_friends", models);
+		Engine.RunSeconds(0.5f);
+		Assert.Equal(new[] { "Ann", "Bob", "Cid" }, Enumerable.Range(0, list.content.childCount).Select(i => list.content.GetChild(i).GetComponent<GWF_FriendView>().name.text));
+	}
 }
