@@ -179,6 +179,10 @@ public class SocialTests : IDisposable
 		SocialOptionsController options = Options();
 		host.Send("btn_friends");
 		Assert.True(Until(() => listed.Count == 1 && Sent(141) && Sent(138)));
+		// A second load of the same friends adds none again.
+		host.Send("end_joined_lobby");
+		Assert.True(Until(() => host.Events("on_show_friends").Count == 2));
+		Assert.Single(listed);
 
 		host.Send("btn_friends_action", new object[] { "Send coins", listed[0] });
 		Assert.True(Until(() => server.State.ById(7).Balance > 100));

@@ -17,7 +17,7 @@ namespace ru.evrevex.spades.models {
 		public override event MainGameController.DChanged OnRemoved;
 
 		/// <summary>
-		/// Each entry is appended even if a model with the same id is already in Models.
+		/// An entry whose id is already in Models is not added again, but its id is still recorded.
 		/// </summary>
 		public override void Add(JsonData data) {
 			// Reset on every call, so only ids from this reply survive RefreshFriends.
@@ -33,8 +33,10 @@ namespace ru.evrevex.spades.models {
 				                                     (bool)data["friends_online"][i]["bonus"],
 				                                     (bool)data["friends_online"][i]["new"]
 				                                     );
-				Models.Add (friend);
-				OnAdded.Invoke(new object[]{friend});
+				if (!Models.Exists(m => m.Id == friend.Id)) {
+					Models.Add (friend);
+					OnAdded.Invoke(new object[]{friend});
+				}
 
 				tmpFriends.Add((int)data["friends_online"][i]["id"]);
 			}
@@ -50,8 +52,10 @@ namespace ru.evrevex.spades.models {
 				                                             (bool)data["friends_offline"][i]["bonus"],
 				                                     (bool)data["friends_offline"][i]["new"]
 				                                     );
-				Models.Add (friend);
-				OnAdded.Invoke(new object[]{friend});
+				if (!Models.Exists(m => m.Id == friend.Id)) {
+					Models.Add (friend);
+					OnAdded.Invoke(new object[]{friend});
+				}
 
 				tmpFriends.Add((int)data["friends_offline"][i]["id"]);
 			}
@@ -68,8 +72,10 @@ namespace ru.evrevex.spades.models {
 				                                             false,
 				                                             false
 				                                             );
-				Models.Add (blacklist);
-				OnAdded.Invoke(new object[]{blacklist});
+				if (!Models.Exists(m => m.Id == blacklist.Id)) {
+					Models.Add (blacklist);
+					OnAdded.Invoke(new object[]{blacklist});
+				}
 
 				tmpFriends.Add((int)data["ignore"][i]["id"]);
 			}
