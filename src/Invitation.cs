@@ -102,6 +102,7 @@ public class Invitation : SpadesUnityLogicAdvanced {
 			else
 			{
 				Debug.LogError("Join room failed!");
+				Photon(new object[]{"photon_error_response"});
 			}
 			break;
 		}

@@ -278,6 +278,17 @@ public class SocialTests : IDisposable
 	}
 
 	[Fact]
+	public void AnInvitationWhoseRoomIsNotJoinedGoesBackToTheLobby()
+	{
+		Start();
+		Invite();
+		host.Send("mod_accept_game_invite");
+		host.Screen.Send("end_deck_generate");
+		host.Screen.Send("end_joined_room", new object[] { false });
+		Assert.True(Until(() => host.ActiveName == "Lobby"));
+	}
+
+	[Fact]
 	public void AnInvitationByPushDeclinedCloses()
 	{
 		Start();
