@@ -6,11 +6,8 @@ public class AddFriendWidget : Widget {
 
 	private bool isDisplay;
 
-	/// <summary>
-	/// The parameterless constructor adds no empty handler, so setting IsDisplay on such an
-	/// instance throws if no one subscribed.
-	/// </summary>
 	public AddFriendWidget(){
+		OnRefreshed += new MainGameController.DChanged((object[] a) => {});
 	}
 
 	/// <summary>
