@@ -312,8 +312,7 @@ public class PhotonMultiplayerController : GameComponentBase, IGameComponent
         case "room_full":
           if (rows[1] == "1")
           {
-            // Indexing playerList by ID - 1 assumes actor IDs start at 1 and match list positions.
-            Debug.Log("ID = " + PhotonNetwork.player.ID + " ready = " + PhotonNetwork.playerList[PhotonNetwork.player.ID - 1].allProperties["ready"] + " ID = " + PhotonNetwork.playerList[PhotonNetwork.player.ID - 1].ID);
+            Debug.Log("ID = " + PhotonNetwork.player.ID + " ready = " + PhotonNetwork.player.allProperties["ready"]);
             for (int i = 0; i < PhotonNetwork.playerList.Length; i++)
             {
               // room_full is queued only while this player's "ready" value is still null, so a
