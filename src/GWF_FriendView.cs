@@ -136,7 +136,7 @@ public class GWF_FriendView : MonoBehaviour
     private string GetShortName(string name)
     {
         int index = name.IndexOf(" ");
-        if(index > -1)
+        if(index > -1 && index + 1 < name.Length)
         {
             return name.Substring(0, index + 2) + ".";
         }

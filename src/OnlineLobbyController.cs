@@ -82,6 +82,7 @@ public class OnlineLobbyController : MonoBehaviour {
 
     public void StartDrag()
     {
+        StopAllCoroutines();
         dragging = true;
     }
     public void EndDrag()

@@ -241,6 +241,11 @@ public class PhotonMultiplayerController : GameComponentBase, IGameComponent
   {
   }
 
+  void OnDestroy()
+  {
+    PhotonNetwork.OnEventCall -= this.OnEventCallHandler;
+  }
+
   void OnApplicationPause(bool pauseStatus)
   {
   }
