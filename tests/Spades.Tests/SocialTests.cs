@@ -179,14 +179,15 @@ public class SocialTests : IDisposable
 		SocialOptionsController options = Options();
 		host.Send("btn_friends");
 		Assert.True(Until(() => listed.Count == 1 && Sent(141) && Sent(138)));
-		// A second load of the same friends adds none again.
+		// A second load of the same friends lists each once.
+		var friends = ((MFGCollection)host.Events("on_init_friends")[0].Args[0]).Models;
 		host.Send("end_joined_lobby");
 		Assert.True(Until(() => host.Events("on_show_friends").Count == 2));
-		Assert.Single(listed);
+		Assert.Single(friends);
 
-		host.Send("btn_friends_action", new object[] { "Send coins", listed[0] });
+		host.Send("btn_friends_action", new object[] { "Send coins", friends[0] });
 		Assert.True(Until(() => server.State.ById(7).Balance > 100));
-		host.Send("btn_friends_action", new object[] { "remove", listed[0] });
+		host.Send("btn_friends_action", new object[] { "remove", friends[0] });
 		host.Send("btn_mail_add_friends");
 		Assert.True(Until(() => Sent(136)));
 		Assert.Contains(FacebookStandIn.Calls, c => c.StartsWith("AppInvite"));

@@ -17,7 +17,7 @@ namespace ru.evrevex.spades.models {
 		public override event MainGameController.DChanged OnRemoved;
 
 		/// <summary>
-		/// An entry whose id is already in Models is not added again, but its id is still recorded.
+		/// An entry whose id is already in Models takes the place of the one listed.
 		/// </summary>
 		public override void Add(JsonData data) {
 			// Reset on every call, so only ids from this reply survive RefreshFriends.
@@ -33,10 +33,10 @@ namespace ru.evrevex.spades.models {
 				                                     (bool)data["friends_online"][i]["bonus"],
 				                                     (bool)data["friends_online"][i]["new"]
 				                                     );
-				if (!Models.Exists(m => m.Id == friend.Id)) {
-					Models.Add (friend);
-					OnAdded.Invoke(new object[]{friend});
-				}
+				if (Models.Exists(m => m.Id == friend.Id))
+					Remove(Models.Find(m => m.Id == friend.Id));
+				Models.Add (friend);
+				OnAdded.Invoke(new object[]{friend});
 
 				tmpFriends.Add((int)data["friends_online"][i]["id"]);
 			}
@@ -52,10 +52,10 @@ namespace ru.evrevex.spades.models {
 				                                             (bool)data["friends_offline"][i]["bonus"],
 				                                     (bool)data["friends_offline"][i]["new"]
 				                                     );
-				if (!Models.Exists(m => m.Id == friend.Id)) {
-					Models.Add (friend);
-					OnAdded.Invoke(new object[]{friend});
-				}
+				if (Models.Exists(m => m.Id == friend.Id))
+					Remove(Models.Find(m => m.Id == friend.Id));
+				Models.Add (friend);
+				OnAdded.Invoke(new object[]{friend});
 
 				tmpFriends.Add((int)data["friends_offline"][i]["id"]);
 			}
@@ -72,10 +72,10 @@ namespace ru.evrevex.spades.models {
 				                                             false,
 				                                             false
 				                                             );
-				if (!Models.Exists(m => m.Id == blacklist.Id)) {
-					Models.Add (blacklist);
-					OnAdded.Invoke(new object[]{blacklist});
-				}
+				if (Models.Exists(m => m.Id == blacklist.Id))
+					Remove(Models.Find(m => m.Id == blacklist.Id));
+				Models.Add (blacklist);
+				OnAdded.Invoke(new object[]{blacklist});
 
 				tmpFriends.Add((int)data["ignore"][i]["id"]);
 			}
