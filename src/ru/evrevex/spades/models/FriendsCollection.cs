@@ -33,8 +33,9 @@ namespace ru.evrevex.spades.models {
 				                                     (bool)data["friends_online"][i]["bonus"],
 				                                     (bool)data["friends_online"][i]["new"]
 				                                     );
-				if (Models.Exists(m => m.Id == friend.Id))
-					Remove(Models.Find(m => m.Id == friend.Id));
+				IMFGModel listed = Models.Find(m => m.Id == friend.Id);
+				if (listed != null)
+					Remove(listed);
 				Models.Add (friend);
 				OnAdded.Invoke(new object[]{friend});
 
@@ -52,8 +53,9 @@ namespace ru.evrevex.spades.models {
 				                                             (bool)data["friends_offline"][i]["bonus"],
 				                                     (bool)data["friends_offline"][i]["new"]
 				                                     );
-				if (Models.Exists(m => m.Id == friend.Id))
-					Remove(Models.Find(m => m.Id == friend.Id));
+				IMFGModel listed = Models.Find(m => m.Id == friend.Id);
+				if (listed != null)
+					Remove(listed);
 				Models.Add (friend);
 				OnAdded.Invoke(new object[]{friend});
 
@@ -72,8 +74,9 @@ namespace ru.evrevex.spades.models {
 				                                             false,
 				                                             false
 				                                             );
-				if (Models.Exists(m => m.Id == blacklist.Id))
-					Remove(Models.Find(m => m.Id == blacklist.Id));
+				IMFGModel listed = Models.Find(m => m.Id == blacklist.Id);
+				if (listed != null)
+					Remove(listed);
 				Models.Add (blacklist);
 				OnAdded.Invoke(new object[]{blacklist});
 
