@@ -358,7 +358,7 @@ namespace ru.evrevex.spades {
 			string value = UnityEngine.PlayerPrefs.GetString("saved_player_profile", string.Empty);
 			UnityEngine.Debug.Log("SAVE PROFILE >> " + value);
 
-			if(value.Length > (int) 0)
+			if(value.Length > 0)
 				selfPlayer = JsonConvert.DeserializeObject<SelfPlayer>(value);
 			else
 				selfPlayer = new SelfPlayer(string.Empty, string.Empty);
@@ -378,7 +378,7 @@ namespace ru.evrevex.spades {
 		public void LoadLeaderboard() {
 			string value = UnityEngine.PlayerPrefs.GetString("saved_top_leaderboard", string.Empty);
 			UnityEngine.Debug.Log("SAVE TOP >> " + value);
-			if(value.Length > (int) 0)
+			if(value.Length > 0)
 				topLeaderboard = JsonConvert.DeserializeObject<LeaderboardItemCollection>(value);
 			else
 				topLeaderboard = new LeaderboardItemCollection();
@@ -386,7 +386,7 @@ namespace ru.evrevex.spades {
 
 			value = UnityEngine.PlayerPrefs.GetString("saved_scores_leaderboard", string.Empty);
 			UnityEngine.Debug.Log("SAVE SCORES >> " + value);
-			if(value.Length > (int) 0)
+			if(value.Length > 0)
 				scoresLeaderboard = JsonConvert.DeserializeObject<LeaderboardItemCollection>(value);
 			else
 				scoresLeaderboard = new LeaderboardItemCollection();
@@ -400,7 +400,7 @@ namespace ru.evrevex.spades {
 		public void LoadReceipts() {
 			string value = UnityEngine.PlayerPrefs.GetString("saved_receipts", string.Empty);
 			UnityEngine.Debug.Log("SAVE RECEIPTS >> " + value);
-			if(value.Length > (int) 0)
+			if(value.Length > 0)
 				receipts = JsonConvert.DeserializeObject<ReceiptCollection>(value);
 			else
 				receipts = new ReceiptCollection();
@@ -423,7 +423,7 @@ namespace ru.evrevex.spades {
 
 			string value = UnityEngine.PlayerPrefs.GetString("saved_tables", string.Empty);
 			UnityEngine.Debug.Log("SAVE TABLES >> " + value);
-			if(value.Length > (int) 0)
+			if(value.Length > 0)
 				tables = JsonConvert.DeserializeObject<OnlineLobbyItemCollection>(value);
 			else
 				tables = new OnlineLobbyItemCollection(true);
@@ -432,7 +432,7 @@ namespace ru.evrevex.spades {
 		public void LoadGameOptions() {
 			string value = UnityEngine.PlayerPrefs.GetString("saved_game_options", string.Empty);
 			UnityEngine.Debug.Log("SAVE GAME OPTIONS >> " + value);
-			if(value.Length > (int) 0)
+			if(value.Length > 0)
 				gameOptions = JsonConvert.DeserializeObject<ru.evrevex.spades.models.GameOptions>(value);
 			else
 				gameOptions = new ru.evrevex.spades.models.GameOptions();
@@ -452,7 +452,7 @@ namespace ru.evrevex.spades {
 		public void LoadFriendsInfo() {
 			string value = UnityEngine.PlayerPrefs.GetString("saved_friends_info", string.Empty);
 			UnityEngine.Debug.Log("SAVE FRIENDS INFO >> " + value);
-			if(value.Length > (int) 0)
+			if(value.Length > 0)
 				friendsInfo = JsonConvert.DeserializeObject<List<ru.evrevex.spades.models.FriendInfo>>(value);
 			else
 				friendsInfo = new List<ru.evrevex.spades.models.FriendInfo>();
@@ -500,7 +500,7 @@ namespace ru.evrevex.spades {
 		/// </summary>
 		public ru.evrevex.spades.models.Game LoadSingleGame_GAME() {
 			string value = UnityEngine.PlayerPrefs.GetString("saved_game", string.Empty);
-			if(value.Length > (int) 0)
+			if(value.Length > 0)
 				return JsonConvert.DeserializeObject<ru.evrevex.spades.models.Game>(value);
 
 			return null;
@@ -508,7 +508,7 @@ namespace ru.evrevex.spades {
 
 		public ru.evrevex.spades.models.Round LoadSingleGame_ROUND() {
 			string value = UnityEngine.PlayerPrefs.GetString("saved_round", string.Empty);
-			if(value.Length > (int) 0)
+			if(value.Length > 0)
 				return JsonConvert.DeserializeObject<ru.evrevex.spades.models.Round>(value);
 
 			return null;
@@ -517,7 +517,7 @@ namespace ru.evrevex.spades {
 		public Dictionary<int, List<string>> LoadSingleGame_HANDS() {
 			string value = UnityEngine.PlayerPrefs.GetString("saved_hands", string.Empty);
 			UnityEngine.Debug.Log("saved_hands " + value);
-			if(value.Length > (int) 0)
+			if(value.Length > 0)
 				return JsonConvert.DeserializeObject<Dictionary<int, List<string>>>(value);
 
 			return null;
@@ -526,7 +526,7 @@ namespace ru.evrevex.spades {
 		public Dictionary<int, ru.evrevex.spades.models.LogicContainer> LoadSingleGame_LOGIC_CONTAINERS() {
 			string value = UnityEngine.PlayerPrefs.GetString("saved_logic_containers", string.Empty);
 			UnityEngine.Debug.Log(value);
-			if(value.Length > (int) 0)
+			if(value.Length > 0)
 				return JsonConvert.DeserializeObject<Dictionary<int, ru.evrevex.spades.models.LogicContainer>>(value);
 
 			return null;
@@ -534,7 +534,7 @@ namespace ru.evrevex.spades {
 
 		public List<ru.evrevex.spades.models.Book> LoadSingleGame_BOOKS() {
 			string value = UnityEngine.PlayerPrefs.GetString("saved_books", string.Empty);
-			if(value.Length > (int) 0) {
+			if(value.Length > 0) {
 				return JsonConvert.DeserializeObject<List<ru.evrevex.spades.models.Book>>(value);
 			}
 
@@ -543,7 +543,7 @@ namespace ru.evrevex.spades {
 
 		public List<ru.evrevex.spades.models.ScoreRoundInfo> LoadSingleGame_SCORE_ROUND_INFO_LIST() {
 			string value = UnityEngine.PlayerPrefs.GetString("saved_score_round_info_list", string.Empty);
-			if(value.Length > (int) 0) {
+			if(value.Length > 0) {
 				return JsonConvert.DeserializeObject<List<ru.evrevex.spades.models.ScoreRoundInfo>>(value);
 			}
 
@@ -552,7 +552,7 @@ namespace ru.evrevex.spades {
 
 		public ru.evrevex.spades.models.Book LoadSingleGame_CURRENT_BOOK() {
 			string value = UnityEngine.PlayerPrefs.GetString("saved_current_book", string.Empty);
-			if(value.Length > (int) 0)
+			if(value.Length > 0)
 				return JsonConvert.DeserializeObject<ru.evrevex.spades.models.Book>(value);
 
 			return null;
@@ -560,7 +560,7 @@ namespace ru.evrevex.spades {
 
 		public PlayLogicContainer LoadSingleGame_PLAY_LOGIC_CONTAINER() {
 			string value = UnityEngine.PlayerPrefs.GetString("saved_play_logic_container", string.Empty);
-			if(value.Length > (int) 0)
+			if(value.Length > 0)
 				return JsonConvert.DeserializeObject<PlayLogicContainer>(value);
 
 			return null;
@@ -568,7 +568,7 @@ namespace ru.evrevex.spades {
 
 		public BidLogicContainer LoadSingleGame_BID_LOGIC_CONTAINER() {
 			string value = UnityEngine.PlayerPrefs.GetString("saved_bid_logic_container", string.Empty);
-			if(value.Length > (int) 0)
+			if(value.Length > 0)
 				return JsonConvert.DeserializeObject<BidLogicContainer>(value);
 
 			return null;
