@@ -108,6 +108,6 @@ public class OfflinePlayer : Player
 	private void SetRelation(LitJson.JsonData player)
 	{
 		// A relation of 0 sets the add-friend widget to true; any other value sets it to false.
-		Widgets[ru.evrevex.spades.models.WidgetTypes.ADD_FRIEND].Do(new object[] { "refresh", int.Parse(player["relation"].ToString()) == 0 ? true : false });
+		Widgets[ru.evrevex.spades.models.WidgetTypes.ADD_FRIEND].Do(new object[] { "refresh", int.Parse(player["relation"].ToString()) == 0 });
 	}
 }

@@ -76,7 +76,7 @@ public class SingleGameStart : SpadesUnityLogicAdvanced
 		
 		ParentAdvanced.DoGlobalEvent(this, "on_deck_generate");
 		// This is always false here because gameType was just set to SINGLE.
-		ParentAdvanced.DoGlobalEvent(this, "on_refresh_timer", -1, 15f, 0f, Controller.game.gameType == GameTypes.ONLINE ? true : false);
+		ParentAdvanced.DoGlobalEvent(this, "on_refresh_timer", -1, 15f, 0f, Controller.game.gameType == GameTypes.ONLINE);
 		ParentAdvanced.DoGlobalEvent(this, "on_ingame_time_bonus_hide");
 		ParentAdvanced.DoGlobalEvent(this, "on_default_gifts_hide");
 

@@ -76,7 +76,7 @@ public class Start : SpadesUnityLogicAdvanced
 		{
 			ParentAdvanced.DoGlobalEvent(this, "on_refresh_bid_count", i, "-/-", string.Empty);
 		}
-		ParentAdvanced.DoGlobalEvent(this, "on_refresh_timer", -1, 15f, 0f, Controller.game.gameType == GameTypes.ONLINE ? true : false);
+		ParentAdvanced.DoGlobalEvent(this, "on_refresh_timer", -1, 15f, 0f, Controller.game.gameType == GameTypes.ONLINE);
 		
 		// The deck is generated only after this, and the move to nextLogic waits for
 		// "end_deck_generate".

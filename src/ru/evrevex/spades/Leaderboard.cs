@@ -195,7 +195,7 @@ namespace ru.evrevex.spades{
                                         (string)tops[i]["username"],
                                         (string)tops[i]["avatar"],
                                         (int)tops[i]["exp"],
-                                        ((int)tops[i]["rank"] == playerRank ? true : false)));
+                                        (int)tops[i]["rank"] == playerRank));
                             }
                             JsonData scores = data["scores"];
                             for (int j = 0; j < scores.Count; j++) {
@@ -209,7 +209,7 @@ namespace ru.evrevex.spades{
                                             (string)scores[j]["username"],
                                             (string)scores[j]["avatar"],
                                             (int)scores[j]["exp"],
-                                            ((int)scores[j]["rank"] == playerRank ? true : false)));
+                                            (int)scores[j]["rank"] == playerRank));
                                 }
                             }
                             // Only the "around" result is saved, so the cached view on the next

@@ -40,7 +40,7 @@ namespace ru.evrevex.spades {
         public void OnSliderPointerUp(){
             // The slider snaps: releasing above 0.7 turns the option on, anything else off, and
             // RefreshSlider then moves it to exactly 1 or 0.
-            SwitchOnOff(slider.value > 0.7f ? true : false);
+            SwitchOnOff(slider.value > 0.7f);
         }
 
         public void OnButtonPointerUp(){

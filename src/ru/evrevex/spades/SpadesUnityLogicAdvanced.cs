@@ -148,7 +148,7 @@ namespace ru.evrevex.spades
 				if(Controller.game.isStarted){
 					// The first flag is true for every game type except ONLINE. The limits are
 					// shown as "min/max", for example 100/500.
-					ParentAdvanced.DoGlobalEvent(this,"on_show_game_menu_panel", Controller.game.gameType == GameTypes.ONLINE ? false : true 
+					ParentAdvanced.DoGlobalEvent(this,"on_show_game_menu_panel", Controller.game.gameType != GameTypes.ONLINE
 					                             ,Controller.game.bet.ToString(), Controller.game.limit_min + "/" + Controller.game.limit_max);
 				}
 			}
@@ -671,7 +671,7 @@ namespace ru.evrevex.spades
 							Controller.selfPlayer.Name = (string)data["username"];
 							Controller.selfPlayer.Widgets[WidgetTypes.BALANCE_COINS].Do("refresh",(int)data["balance"]);
 							Controller.selfPlayer.Widgets[WidgetTypes.LEVEL].Do("refresh",(int)data["exp"]);
-							bool isNewAvatar = (Controller.selfPlayer.Avatar != (string)data["avatar"]) ? true : false;
+							bool isNewAvatar = Controller.selfPlayer.Avatar != (string)data["avatar"];
 							Controller.selfPlayer.Avatar = (string)data["avatar"];
 							
 							ParentAdvanced.DoGlobalEvent(this,"on_refresh_lobby_player_info",
@@ -751,7 +751,7 @@ namespace ru.evrevex.spades
 							                                                       (string)topData[i]["username"],
 							                                                       (string)topData[i]["avatar"],
 							                                                       (int)topData[i]["exp"],
-							                                                       (int)topData[i]["rank"] == player_rank?true:false));
+							                                                       (int)topData[i]["rank"] == player_rank));
 							}
 							JsonData scoresData = data["scores"];
 							for(int i = 0; i < scoresData.Count; i++){
@@ -766,7 +766,7 @@ namespace ru.evrevex.spades
 								                                                          (string)scoresData[i]["username"],
 								                                                          (string)scoresData[i]["avatar"],
 								                                                          (int)scoresData[i]["exp"],	
-								                                                          (int)scoresData[i]["rank"] == player_rank?true:false));
+								                                                          (int)scoresData[i]["rank"] == player_rank));
 								}
 							}
 							
