@@ -600,8 +600,7 @@ namespace ru.evrevex.spades {
 		/// makes an unknown name throw instead of returning null.
 		/// </summary>
 		public override Type BindToType(string assemblyName, string typeName) {
-			string userTypeName = typeName;
-			return Type.GetType(userTypeName, true);
+			return Type.GetType(typeName, true);
 		}
 	}
 }
