@@ -17,8 +17,8 @@ namespace ru.evrevex.spades{
         public override void OnEnter(params object[] args)
         {
             MainSettings.GA.LogScreen("Main lobby");
-            // -2 is Unity's SleepTimeout.SystemSetting, which hands screen dimming back to the OS.
-            Screen.sleepTimeout = -2;
+            // Hands screen dimming back to the OS.
+            Screen.sleepTimeout = SleepTimeout.SystemSetting;
             bool openPage = true;
             this.Controller.MainGameMode = MainGameController.GameMode.Lobby;
             // Without arguments the lobby canvas is shown; "pause" skips the server request, and
