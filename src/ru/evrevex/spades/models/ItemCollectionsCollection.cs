@@ -69,14 +69,14 @@ namespace ru.evrevex.spades.models {
 		}
 
 		/// <summary>
-		/// Joins the ids of models with type value 0 by commas, e.g. "4,9". Returns an empty string
+		/// Joins the ids of SYSTEM models by commas, e.g. "4,9". Returns an empty string
 		/// when there are none.
 		/// </summary>
 		public string GetSystemMailId() {
 			string result = string.Empty;
 			int i = 0;
 			foreach (IMFGModel item in Models) {
-				if ((int)item.Type == 0) { result += item.Id + ","; i++; }
+				if (item.Type == MFGTypes.SYSTEM) { result += item.Id + ","; i++; }
 			}
 
 			if (i > 0) return result.Substring(0, result.Length - 1);

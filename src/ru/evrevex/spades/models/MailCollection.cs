@@ -76,14 +76,14 @@ namespace ru.evrevex.spades.models {
 		}
 
 		/// <summary>
-		/// Queues an ack of kind 0 for type value 0 and kind 1 for every other type. This happens
+		/// Queues an ack of kind 0 for a SYSTEM mail and kind 1 for every other type. This happens
 		/// on every NotRead change, in either direction.
 		/// </summary>
 		private void HandleOnChangedNotRead (object[] args)
 		{
 			Debug.Log ("OnChangedNotRead");
 			int type = 0;
-			if ((int)args[2] != 0) type = 1;
+			if ((MFGTypes)args[2] != MFGTypes.SYSTEM) type = 1;
 			controller.photonRequestQueue.Enqueue(new AckMailCmd(controller, new int[]{(int)args[1]},type,false));
 
 		}
