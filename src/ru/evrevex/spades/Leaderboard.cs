@@ -35,7 +35,7 @@ namespace ru.evrevex.spades{
 
             this.Controller.MainGameMode = MainGameController.GameMode.Leaderboard;
             this.Controller.LoadLeaderboard();
-            this.ParentAdvanced.DoGlobalEvent(this, "on_show_page", 2);
+            this.ParentAdvanced.DoGlobalEvent(this, "on_show_page", (int)MainGameController.PAGE.LEADERBOARD);
             // Starts unlocked so the first button press after entering is accepted.
             this.refreshViews = true;
             this.df = 0f;
@@ -66,16 +66,16 @@ namespace ru.evrevex.spades{
                 case "btn_show_page":
                     var pageArgs = args[1] as object[];
                     switch ((int)pageArgs[0]) {
-                        case 0:
+                        case (int)MainGameController.PAGE.LOBBY:
                             this.Controller.SetActiveLogic("Lobby", "key");
                             break;
-                        case 1:
+                        case (int)MainGameController.PAGE.SHOP:
                             this.Controller.SetActiveLogic("Shop", new object[]{ "Leaderboard" });
                             break;
-                        case 3:
+                        case (int)MainGameController.PAGE.HELP:
                             this.Controller.SetActiveLogic("Help");
                             break;
-                        case 4:
+                        case (int)MainGameController.PAGE.OPTIONS:
                             this.Controller.SetActiveLogic("Options");
                             break;
                     }

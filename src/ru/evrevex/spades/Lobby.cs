@@ -32,15 +32,15 @@ namespace ru.evrevex.spades{
                         openPage = false;
                         break;
                     case "Collections":
-                        this.ParentAdvanced.DoGlobalEvent(this, "on_show_page", 0);
+                        this.ParentAdvanced.DoGlobalEvent(this, "on_show_page", (int)MainGameController.PAGE.LOBBY);
                         this.Controller.SetActiveLogic("Collections");
                         break;
                     case "Friends":
-                        this.ParentAdvanced.DoGlobalEvent(this, "on_show_page", 0);
+                        this.ParentAdvanced.DoGlobalEvent(this, "on_show_page", (int)MainGameController.PAGE.LOBBY);
                         this.Controller.SetActiveLogic("Friends");
                         break;
                     default:
-                        this.ParentAdvanced.DoGlobalEvent(this, "on_show_page", 0);
+                        this.ParentAdvanced.DoGlobalEvent(this, "on_show_page", (int)MainGameController.PAGE.LOBBY);
                         break;
                 }
             }
@@ -63,7 +63,7 @@ namespace ru.evrevex.spades{
             switch ((string)args[0]) {
                 case "end_canvas_activated":
                     Debug.Log("LOBBY");
-                    this.ParentAdvanced.DoGlobalEvent(this, "on_show_page_fast", 0);
+                    this.ParentAdvanced.DoGlobalEvent(this, "on_show_page_fast", (int)MainGameController.PAGE.LOBBY);
                     break;
                 case "end_lobby_init":
                     Debug.Log("Lobby - end_lobby_init");
@@ -81,16 +81,16 @@ namespace ru.evrevex.spades{
                 case "btn_show_page":
                     var pageArgs = args[1] as object[];
                     switch ((int)pageArgs[0]) {
-                        case 1:
+                        case (int)MainGameController.PAGE.SHOP:
                             this.Controller.SetActiveLogic("Shop");
                             break;
-                        case 2:
+                        case (int)MainGameController.PAGE.LEADERBOARD:
                             this.Controller.SetActiveLogic("Leaderboard");
                             break;
-                        case 3:
+                        case (int)MainGameController.PAGE.HELP:
                             this.Controller.SetActiveLogic("Help");
                             break;
-                        case 4:
+                        case (int)MainGameController.PAGE.OPTIONS:
                             this.Controller.SetActiveLogic("Options");
                             break;
                     }
