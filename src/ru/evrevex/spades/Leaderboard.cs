@@ -15,10 +15,10 @@ namespace ru.evrevex.spades{
         /// the server answers ERR.
         /// </summary>
         private int currentTopIndexButton;
-        private int currentBottomIndexBottom;
+        private int currentBottomIndexButton;
 
         private int oldTopIndexButton;
-        private int oldBottomIndexButtom;
+        private int oldBottomIndexButton;
         /// <summary>
         /// Seconds since the last successful load; refreshViews stays false for about one second
         /// after each load, blocking new requests.
@@ -41,7 +41,7 @@ namespace ru.evrevex.spades{
             this.df = 0f;
             this.currentTopIndexButton = 0;
             // Lifetime (2) is the default bottom tab, matching the main "around" view.
-            this.currentBottomIndexBottom = 2;
+            this.currentBottomIndexButton = 2;
             this.ParentAdvanced.DoGlobalEvent(this, "on_refresh_leaderboard_buttons", "top", 0);
             this.ParentAdvanced.DoGlobalEvent(this, "on_refresh_leaderboard_buttons", "bottom", 2);
             // Shows the cached lists loaded by LoadLeaderboard before any server reply.
@@ -88,8 +88,8 @@ namespace ru.evrevex.spades{
                     }
                     this.oldTopIndexButton = this.currentTopIndexButton;
                     this.currentTopIndexButton = 0;
-                    this.oldBottomIndexButtom = this.currentBottomIndexBottom;
-                    this.currentBottomIndexBottom = 2;
+                    this.oldBottomIndexButton = this.currentBottomIndexButton;
+                    this.currentBottomIndexButton = 2;
                     this.ParentAdvanced.DoGlobalEvent(this, "on_refresh_leaderboard_buttons", "top", 0);
                     // Switching the top row resets the bottom row to lifetime, since both main and
                     // friends use the "around" request.
@@ -102,8 +102,8 @@ namespace ru.evrevex.spades{
                     }
                     this.oldTopIndexButton = this.currentTopIndexButton;
                     this.currentTopIndexButton = 1;
-                    this.oldBottomIndexButtom = this.currentBottomIndexBottom;
-                    this.currentBottomIndexBottom = 2;
+                    this.oldBottomIndexButton = this.currentBottomIndexButton;
+                    this.currentBottomIndexButton = 2;
                     this.ParentAdvanced.DoGlobalEvent(this, "on_refresh_leaderboard_buttons", "top", 1);
                     this.ParentAdvanced.DoGlobalEvent(this, "on_refresh_leaderboard_buttons", "bottom", 2);
                     // friends = 1 asks the server for the friends-only ranking.
@@ -114,8 +114,8 @@ namespace ru.evrevex.spades{
                         return;
                     }
                     this.oldTopIndexButton = this.currentTopIndexButton;
-                    this.oldBottomIndexButtom = this.currentBottomIndexBottom;
-                    this.currentBottomIndexBottom = 0;
+                    this.oldBottomIndexButton = this.currentBottomIndexButton;
+                    this.currentBottomIndexButton = 0;
                     this.ParentAdvanced.DoGlobalEvent(this, "on_refresh_leaderboard_buttons", "bottom", 0);
                     this.RequestLeaderboard("weekly", this.currentTopIndexButton);
                     break;
@@ -124,8 +124,8 @@ namespace ru.evrevex.spades{
                         return;
                     }
                     this.oldTopIndexButton = this.currentTopIndexButton;
-                    this.oldBottomIndexButtom = this.currentBottomIndexBottom;
-                    this.currentBottomIndexBottom = 1;
+                    this.oldBottomIndexButton = this.currentBottomIndexButton;
+                    this.currentBottomIndexButton = 1;
                     this.ParentAdvanced.DoGlobalEvent(this, "on_refresh_leaderboard_buttons", "bottom", 1);
                     this.RequestLeaderboard("monthly", this.currentTopIndexButton);
                     break;
@@ -134,8 +134,8 @@ namespace ru.evrevex.spades{
                         return;
                     }
                     this.oldTopIndexButton = this.currentTopIndexButton;
-                    this.oldBottomIndexButtom = this.currentBottomIndexBottom;
-                    this.currentBottomIndexBottom = 2;
+                    this.oldBottomIndexButton = this.currentBottomIndexButton;
+                    this.currentBottomIndexButton = 2;
                     this.ParentAdvanced.DoGlobalEvent(this, "on_refresh_leaderboard_buttons", "bottom", 2);
                     this.RequestLeaderboard("around", this.currentTopIndexButton);
                     break;
@@ -227,9 +227,9 @@ namespace ru.evrevex.spades{
                             // On failure both rows revert to the selection that was active before
                             // the press.
                             this.currentTopIndexButton = this.oldTopIndexButton;
-                            this.currentBottomIndexBottom = this.oldBottomIndexButtom;
+                            this.currentBottomIndexButton = this.oldBottomIndexButton;
                             this.ParentAdvanced.DoGlobalEvent(this, "on_refresh_leaderboard_buttons", "top", this.currentTopIndexButton);
-                            this.ParentAdvanced.DoGlobalEvent(this, "on_refresh_leaderboard_buttons", "bottom", this.currentBottomIndexBottom);
+                            this.ParentAdvanced.DoGlobalEvent(this, "on_refresh_leaderboard_buttons", "bottom", this.currentBottomIndexButton);
                             break;
                     }
                     break;
