@@ -30,13 +30,13 @@ public class SoundsController : AssignerBase, IAssigner
     }
 
     /// <summary>
-    /// Sets mute to the inverse of the flag, so the flag passed in means enabled, despite its name.
+    /// Sets mute to the inverse of the flag, so the flag passed in means enabled.
     /// </summary>
-    private void SetMute(AudioSource[] s, bool isMute)
+    private void SetMute(AudioSource[] s, bool isEnabled)
     {
         for (var i = 0; i < s.Length; i++)
         {
-            s[i].mute = !isMute;
+            s[i].mute = !isEnabled;
         }
     }
 }
