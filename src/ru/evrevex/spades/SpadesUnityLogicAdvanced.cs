@@ -384,10 +384,10 @@ namespace ru.evrevex.spades
 				args = args[1] as object[];
 				// The payload is a delta added to the current coins. For example, 1000 coins plus
 				// 250 gives 1250, which becomes the new count and the effect text.
-				int bb = ((BalanceWidget)Controller.selfPlayer.Widgets[WidgetTypes.BALANCE_COINS]).Count + (int)args[0];
-				Controller.selfPlayer.Widgets[WidgetTypes.BALANCE_COINS].Do("refresh",bb);
+				int balance = ((BalanceWidget)Controller.selfPlayer.Widgets[WidgetTypes.BALANCE_COINS]).Count + (int)args[0];
+				Controller.selfPlayer.Widgets[WidgetTypes.BALANCE_COINS].Do("refresh",balance);
 				End("end_pause_timer");
-				ParentAdvanced.DoGlobalEvent(this,"on_set_balance_effect",bb.ToString());
+				ParentAdvanced.DoGlobalEvent(this,"on_set_balance_effect",balance.ToString());
 			}
 				break;
 			case "mod_open_game_invite":{
