@@ -203,9 +203,9 @@ public class SelfPlayer : Player
 	public override void Refresh(params object[] args)
 	{
 		Hashtable playerH = (Hashtable)args[0];
-		List<string> resultH = (List<string>)args[1];
+		List<string> changedKeys = (List<string>)args[1];
 
-		foreach (string item in resultH)
+		foreach (string item in changedKeys)
 		{
 			switch (item)
 			{
