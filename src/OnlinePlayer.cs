@@ -57,19 +57,19 @@ public class OnlinePlayer : Player
 
 					// The add-friend widget is set to true only when the player's id is absent
 					// from the friends list.
-					bool curState = false;
+					bool isFriend = false;
 
 					for (int i = 0; i < mgc.friendsInfo.Count; i++)
 					{
 						if (mgc.friendsInfo[i].id == (int)playerH["id"])
 						{
-							curState = true;
+							isFriend = true;
 							break;
 						}
 					}
 				
 					
-					Widgets[ru.evrevex.spades.models.WidgetTypes.ADD_FRIEND].Do(new object[] { "refresh", !curState });
+					Widgets[ru.evrevex.spades.models.WidgetTypes.ADD_FRIEND].Do(new object[] { "refresh", !isFriend });
 				}
 				break;
 
