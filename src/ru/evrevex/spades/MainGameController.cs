@@ -462,36 +462,36 @@ namespace ru.evrevex.spades {
 		public void SaveSingleGame() {
 			// The fields are written as independent keys. A crash partway leaves a mix of new and
 			// old entries, which the loaders below cannot detect.
-			string prefab = JsonConvert.SerializeObject(game);
-			UnityEngine.PlayerPrefs.SetString("saved_game", prefab);
+			string value = JsonConvert.SerializeObject(game);
+			UnityEngine.PlayerPrefs.SetString("saved_game", value);
 
-			prefab = JsonConvert.SerializeObject(round);
-			UnityEngine.PlayerPrefs.SetString("saved_round", prefab);
+			value = JsonConvert.SerializeObject(round);
+			UnityEngine.PlayerPrefs.SetString("saved_round", value);
 
 
 			// A null hands map is stored as an empty string so LoadSingleGame_HANDS returns null.
 			// Other null fields serialize to the JSON literal null, which also loads back as null.
-			prefab = hands == null ? string.Empty : JsonConvert.SerializeObject(hands);
-			UnityEngine.PlayerPrefs.SetString("saved_hands", prefab);
+			value = hands == null ? string.Empty : JsonConvert.SerializeObject(hands);
+			UnityEngine.PlayerPrefs.SetString("saved_hands", value);
 
-			prefab = JsonConvert.SerializeObject(logicContainers);
-			UnityEngine.PlayerPrefs.SetString("saved_logic_containers", prefab);
+			value = JsonConvert.SerializeObject(logicContainers);
+			UnityEngine.PlayerPrefs.SetString("saved_logic_containers", value);
 
-			prefab = JsonConvert.SerializeObject(books);
-			UnityEngine.PlayerPrefs.SetString("saved_books", prefab);
+			value = JsonConvert.SerializeObject(books);
+			UnityEngine.PlayerPrefs.SetString("saved_books", value);
 
-			prefab = JsonConvert.SerializeObject(currentBook);
-			UnityEngine.PlayerPrefs.SetString("saved_current_book", prefab);
+			value = JsonConvert.SerializeObject(currentBook);
+			UnityEngine.PlayerPrefs.SetString("saved_current_book", value);
 
-			prefab = JsonConvert.SerializeObject(scoreRoundInfoList);
-			UnityEngine.PlayerPrefs.SetString("saved_score_round_info_list", prefab);
+			value = JsonConvert.SerializeObject(scoreRoundInfoList);
+			UnityEngine.PlayerPrefs.SetString("saved_score_round_info_list", value);
 
 
-			prefab = JsonConvert.SerializeObject(playLogicContainer);
-			UnityEngine.PlayerPrefs.SetString("saved_play_logic_container", prefab);
+			value = JsonConvert.SerializeObject(playLogicContainer);
+			UnityEngine.PlayerPrefs.SetString("saved_play_logic_container", value);
 			
-			prefab = JsonConvert.SerializeObject(bidLogicContainer);
-			UnityEngine.PlayerPrefs.SetString("saved_bid_logic_container", prefab);	
+			value = JsonConvert.SerializeObject(bidLogicContainer);
+			UnityEngine.PlayerPrefs.SetString("saved_bid_logic_container", value);	
 		}
 
 		/// <summary>
