@@ -81,8 +81,8 @@ namespace ru.evrevex.spades{
                     }
                     break;
                 case "btn_main_leaderboard":
-                    // Presses within the cooldown after a load are ignored, and so are presses
-                    // before the first reply, because the first request does not lock.
+                    // Presses within the cooldown after a load are ignored; a request itself does
+                    // not lock, so presses before its reply are accepted.
                     if (!this.refreshViews) {
                         return;
                     }
