@@ -5,7 +5,7 @@ using System;
 
 /// <summary>
 /// Resets everything for a new single-player game, starting with dealer 1 and leader 2. It clears
-/// every response queue so stale replies from the last game are not handled.
+/// the response queues, all but the draw queue, so stale replies from the last game are not handled.
 /// </summary>
 public class RestartGame : SpadesUnityLogicAdvanced
 {
