@@ -237,7 +237,7 @@ namespace ru.evrevex.spades
 			case "mod_delete_gift":{
 				args = args[1] as object[];
 				// The gift is removed from the local widget before the server answers, in every
-				// mode. Modes other than the five listed send no delete request at all.
+				// mode. Modes other than the four listed send no delete request at all.
 				Controller.selfPlayer.Widgets[WidgetTypes.MY_GIFTS].Do("delete",(string)args[0]);
 				switch(Controller.MainGameMode){
 				case MainGameController.GameMode.Lobby:
