@@ -34,7 +34,7 @@ public class Bidding : SpadesUnityLogicAdvanced {
     /// </summary>
     bool isUpdate = false;
 
-    private float timerStarCount = 20f;
+    private float timerStartCount = 20f;
 
     /// <summary>
     /// With no args a fresh round starts: hands are rebuilt and bidding begins at the leader. With
@@ -47,7 +47,7 @@ public class Bidding : SpadesUnityLogicAdvanced {
 
         if (args.Length == 0)
         {
-            timerStarCount = 20;
+            timerStartCount = 20;
 
             Controller.bidLogicContainer = new BidLogicContainer();
             Controller.bidLogicContainer.currentIndex = Controller.game.leader;
@@ -145,10 +145,10 @@ public class Bidding : SpadesUnityLogicAdvanced {
     void Bid(int p) {
         if (p != 4)
         {
-            this.DoGlobalEvent(this, "on_refresh_timer", p - 1, 20f, timerStarCount, (Controller.game.gameType == GameTypes.ONLINE) ? true : false);
+            this.DoGlobalEvent(this, "on_refresh_timer", p - 1, 20f, timerStartCount, (Controller.game.gameType == GameTypes.ONLINE) ? true : false);
         }
         else {
-            this.DoGlobalEvent(this, "on_refresh_timer", -1, 20f, timerStarCount, (Controller.game.gameType == GameTypes.ONLINE) ? true : false);
+            this.DoGlobalEvent(this, "on_refresh_timer", -1, 20f, timerStartCount, (Controller.game.gameType == GameTypes.ONLINE) ? true : false);
         }
 
         Controller.spadesController.Blind(p);
@@ -208,7 +208,7 @@ public class Bidding : SpadesUnityLogicAdvanced {
         SaveStatistics(playerId, bid);
 
         if (Controller.game.gameType == GameTypes.ONLINE) {
-            this.DoGlobalEvent(this, "on_refresh_timer", -1, 20f, timerStarCount, (Controller.game.gameType == GameTypes.ONLINE) ? true : false);
+            this.DoGlobalEvent(this, "on_refresh_timer", -1, 20f, timerStartCount, (Controller.game.gameType == GameTypes.ONLINE) ? true : false);
         }
 
         Controller.bidLogicContainer.currentIndex++;

@@ -11,7 +11,7 @@ using ru.evrevex.spades.controllers;
 /// </summary>
 public class Playing : SpadesUnityLogicAdvanced
 {
-    private float timerStarCount = 15f;
+    private float timerStartCount = 15f;
 
     private bool isUpdate;
     private bool isAnimSpadesBroken;
@@ -27,7 +27,7 @@ public class Playing : SpadesUnityLogicAdvanced
         // float holding the time already used on the turn.
         if (args.Length == 0)
         {
-            timerStarCount = 15f;
+            timerStartCount = 15f;
 
             // A new books list on each fresh entry means only the books of the current trick
             // sequence are kept here. ScoreBook appends each scored book to it.
@@ -50,7 +50,7 @@ public class Playing : SpadesUnityLogicAdvanced
             // minus one.
             DoGlobalEvent(this, "on_refresh_timer",
                 Controller.playLogicContainer.currentIndex - 1, 15f,
-                timerStarCount, Controller.game.gameType == GameTypes.ONLINE ? true : false);
+                timerStartCount, Controller.game.gameType == GameTypes.ONLINE ? true : false);
 
             // An empty hand for the leader means every trick of the round has been played, so play
             // goes straight to round scoring.
@@ -70,10 +70,10 @@ public class Playing : SpadesUnityLogicAdvanced
             {
                 // The resumed turn gets five seconds less than the time reported, and never goes
                 // below zero. For example, 12 becomes 7, and 3 becomes 0.
-                timerStarCount = (float)args[1] - 5f;
-                if (timerStarCount < 0f)
+                timerStartCount = (float)args[1] - 5f;
+                if (timerStartCount < 0f)
                 {
-                    timerStarCount = 0f;
+                    timerStartCount = 0f;
                 }
             }
 
@@ -228,11 +228,11 @@ public class Playing : SpadesUnityLogicAdvanced
     private void FillBook(int leader)
     {
         DoGlobalEvent(this, "on_refresh_timer", Controller.playLogicContainer.currentIndex - 1, 15f,
-            timerStarCount, Controller.game.gameType == GameTypes.ONLINE ? true : false);
+            timerStartCount, Controller.game.gameType == GameTypes.ONLINE ? true : false);
 
         // Only the first turn after a resume uses the shortened time. Every later turn gets the
         // full 15 seconds.
-        timerStarCount = 15f;
+        timerStartCount = 15f;
 
         Controller.spadesController.Play(Controller.playLogicContainer.currentIndex,
              Controller.logicContainers[Controller.playLogicContainer.currentIndex],
