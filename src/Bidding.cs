@@ -114,7 +114,7 @@ public class Bidding : SpadesUnityLogicAdvanced {
             // ask blind or seen a second time.
             if (Controller.bidLogicContainer.currentIndex == 4 && Controller.bidLogicContainer.isShowedPlayerCard)
             {
-                Controller.DoGlobalEvent(this, "on_show_count_bid_panel", 15f, (Controller.game.gameType == GameTypes.ONLINE) ? true : false);
+                Controller.DoGlobalEvent(this, "on_show_count_bid_panel", 15f, Controller.game.gameType == GameTypes.ONLINE);
             } else {
                 this.Bid(Controller.bidLogicContainer.currentIndex);
             }
@@ -145,10 +145,10 @@ public class Bidding : SpadesUnityLogicAdvanced {
     void Bid(int p) {
         if (p != 4)
         {
-            this.DoGlobalEvent(this, "on_refresh_timer", p - 1, 20f, timerStartCount, (Controller.game.gameType == GameTypes.ONLINE) ? true : false);
+            this.DoGlobalEvent(this, "on_refresh_timer", p - 1, 20f, timerStartCount, Controller.game.gameType == GameTypes.ONLINE);
         }
         else {
-            this.DoGlobalEvent(this, "on_refresh_timer", -1, 20f, timerStartCount, (Controller.game.gameType == GameTypes.ONLINE) ? true : false);
+            this.DoGlobalEvent(this, "on_refresh_timer", -1, 20f, timerStartCount, Controller.game.gameType == GameTypes.ONLINE);
         }
 
         Controller.spadesController.Blind(p);
@@ -208,7 +208,7 @@ public class Bidding : SpadesUnityLogicAdvanced {
         SaveStatistics(playerId, bid);
 
         if (Controller.game.gameType == GameTypes.ONLINE) {
-            this.DoGlobalEvent(this, "on_refresh_timer", -1, 20f, timerStartCount, (Controller.game.gameType == GameTypes.ONLINE) ? true : false);
+            this.DoGlobalEvent(this, "on_refresh_timer", -1, 20f, timerStartCount, Controller.game.gameType == GameTypes.ONLINE);
         }
 
         Controller.bidLogicContainer.currentIndex++;

@@ -28,7 +28,7 @@ public class GameOver : SpadesUnityLogicAdvanced {
 	public override void OnEnter(params object[] args)
 	{
 		isUpdateOn = false;
-		showAds=args.Length>0?true:false;
+		showAds=args.Length>0;
 
 		Controller.game.isStarted = false;
 		Controller.requestCmdCollection.Clear ();

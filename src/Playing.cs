@@ -50,7 +50,7 @@ public class Playing : SpadesUnityLogicAdvanced
             // minus one.
             DoGlobalEvent(this, "on_refresh_timer",
                 Controller.playLogicContainer.currentIndex - 1, 15f,
-                timerStartCount, Controller.game.gameType == GameTypes.ONLINE ? true : false);
+                timerStartCount, Controller.game.gameType == GameTypes.ONLINE);
 
             // An empty hand for the leader means every trick of the round has been played, so play
             // goes straight to round scoring.
@@ -104,7 +104,7 @@ public class Playing : SpadesUnityLogicAdvanced
 
         if (Controller.game.gameType == GameTypes.ONLINE)
         {
-            DoGlobalEvent(this, "on_refresh_timer", -1, 15f, 0f, Controller.game.gameType == GameTypes.ONLINE ? true : false);
+            DoGlobalEvent(this, "on_refresh_timer", -1, 15f, 0f, Controller.game.gameType == GameTypes.ONLINE);
         }
 
         // Seat 4 is the local player, whose card view already exists in the hand and has to be
@@ -228,7 +228,7 @@ public class Playing : SpadesUnityLogicAdvanced
     private void FillBook(int leader)
     {
         DoGlobalEvent(this, "on_refresh_timer", Controller.playLogicContainer.currentIndex - 1, 15f,
-            timerStartCount, Controller.game.gameType == GameTypes.ONLINE ? true : false);
+            timerStartCount, Controller.game.gameType == GameTypes.ONLINE);
 
         // Only the first turn after a resume uses the shortened time. Every later turn gets the
         // full 15 seconds.
@@ -262,7 +262,7 @@ public class Playing : SpadesUnityLogicAdvanced
                     if (Controller.game.gameType == GameTypes.SINGLE)
                     {
                         DoGlobalEvent(this, "on_refresh_timer", -1, 15f, 0f,
-                            Controller.game.gameType == GameTypes.ONLINE ? true : false);
+                            Controller.game.gameType == GameTypes.ONLINE);
                     }
 
                     NextPlayer();
@@ -274,7 +274,7 @@ public class Playing : SpadesUnityLogicAdvanced
                 if (Controller.game.gameType == GameTypes.SINGLE)
                 {
                     DoGlobalEvent(this, "on_refresh_timer", -1, 15f, 0f,
-                        Controller.game.gameType == GameTypes.ONLINE ? true : false);
+                        Controller.game.gameType == GameTypes.ONLINE);
                 }
 
                 NextPlayer();
@@ -338,7 +338,7 @@ public class Playing : SpadesUnityLogicAdvanced
                     Controller.requestCmdCollection.Add(new object[] { action });
                     Controller.photonRequestQueue.Enqueue(action);
 
-                    DoGlobalEvent(this, "on_refresh_timer", -1, 15f, 0f,Controller.game.gameType == GameTypes.ONLINE ? true : false);
+                    DoGlobalEvent(this, "on_refresh_timer", -1, 15f, 0f,Controller.game.gameType == GameTypes.ONLINE);
 
                     DoGlobalEvent(this, "on_add_player_card_to_book",
                         Controller.playLogicContainer.currentIndex, (CardView)args[0]);

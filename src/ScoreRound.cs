@@ -143,7 +143,7 @@ public class ScoreRound : SpadesUnityLogicAdvanced
 
         Controller.scoreRoundInfoList.Add(scoreRoundInfo);
 
-        DoGlobalEvent(this, "on_refresh_timer", -1, 15f, 0f, Controller.game.gameType == GameTypes.ONLINE ? true : false);
+        DoGlobalEvent(this, "on_refresh_timer", -1, 15f, 0f, Controller.game.gameType == GameTypes.ONLINE);
 
         // The local player is seat 4, so only seat 4's bonus counts toward the local statistics.
         SaveStatistics(result.player4_bonus);

@@ -16,7 +16,7 @@ public class SyncPlaying
 		mgc.currentBook = mgc.LoadSingleGame_CURRENT_BOOK();
 		mgc.playLogicContainer = mgc.LoadSingleGame_PLAY_LOGIC_CONTAINER();
 		// The saved flag is stored as an int, and any value other than 0 means spades are broken.
-		mgc.SpadesBroken = UnityEngine.PlayerPrefs.GetInt("saved_spades_broken", 0) == 0 ? false : true;
+		mgc.SpadesBroken = UnityEngine.PlayerPrefs.GetInt("saved_spades_broken", 0) != 0;
 		UnityEngine.Debug.Log(mgc.SpadesBroken);
 		UnityEngine.Debug.Log(mgc.currentBook);
 		
