@@ -51,7 +51,7 @@ public class DeckView : GameComponentBase, IGameComponent {
     IEnumerator AutoGenerationCards () {
         // One card is made per frame to spread the cost; completion is raised after the last one.
         while (currentCountCard < COUNT_CARD) {
-            GameObject newCard = Instantiate(cardPrefab) as GameObject;
+            GameObject newCard = Instantiate(cardPrefab);
             newCard.transform.SetParent(container, false);
             cards.Add(newCard.GetComponent<FlatCardView>());
             currentCountCard ++;

@@ -333,7 +333,7 @@ public class HandView : GameComponentBase, IGameComponent
             // If the card is no longer a child, IndexOf returns -1 and indexing extraDy throws.
             int id = cards.ToList().IndexOf(cardView);
             Vector3 pos = new Vector3(cardView.transform.localPosition.x,
-                extraDy[cards.Length - 1][(int)id],
+                extraDy[cards.Length - 1][id],
                 cardView.transform.localPosition.z);
             cardView.InitTransition(pos);
             cardView.isSelected = false;
