@@ -93,7 +93,6 @@ public class CardView : MonoBehaviour {
 
     public void SetSprite (string cardId) {
 
-        string cardCode = cardId;
         // Any error while building the card face is logged instead of thrown, leaving the card
         // half drawn.
         try {
@@ -106,7 +105,6 @@ public class CardView : MonoBehaviour {
 
     public void SetBack () {
 
-        string path = "Back" ;
         try {
             cardFrankCreator.SetBack();
         } catch {

@@ -175,7 +175,6 @@ public class FlatCardView : MonoBehaviour {
     protected void SetColor(float alpha)
     {
         // Colour is forced to white, so any tint on the image is replaced while fading.
-        Color color = new Color(1f, 1f, 1f, alpha);
-        mainSpr.color = color;
+        mainSpr.color = new Color(1f, 1f, 1f, alpha);
     }
 }

@@ -209,8 +209,7 @@ public class IngameTimeBonusView : GameComponentBase, IGameComponent
 	private void SetTimerInfo(int sec)
 	{
 		// Formats as mm:ss, e.g. 125 gives "02:05"; minutes wrap at 60.
-		string s = string.Format("{0:00}:{1:00}", (sec / 60)%60, sec%60);
-		timerDigits.text = s;
+		timerDigits.text = string.Format("{0:00}:{1:00}", (sec / 60)%60, sec%60);
 	}
 	
 	private void FillAmount()
