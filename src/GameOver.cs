@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System;
 using ru.evrevex.spades.controllers;
 
-using ru.evrevex.spades.models;
 using System.Runtime.InteropServices;
 
 #if UNITY_ANDROID
