@@ -80,12 +80,12 @@ public class PlayersPanelController : GameComponentBase, IGameComponent
 		args = args[0] as object[];
 	
 		// EXAMPLE 
-		// { 0, "playerName", "playerState"}
+		// { 0, "0/3", "bidding"}
 		int index = (int)args[0];
-		string name = (string)args[1];
-		string state = (string)args[2];
+		string text = (string)args[1];
+		string typeEffect = (string)args[2];
 
-		bidPanelViews[index].RefreshBid(name, state);
+		bidPanelViews[index].RefreshBid(text, typeEffect);
 	}
 
 	public void RefreshTimer(params object[] args)
@@ -93,18 +93,18 @@ public class PlayersPanelController : GameComponentBase, IGameComponent
 		args = args[0] as object[];
 		
 		// EXAMPLE 
-		// { 0, value, speed, isEvents}
+		// { 0, timeStartCount, timeCurrentCount, animating}
 		int index = (int)args[0];
-		float value = (float)args[1];
-		float speed = (float)args[2];
-		bool isEvents = (bool)args[3];
+		float timeStartCount = (float)args[1];
+		float timeCurrentCount = (float)args[2];
+		bool animating = (bool)args[3];
 
 		// Only one seat's timer runs at a time; every other seat is switched off.
 		for(int i = 0; i < bidPanelViews.Length; i++)
 		{
 			if(i == index)
 			{
-				bidPanelViews[i].timer.TimerOn(value, speed, isEvents);
+				bidPanelViews[i].timer.TimerOn(timeStartCount, timeCurrentCount, animating);
 			}
 			else
 			{
@@ -129,11 +129,11 @@ public class PlayersPanelController : GameComponentBase, IGameComponent
 		args = args[0] as object[];
 
 		int index = (int)args[0];
-		string xp = (string)args[1];
+		string balance = (string)args[1];
 
-		Debug.Log("RefreshBalance: " + index+ " " + xp);
+		Debug.Log("RefreshBalance: " + index+ " " + balance);
 
-		bidPanelViews[index].RefreshBalance(xp);
+		bidPanelViews[index].RefreshBalance(balance);
 	}
 
 	public void OnClick(int index)
