@@ -106,11 +106,11 @@ public class MultiplayerGameOverController : GameComponentBase, IGameComponent
         // args[0].
         args = args[0] as object[];
         string name = (string)args[0];
-        int xp = (int)args[1];
-        int coins = (int)args[2];
-        int wins = (int)args[3];
+        int current = (int)args[1];
+        int need = (int)args[2];
+        int level = (int)args[3];
         // The second count passed to the top view is always 0 here.
-        topView.SetCurrentCountBar(name, xp, 0, coins, wins);
+        topView.SetCurrentCountBar(name, current, 0, need, level);
     }
     public void ShowAchievement(params object[] args)
     {
