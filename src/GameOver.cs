@@ -32,14 +32,14 @@ public class GameOver : SpadesUnityLogicAdvanced {
 		Controller.game.isStarted = false;
 		Controller.requestCmdCollection.Clear ();
 
-		int currentXp = ((LevelWidget)Controller.selfPlayer.Widgets[WidgetTypes.LEVEL]).OldLevel;
-		int xpToAddToCurrentLevel = MyXpController.Instance.CurXpByLvl(currentXp,((LevelWidget)Controller.selfPlayer.Widgets[WidgetTypes.LEVEL]).OldPoints);
-		int neededXpForNextLevel = MyXpController.Instance.GetNeedXp(currentXp);
+		int currentLevel = ((LevelWidget)Controller.selfPlayer.Widgets[WidgetTypes.LEVEL]).OldLevel;
+		int xpToAddToCurrentLevel = MyXpController.Instance.CurXpByLvl(currentLevel,((LevelWidget)Controller.selfPlayer.Widgets[WidgetTypes.LEVEL]).OldPoints);
+		int neededXpForNextLevel = MyXpController.Instance.GetNeedXp(currentLevel);
 
 		ParentAdvanced.DoGlobalEvent(this,"on_set_game_over_current_value", new object[]{"level",
 			xpToAddToCurrentLevel, 
 			neededXpForNextLevel,
-			currentXp});
+			currentLevel});
 
 		ParentAdvanced.DoGlobalEvent(this,"on_set_game_over_current_value", new object[]{
 			string.Format("ring_{0}",Controller.tables.currentGame.Id),
