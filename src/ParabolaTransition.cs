@@ -73,18 +73,17 @@ public class ParabolaTransition : MonoBehaviour
 	/// </summary>
 	private void GetParabolaCoef(Vector3 startPosition, Vector3 endPosition)
 	{
-		float minX = startPosition.x,
-		minY = startPosition.y;
+		float x1 = startPosition.x,
+		y1 = startPosition.y;
 
-		// This local a is the midpoint x, not the coefficient; the field is written as this.a.
-		float a = (endPosition.x + minX) / 2;
-		float d = 0f;
+		float x2 = (endPosition.x + x1) / 2;
+		float y2 = 0f;
 
-		float g = endPosition.x;
-		float RSltY = endPosition.y;
+		float x3 = endPosition.x;
+		float y3 = endPosition.y;
 
-		this.a = (RSltY - (g * (d - minY) + a * minY - minX * d) / (a - minX)) / (g * (g - minX - a) + minX * a);
-		b = (d - minY) / (a - minX) - this.a * (minX + a);
-		c = (a * minY - minX * d) / (a - minX) + this.a * minX * a;
+		this.a = (y3 - (x3 * (y2 - y1) + x2 * y1 - x1 * y2) / (x2 - x1)) / (x3 * (x3 - x1 - x2) + x1 * x2);
+		b = (y2 - y1) / (x2 - x1) - this.a * (x1 + x2);
+		c = (x2 * y1 - x1 * y2) / (x2 - x1) + this.a * x1 * x2;
 	}
 }
