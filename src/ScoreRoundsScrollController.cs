@@ -56,7 +56,7 @@ public class ScoreRoundsScrollController : GameComponentBase,
     /// Maps a round index to the view slot that shows it by index modulo 3, so it assumes three
     /// pooled views and at most this many rounds.
     /// </summary>
-    int[] mas = { 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2 };
+    int[] viewSlots = { 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2, 0, 1, 2 };
 
     float mul = 1f;
 
@@ -109,11 +109,11 @@ public class ScoreRoundsScrollController : GameComponentBase,
         this.isGameOver = isGameOver;
         if (this.isGameOver)
         {
-            goldFrameImage.transform.SetParent(_views[mas[Count - 1]].transform, false);
-            teamWinnerText[0].transform.SetParent(_views[mas[Count - 1]].transform, false);
-            teamWinnerText[1].transform.SetParent(_views[mas[Count - 1]].transform, false);
-            teamTotalScoreBg[0].transform.SetParent(_views[mas[Count - 1]].transform, false);
-            teamTotalScoreBg[1].transform.SetParent(_views[mas[Count - 1]].transform, false);
+            goldFrameImage.transform.SetParent(_views[viewSlots[Count - 1]].transform, false);
+            teamWinnerText[0].transform.SetParent(_views[viewSlots[Count - 1]].transform, false);
+            teamWinnerText[1].transform.SetParent(_views[viewSlots[Count - 1]].transform, false);
+            teamTotalScoreBg[0].transform.SetParent(_views[viewSlots[Count - 1]].transform, false);
+            teamTotalScoreBg[1].transform.SetParent(_views[viewSlots[Count - 1]].transform, false);
 
             teamWinnerText[0].enabled = true;
             teamWinnerText[1].enabled = true;
@@ -488,7 +488,7 @@ public class ScoreRoundsScrollController : GameComponentBase,
             // with count = 5 and 3 views, rounds 4, 3, 2 sit at x = 4.5, 3.5, 2.5 page widths.
             if (count - 1 - i >= 0)
             {
-                var ind = mas[count - 1 - i];
+                var ind = viewSlots[count - 1 - i];
 
                 if (active)
                 {
@@ -535,7 +535,7 @@ public class ScoreRoundsScrollController : GameComponentBase,
     {
         if (Count == 1)
         {
-            // Indexes _views directly rather than through mas; with index 0 both give slot 0.
+            // Indexes _views directly rather than through viewSlots; with index 0 both give slot 0.
             _views[index].SetButtonsActive(false, false);
         }
         else
@@ -546,17 +546,17 @@ public class ScoreRoundsScrollController : GameComponentBase,
         else
                 if (index == Count - 1)
         {
-            _views[mas[index]].SetButtonsActive(true, false);
+            _views[viewSlots[index]].SetButtonsActive(true, false);
         }
         else
         {
-            _views[mas[index]].SetButtonsActive(true, true);
+            _views[viewSlots[index]].SetButtonsActive(true, true);
         }
     }
 
     private void SetButtonsActive(int index, bool key)
     {
-         _views[mas[index]].SetButtonsActive(key, key);
+         _views[viewSlots[index]].SetButtonsActive(key, key);
     }
 
     public void OnButtonClick(string name)
