@@ -205,12 +205,12 @@ public class ScoreRoundView : MonoBehaviour {
 
         //Calculate red team
         int bid = (sri.player1_bid == -1 ? 0 : sri.player1_bid) + (sri.player3_bid == -1 ? 0 : sri.player3_bid);
-        int takk = sri.player1_taken + sri.player3_taken;
+        int teamTaken = sri.player1_taken + sri.player3_taken;
 
         redTeamSumStats[0].text = bid.ToString();
-        redTeamSumStats[1].text = takk.ToString();
+        redTeamSumStats[1].text = teamTaken.ToString();
 
-        odd = takk - bid;
+        odd = teamTaken - bid;
         if (odd < 0) {
             odd = 0;
         }
@@ -221,12 +221,12 @@ public class ScoreRoundView : MonoBehaviour {
 
         //calculation blue team
         bid = (sri.player2_bid == -1 ? 0 : sri.player2_bid) + (sri.player4_bid == -1 ? 0 : sri.player4_bid);
-        takk = sri.player2_taken + sri.player4_taken;
+        teamTaken = sri.player2_taken + sri.player4_taken;
 
         blueTeamSumStats[0].text = bid.ToString();
-        blueTeamSumStats[1].text = takk.ToString();
+        blueTeamSumStats[1].text = teamTaken.ToString();
 
-        odd = takk - bid;
+        odd = teamTaken - bid;
         if (odd < 0) {
             odd = 0;
         }
