@@ -70,38 +70,38 @@ public class ScoreRoundView : MonoBehaviour {
             case 3:
                 names[0].text = updatedNames[1];
                 SetLevel(0, updatedLevels[1]);
-                avatars[0].sprite = SetAvatar(updatedAvatars, 1);
+                avatars[0].sprite = GetAvatar(updatedAvatars, 1);
 
                 names[1].text = updatedNames[0];
                 SetLevel(1, updatedLevels[0]);
-                avatars[1].sprite = SetAvatar(updatedAvatars, 0);
+                avatars[1].sprite = GetAvatar(updatedAvatars, 0);
 
                 names[2].text = updatedNames[3];
                 SetLevel(2, updatedLevels[3]);
-                avatars[2].sprite = SetAvatar(updatedAvatars, 3);
+                avatars[2].sprite = GetAvatar(updatedAvatars, 3);
 
                 names[3].text = updatedNames[2];
                 SetLevel(3, updatedLevels[2]);
-                avatars[3].sprite = SetAvatar(updatedAvatars, 2);
+                avatars[3].sprite = GetAvatar(updatedAvatars, 2);
                 break;
 
             case 2:
             case 4:
                 names[0].text = updatedNames[0];
                 SetLevel(0, updatedLevels[0]);
-                avatars[0].sprite = SetAvatar(updatedAvatars, 0);
+                avatars[0].sprite = GetAvatar(updatedAvatars, 0);
 
                 names[1].text = updatedNames[1];
                 SetLevel(1, updatedLevels[1]);
-                avatars[1].sprite = SetAvatar(updatedAvatars, 1);
+                avatars[1].sprite = GetAvatar(updatedAvatars, 1);
 
                 names[2].text = updatedNames[2];
                 SetLevel(2, updatedLevels[2]);
-                avatars[2].sprite = SetAvatar(updatedAvatars, 2);
+                avatars[2].sprite = GetAvatar(updatedAvatars, 2);
 
                 names[3].text = updatedNames[3];
                 SetLevel(3, updatedLevels[3]);
-                avatars[3].sprite = SetAvatar(updatedAvatars, 3);
+                avatars[3].sprite = GetAvatar(updatedAvatars, 3);
                 break;
         }
     }
@@ -118,7 +118,7 @@ public class ScoreRoundView : MonoBehaviour {
         }
     }
 
-    private Sprite SetAvatar(Sprite[] _avatars, int _index) {
+    private Sprite GetAvatar(Sprite[] _avatars, int _index) {
         return _avatars[_index];
     }
 
