@@ -144,8 +144,8 @@ public class GiftFactory : MonoBehaviour
         // -456 gives -4.88, and -4.88 * 0.562 = about -2.74 before the screen ratio.
         if(senderId-1 ==3)
         {
-            var eloY = positionsStart[3].transform.localPosition.y * -4.88f / -456f;
-            coefVer = eloY * 0.562f / coefScreen;
+            var startY = positionsStart[3].transform.localPosition.y * -4.88f / -456f;
+            coefVer = startY * 0.562f / coefScreen;
 
         }
         portalsFx[senderId - 1].transform.position = new Vector3(coefHor, coefVer, 10);
