@@ -196,12 +196,12 @@ public class Bidding : SpadesUnityLogicAdvanced {
 
         Debug.Log("Player #" + playerId + " bid " + bid);
 
-        string s = bid.ToString();
+        string bidLabel = bid.ToString();
 
         // Blind nil (-1) is shown as "00" in the bid label.
         if (bid == -1)
         {
-            s = "00";
+            bidLabel = "00";
         }
        
 
@@ -217,7 +217,7 @@ public class Bidding : SpadesUnityLogicAdvanced {
 
         Controller.bidLogicContainer.currentIndex = indexBuffer;
 
-        this.DoGlobalEvent(this, "on_refresh_bid_count", playerId -1, "0/" + s, "bidding");
+        this.DoGlobalEvent(this, "on_refresh_bid_count", playerId -1, "0/" + bidLabel, "bidding");
     }
 
     /// <summary>
