@@ -186,9 +186,9 @@ public class Playing : SpadesUnityLogicAdvanced
 
         // The players list is zero-based with the local player at index 0, while seat 4 is the
         // local player. Seats 1 to 3 line up with indexes 1 to 3.
-        int pp = p == 4 ? 0 : p;
+        int playerIndex = p == 4 ? 0 : p;
 
-        if (Controller.game.gameType == GameTypes.ONLINE && Controller.players[pp].PlayerType == PlayerTypes.ONLINE)
+        if (Controller.game.gameType == GameTypes.ONLINE && Controller.players[playerIndex].PlayerType == PlayerTypes.ONLINE)
         {
             // For remote online players only the card count is known locally, so the first entry
             // is dropped instead of the named card.
