@@ -14,8 +14,7 @@ public class HandAssigner : AssignerBase, IAssigner
             case "on_refresh_angle": Do("RefreshAngle", args.Args); break;
             case "on_see_cards": Do("SeeCards", args.Args); break;
             case "on_refresh_cards": Do("RefreshCards", args.Args); break;
-            // Only the underscore-prefixed name triggers Show here; the plain on_show_hand sent by
-            // DeckAssigner is not matched in this switch.
+            // DeckAssigner's on_show_hand arrives re-broadcast, as _on_show_hand.
             case "_on_show_hand": Do("Show", args.Args); break;
             case "on_set_active_cards_in_hand": Do("SetActiveCardsInHand", args.Args); break;
             case "on_set_player_card_to_hand": Do("SetCardToHand", args.Args); break;
