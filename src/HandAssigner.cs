@@ -22,7 +22,7 @@ public class HandAssigner : AssignerBase, IAssigner
             case "on_fast_refresh_hand": Do("FastRefreshHand", args.Args); break;
            
             // Lookup request whose answer comes back as EventGetCardViewById and is rebroadcast as
-            // end_get_card_view_by_id.
+            // _end_get_card_view_by_id.
             case "on_get_card_view_by_id": Do("GetCardViewById", args.Args); break;
         }
     }
