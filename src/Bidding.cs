@@ -34,7 +34,7 @@ public class Bidding : SpadesUnityLogicAdvanced {
     /// </summary>
     bool isUpdate = false;
 
-    private float timerStarCount = 20f;
+    private float timerStartCount = 20f;
 
     /// <summary>
     /// With no args a fresh round starts: hands are rebuilt and bidding begins at the leader. With
@@ -47,7 +47,7 @@ public class Bidding : SpadesUnityLogicAdvanced {
 
         if (args.Length == 0)
         {
-            timerStarCount = 20;
+            timerStartCount = 20;
 
             Controller.bidLogicContainer = new BidLogicContainer();
             Controller.bidLogicContainer.currentIndex = Controller.game.leader;
@@ -114,7 +114,7 @@ public class Bidding : SpadesUnityLogicAdvanced {
             // ask blind or seen a second time.
             if (Controller.bidLogicContainer.currentIndex == 4 && Controller.bidLogicContainer.isShowedPlayerCard)
             {
-                Controller.DoGlobalEvent(this, "on_show_count_bid_panel", 15f, (Controller.game.gameType == GameTypes.ONLINE) ? true : false);
+                Controller.DoGlobalEvent(this, "on_show_count_bid_panel", 15f, Controller.game.gameType == GameTypes.ONLINE);
             } else {
                 this.Bid(Controller.bidLogicContainer.currentIndex);
             }
@@ -145,10 +145,10 @@ public class Bidding : SpadesUnityLogicAdvanced {
     void Bid(int p) {
         if (p != 4)
         {
-            this.DoGlobalEvent(this, "on_refresh_timer", p - 1, 20f, timerStarCount, (Controller.game.gameType == GameTypes.ONLINE) ? true : false);
+            this.DoGlobalEvent(this, "on_refresh_timer", p - 1, 20f, timerStartCount, Controller.game.gameType == GameTypes.ONLINE);
         }
         else {
-            this.DoGlobalEvent(this, "on_refresh_timer", -1, 20f, timerStarCount, (Controller.game.gameType == GameTypes.ONLINE) ? true : false);
+            this.DoGlobalEvent(this, "on_refresh_timer", -1, 20f, timerStartCount, Controller.game.gameType == GameTypes.ONLINE);
         }
 
         Controller.spadesController.Blind(p);
@@ -196,19 +196,19 @@ public class Bidding : SpadesUnityLogicAdvanced {
 
         Debug.Log("Player #" + playerId + " bid " + bid);
 
-        string s = bid.ToString();
+        string bidLabel = bid.ToString();
 
         // Blind nil (-1) is shown as "00" in the bid label.
         if (bid == -1)
         {
-            s = "00";
+            bidLabel = "00";
         }
        
 
         SaveStatistics(playerId, bid);
 
         if (Controller.game.gameType == GameTypes.ONLINE) {
-            this.DoGlobalEvent(this, "on_refresh_timer", -1, 20f, timerStarCount, (Controller.game.gameType == GameTypes.ONLINE) ? true : false);
+            this.DoGlobalEvent(this, "on_refresh_timer", -1, 20f, timerStartCount, Controller.game.gameType == GameTypes.ONLINE);
         }
 
         Controller.bidLogicContainer.currentIndex++;
@@ -217,7 +217,7 @@ public class Bidding : SpadesUnityLogicAdvanced {
 
         Controller.bidLogicContainer.currentIndex = indexBuffer;
 
-        this.DoGlobalEvent(this, "on_refresh_bid_count", playerId -1, "0/" + s, "bidding");
+        this.DoGlobalEvent(this, "on_refresh_bid_count", playerId -1, "0/" + bidLabel, "bidding");
     }
 
     /// <summary>

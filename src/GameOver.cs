@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System;
 using ru.evrevex.spades.controllers;
 
-using ru.evrevex.spades.models;
 using System.Runtime.InteropServices;
 
 #if UNITY_ANDROID
@@ -28,19 +27,19 @@ public class GameOver : SpadesUnityLogicAdvanced {
 	public override void OnEnter(params object[] args)
 	{
 		isUpdateOn = false;
-		showAds=args.Length>0?true:false;
+		showAds=args.Length>0;
 
 		Controller.game.isStarted = false;
 		Controller.requestCmdCollection.Clear ();
 
-		int currentXp = ((LevelWidget)Controller.selfPlayer.Widgets[WidgetTypes.LEVEL]).OldLevel;
-		int xpToAddToCurrentLevel = MyXpController.Instance.CurXpByLvl(currentXp,((LevelWidget)Controller.selfPlayer.Widgets[WidgetTypes.LEVEL]).OldPoints);
-		int neededXpForNextLevel = MyXpController.Instance.GetNeedXp(currentXp);
+		int currentLevel = ((LevelWidget)Controller.selfPlayer.Widgets[WidgetTypes.LEVEL]).OldLevel;
+		int xpToAddToCurrentLevel = MyXpController.Instance.CurXpByLvl(currentLevel,((LevelWidget)Controller.selfPlayer.Widgets[WidgetTypes.LEVEL]).OldPoints);
+		int neededXpForNextLevel = MyXpController.Instance.GetNeedXp(currentLevel);
 
 		ParentAdvanced.DoGlobalEvent(this,"on_set_game_over_current_value", new object[]{"level",
 			xpToAddToCurrentLevel, 
 			neededXpForNextLevel,
-			currentXp});
+			currentLevel});
 
 		ParentAdvanced.DoGlobalEvent(this,"on_set_game_over_current_value", new object[]{
 			string.Format("ring_{0}",Controller.tables.currentGame.Id),

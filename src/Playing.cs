@@ -11,7 +11,7 @@ using ru.evrevex.spades.controllers;
 /// </summary>
 public class Playing : SpadesUnityLogicAdvanced
 {
-    private float timerStarCount = 15f;
+    private float timerStartCount = 15f;
 
     private bool isUpdate;
     private bool isAnimSpadesBroken;
@@ -27,7 +27,7 @@ public class Playing : SpadesUnityLogicAdvanced
         // float holding the time already used on the turn.
         if (args.Length == 0)
         {
-            timerStarCount = 15f;
+            timerStartCount = 15f;
 
             // A new books list on each fresh entry means only the books of the current trick
             // sequence are kept here. ScoreBook appends each scored book to it.
@@ -50,7 +50,7 @@ public class Playing : SpadesUnityLogicAdvanced
             // minus one.
             DoGlobalEvent(this, "on_refresh_timer",
                 Controller.playLogicContainer.currentIndex - 1, 15f,
-                timerStarCount, Controller.game.gameType == GameTypes.ONLINE ? true : false);
+                timerStartCount, Controller.game.gameType == GameTypes.ONLINE);
 
             // An empty hand for the leader means every trick of the round has been played, so play
             // goes straight to round scoring.
@@ -70,10 +70,10 @@ public class Playing : SpadesUnityLogicAdvanced
             {
                 // The resumed turn gets five seconds less than the time reported, and never goes
                 // below zero. For example, 12 becomes 7, and 3 becomes 0.
-                timerStarCount = (float)args[1] - 5f;
-                if (timerStarCount < 0f)
+                timerStartCount = (float)args[1] - 5f;
+                if (timerStartCount < 0f)
                 {
-                    timerStarCount = 0f;
+                    timerStartCount = 0f;
                 }
             }
 
@@ -104,7 +104,7 @@ public class Playing : SpadesUnityLogicAdvanced
 
         if (Controller.game.gameType == GameTypes.ONLINE)
         {
-            DoGlobalEvent(this, "on_refresh_timer", -1, 15f, 0f, Controller.game.gameType == GameTypes.ONLINE ? true : false);
+            DoGlobalEvent(this, "on_refresh_timer", -1, 15f, 0f, Controller.game.gameType == GameTypes.ONLINE);
         }
 
         // Seat 4 is the local player, whose card view already exists in the hand and has to be
@@ -186,9 +186,9 @@ public class Playing : SpadesUnityLogicAdvanced
 
         // The players list is zero-based with the local player at index 0, while seat 4 is the
         // local player. Seats 1 to 3 line up with indexes 1 to 3.
-        int pp = p == 4 ? 0 : p;
+        int playerIndex = p == 4 ? 0 : p;
 
-        if (Controller.game.gameType == GameTypes.ONLINE && Controller.players[pp].PlayerType == PlayerTypes.ONLINE)
+        if (Controller.game.gameType == GameTypes.ONLINE && Controller.players[playerIndex].PlayerType == PlayerTypes.ONLINE)
         {
             // For remote online players only the card count is known locally, so the first entry
             // is dropped instead of the named card.
@@ -228,11 +228,11 @@ public class Playing : SpadesUnityLogicAdvanced
     private void FillBook(int leader)
     {
         DoGlobalEvent(this, "on_refresh_timer", Controller.playLogicContainer.currentIndex - 1, 15f,
-            timerStarCount, Controller.game.gameType == GameTypes.ONLINE ? true : false);
+            timerStartCount, Controller.game.gameType == GameTypes.ONLINE);
 
         // Only the first turn after a resume uses the shortened time. Every later turn gets the
         // full 15 seconds.
-        timerStarCount = 15f;
+        timerStartCount = 15f;
 
         Controller.spadesController.Play(Controller.playLogicContainer.currentIndex,
              Controller.logicContainers[Controller.playLogicContainer.currentIndex],
@@ -262,7 +262,7 @@ public class Playing : SpadesUnityLogicAdvanced
                     if (Controller.game.gameType == GameTypes.SINGLE)
                     {
                         DoGlobalEvent(this, "on_refresh_timer", -1, 15f, 0f,
-                            Controller.game.gameType == GameTypes.ONLINE ? true : false);
+                            Controller.game.gameType == GameTypes.ONLINE);
                     }
 
                     NextPlayer();
@@ -274,7 +274,7 @@ public class Playing : SpadesUnityLogicAdvanced
                 if (Controller.game.gameType == GameTypes.SINGLE)
                 {
                     DoGlobalEvent(this, "on_refresh_timer", -1, 15f, 0f,
-                        Controller.game.gameType == GameTypes.ONLINE ? true : false);
+                        Controller.game.gameType == GameTypes.ONLINE);
                 }
 
                 NextPlayer();
@@ -338,7 +338,7 @@ public class Playing : SpadesUnityLogicAdvanced
                     Controller.requestCmdCollection.Add(new object[] { action });
                     Controller.photonRequestQueue.Enqueue(action);
 
-                    DoGlobalEvent(this, "on_refresh_timer", -1, 15f, 0f,Controller.game.gameType == GameTypes.ONLINE ? true : false);
+                    DoGlobalEvent(this, "on_refresh_timer", -1, 15f, 0f,Controller.game.gameType == GameTypes.ONLINE);
 
                     DoGlobalEvent(this, "on_add_player_card_to_book",
                         Controller.playLogicContainer.currentIndex, (CardView)args[0]);

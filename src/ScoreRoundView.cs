@@ -70,38 +70,38 @@ public class ScoreRoundView : MonoBehaviour {
             case 3:
                 names[0].text = updatedNames[1];
                 SetLevel(0, updatedLevels[1]);
-                avatars[0].sprite = SetAvatar(updatedAvatars, 1);
+                avatars[0].sprite = GetAvatar(updatedAvatars, 1);
 
                 names[1].text = updatedNames[0];
                 SetLevel(1, updatedLevels[0]);
-                avatars[1].sprite = SetAvatar(updatedAvatars, 0);
+                avatars[1].sprite = GetAvatar(updatedAvatars, 0);
 
                 names[2].text = updatedNames[3];
                 SetLevel(2, updatedLevels[3]);
-                avatars[2].sprite = SetAvatar(updatedAvatars, 3);
+                avatars[2].sprite = GetAvatar(updatedAvatars, 3);
 
                 names[3].text = updatedNames[2];
                 SetLevel(3, updatedLevels[2]);
-                avatars[3].sprite = SetAvatar(updatedAvatars, 2);
+                avatars[3].sprite = GetAvatar(updatedAvatars, 2);
                 break;
 
             case 2:
             case 4:
                 names[0].text = updatedNames[0];
                 SetLevel(0, updatedLevels[0]);
-                avatars[0].sprite = SetAvatar(updatedAvatars, 0);
+                avatars[0].sprite = GetAvatar(updatedAvatars, 0);
 
                 names[1].text = updatedNames[1];
                 SetLevel(1, updatedLevels[1]);
-                avatars[1].sprite = SetAvatar(updatedAvatars, 1);
+                avatars[1].sprite = GetAvatar(updatedAvatars, 1);
 
                 names[2].text = updatedNames[2];
                 SetLevel(2, updatedLevels[2]);
-                avatars[2].sprite = SetAvatar(updatedAvatars, 2);
+                avatars[2].sprite = GetAvatar(updatedAvatars, 2);
 
                 names[3].text = updatedNames[3];
                 SetLevel(3, updatedLevels[3]);
-                avatars[3].sprite = SetAvatar(updatedAvatars, 3);
+                avatars[3].sprite = GetAvatar(updatedAvatars, 3);
                 break;
         }
     }
@@ -118,7 +118,7 @@ public class ScoreRoundView : MonoBehaviour {
         }
     }
 
-    private Sprite SetAvatar(Sprite[] _avatars, int _index) {
+    private Sprite GetAvatar(Sprite[] _avatars, int _index) {
         return _avatars[_index];
     }
 
@@ -205,12 +205,12 @@ public class ScoreRoundView : MonoBehaviour {
 
         //Calculate red team
         int bid = (sri.player1_bid == -1 ? 0 : sri.player1_bid) + (sri.player3_bid == -1 ? 0 : sri.player3_bid);
-        int takk = sri.player1_taken + sri.player3_taken;
+        int teamTaken = sri.player1_taken + sri.player3_taken;
 
         redTeamSumStats[0].text = bid.ToString();
-        redTeamSumStats[1].text = takk.ToString();
+        redTeamSumStats[1].text = teamTaken.ToString();
 
-        odd = takk - bid;
+        odd = teamTaken - bid;
         if (odd < 0) {
             odd = 0;
         }
@@ -221,12 +221,12 @@ public class ScoreRoundView : MonoBehaviour {
 
         //calculation blue team
         bid = (sri.player2_bid == -1 ? 0 : sri.player2_bid) + (sri.player4_bid == -1 ? 0 : sri.player4_bid);
-        takk = sri.player2_taken + sri.player4_taken;
+        teamTaken = sri.player2_taken + sri.player4_taken;
 
         blueTeamSumStats[0].text = bid.ToString();
-        blueTeamSumStats[1].text = takk.ToString();
+        blueTeamSumStats[1].text = teamTaken.ToString();
 
-        odd = takk - bid;
+        odd = teamTaken - bid;
         if (odd < 0) {
             odd = 0;
         }
