@@ -27,27 +27,27 @@ public class GWF_PlayersController : GameComponentBase, IGameComponent
 
     public void SetPlayer(params object[] args)
     {
-        // Arguments arrive nested: team, index, avatar kind, and for other kinds a sprite at
+        // Arguments arrive nested: seat, state, avatar kind, and for other kinds a sprite at
         // position 3.
         args = args[0] as object[];
-        int team = (int)args[0];
-        int index = (int)args[1];
+        int seat = (int)args[0];
+        int state = (int)args[1];
 
         Sprite sprite = null;
-        // self uses the own avatar; default picks by index and team; extra keeps a null sprite;
+        // self uses the own avatar; default picks by state and seat; extra keeps a null sprite;
         // any other kind takes args[3].
         switch ((string)args[2])
         {
             case "self": sprite = avatarFactory.selfAvatar; break;
             case "default": 
-                switch (index) 
+                switch (state) 
                 {
-                    // Index 0 uses default avatar 0 for teams 1 and 3 and avatar 1 for teams 0 and
-                    // 2; other teams get null.
+                    // State 0 uses default avatar 0 for seats 1 and 3 and avatar 1 for seats 0 and
+                    // 2; other seats get null.
                     case 0:
-                        if (team == 1 || team == 3)
+                        if (seat == 1 || seat == 3)
                             sprite = avatarFactory.friendsDefaultAvatar[0];
-                        else if (team == 0 || team == 2)
+                        else if (seat == 0 || seat == 2)
                             sprite = avatarFactory.friendsDefaultAvatar[1];
                         break;
                     case 1: sprite = avatarFactory.friendsDefaultAvatar[2]; break;
@@ -55,8 +55,8 @@ public class GWF_PlayersController : GameComponentBase, IGameComponent
             case "extra": break;
             default: sprite = (Sprite)args[3]; break;
         }
-        // team is also the index into players, so it must be below players.Length.
-        players[team].SetPlayer(index, sprite);
+        // seat is also the index into players, so it must be below players.Length.
+        players[seat].SetPlayer(state, sprite);
     }
 
     #endregion
