@@ -110,10 +110,10 @@ public class GWF_FriendsController : GameComponentBase, IGameComponent
         // One friend view per 0.1 s, e.g. 20 friends take about 2 s to appear.
         while (currentCount < models.Count)
         {
-            GameObject newRoom = Instantiate(friendPrefab);
-            newRoom.transform.SetParent(content, false);
+            GameObject newFriend = Instantiate(friendPrefab);
+            newFriend.transform.SetParent(content, false);
             
-            friends.Add(newRoom.GetComponent<GWF_FriendView>());
+            friends.Add(newFriend.GetComponent<GWF_FriendView>());
             friends[currentCount].Init(models[currentCount]);
             friends[currentCount].OnClick += HandleOnClick;
             friends[currentCount].OnStartTransition += HandleOnStartTransition;
