@@ -135,24 +135,24 @@ public class GWF_FriendsController : GameComponentBase, IGameComponent
     void HandleOnStartTransition(object[] args) {
         ((Image)args[0]).rectTransform.SetParent(mainParent, true);
 
-        Vector3 pp = new Vector3();
+        Vector3 targetPosition = new Vector3();
         // Seats: A team index 1 and 3 go to positions 0 and 2, B team index 2 to position 1; any
         // other pair gives the zero position.
         switch (((GWF_FriendModel)args[1]).State)
         {
             case GWF_FriendModel.TeamInfoStatus.A_TEAM:
                 if (((GWF_FriendModel)args[1]).Index == 1)
-                    pp = teamPositions[0].localPosition;
+                    targetPosition = teamPositions[0].localPosition;
                 else if (((GWF_FriendModel)args[1]).Index == 3)
-                    pp = teamPositions[2].localPosition;
+                    targetPosition = teamPositions[2].localPosition;
                 break;
             case GWF_FriendModel.TeamInfoStatus.B_TEAM:
                 if (((GWF_FriendModel)args[1]).Index == 2)
-                    pp = teamPositions[1].localPosition;
+                    targetPosition = teamPositions[1].localPosition;
                 break;
         };
 
-        ((Image)args[0]).GetComponent<ParabolaTransition>().InitTransition(pp);
+        ((Image)args[0]).GetComponent<ParabolaTransition>().InitTransition(targetPosition);
     }
 
     /// <summary>
