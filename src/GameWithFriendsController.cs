@@ -370,20 +370,20 @@ public class GameWithFriendsController
     /// </summary>
     public int[] GetPlayersId()
     {
-        List<int> indexs = new List<int>();
+        List<int> ids = new List<int>();
         if (aTeam[0] != null)
         {
-            indexs.Add(aTeam[0].Id);
+            ids.Add(aTeam[0].Id);
         }
         if (aTeam[1] != null)
         {
-            indexs.Add(aTeam[1].Id);
+            ids.Add(aTeam[1].Id);
         }
         if (bTeam[1] != null)
         {
-            indexs.Add(bTeam[1].Id);
+            ids.Add(bTeam[1].Id);
         }
-        return indexs.ToArray();
+        return ids.ToArray();
     }
 
     /// <summary>
