@@ -64,14 +64,14 @@ public class OnlineLobbyItemView : MonoBehaviour {
 		// Each reward reads as "amount_type", e.g. "500_c" shows "+500" for coins and "10_e" for
 		// experience. Other types are ignored, and an entry with no underscore throws.
 		for (int i = 0; i < model.RingRewards.Length; i++) {
-			string prize = model.RingRewards [i].Split ('_') [0];
+			string amount = model.RingRewards [i].Split ('_') [0];
 			string type = model.RingRewards [i].Split ('_') [1];
 			switch(type){
 			case "c":
-				coinsRingReward.text = "+"+prize;
+				coinsRingReward.text = "+"+amount;
 				break;
 			case "e":
-				expRingReward.text = "+"+prize;
+				expRingReward.text = "+"+amount;
 				break;
 			}
 		}
