@@ -25,7 +25,7 @@ public class OnlineLobby : SpadesUnityLogicAdvanced {
 	/// Starts at 0 after joining the lobby so the first poll fires on the next update, then becomes
 	/// 10 seconds between polls.
 	/// </summary>
-	private float DELAY_TIME;
+	private float delayTime;
 	
 	public override void OnEnter(params object[] args) {
 		MainSettings.GA.LogScreen("Online lobby");
@@ -218,9 +218,9 @@ public class OnlineLobby : SpadesUnityLogicAdvanced {
 	public override void OnUpdate(params object[] args) {
 		if( updating ) {
 			df += ((float)args[0]);
-			// Once df reaches DELAY_TIME a lobby info request is queued and the timer restarts.
-			if( df >= DELAY_TIME ) {
-				DELAY_TIME = 10;
+			// Once df reaches delayTime a lobby info request is queued and the timer restarts.
+			if( df >= delayTime ) {
+				delayTime = 10;
 				df = 0;
 				Controller.photonRequestQueue.Enqueue(new GetOnlineLobbyInfo(Controller));
 			}
@@ -248,8 +248,8 @@ public class OnlineLobby : SpadesUnityLogicAdvanced {
 			break;
 		case "end_joined_lobby":
 			df = 0;
-			// DELAY_TIME 0 makes the first lobby refresh happen on the next update.
-			DELAY_TIME = 0;
+			// delayTime 0 makes the first lobby refresh happen on the next update.
+			delayTime = 0;
 			updating = true;
 			onlineLobbyState = State.IDLE;
 
