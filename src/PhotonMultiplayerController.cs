@@ -181,7 +181,7 @@ public class PhotonMultiplayerController : GameComponentBase, IGameComponent
           // The payload has the form "create_room|bet|mode", as built by CreateRoomRequestCmd; a
           // mode of 0 means false and any other value means true.
           int bet = int.Parse(cmd.ToRequest().Split('|')[1]);
-          bool mode = int.Parse(cmd.ToRequest().Split('|')[2]) == 0 ? false : true;
+          bool mode = int.Parse(cmd.ToRequest().Split('|')[2]) != 0;
           roomOptions.customRoomProperties = new ExitGames.Client.Photon.Hashtable { { "C0", bet }, { "C1", mode }, { "logicName", "spades" }, };
           // Only C0 and C1 are exposed to the lobby, so the SQL filter in join_room can match on
           // the bet stored in C0.
