@@ -126,9 +126,9 @@ public class PhotonMultiplayerController : GameComponentBase, IGameComponent
           this.pongCtr = 0;
           PhotonNetwork.Disconnect();
         } else {
-          var response = new Dictionary<byte, object>();
+          var parameters = new Dictionary<byte, object>();
           // Operation code 249 serves as the ping; its reply arrives as end_ping_response.
-          PhotonNetwork.networkingPeer.OpCustom(249, response, true);
+          PhotonNetwork.networkingPeer.OpCustom(249, parameters, true);
           // Counts pings sent since the last pong.
           this.pongCtr += 1;
         }
