@@ -570,8 +570,8 @@ public class PhotonMultiplayerController : GameComponentBase, IGameComponent
         if (senderId == 0) senderId = PhotonNetwork.player.ID;
         senderId = MainSettings.IndexTranslator(senderId, PhotonNetwork.player.ID);
         // A target of 0 is passed through unchanged instead of being translated.
-        int pl_id = (int)eventData[(byte)0] == 0 ? 0 : MainSettings.IndexTranslator((int)eventData[(byte)0], PhotonNetwork.player.ID);
-        OnResult(this, new LogicEventArgs("on_send_gift", new object[]{ senderId, pl_id, (string)eventData[(byte)1] }));
+        int targetId = (int)eventData[(byte)0] == 0 ? 0 : MainSettings.IndexTranslator((int)eventData[(byte)0], PhotonNetwork.player.ID);
+        OnResult(this, new LogicEventArgs("on_send_gift", new object[]{ senderId, targetId, (string)eventData[(byte)1] }));
         break;
       case 72:
         this.mgc.photonResponseQueue.Enqueue(
