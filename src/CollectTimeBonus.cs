@@ -16,8 +16,7 @@ public class CollectTimeBonus:BaseRequestCmd
 	
 	public Hashtable ToHashtable()
 	{
-		Hashtable ht = new Hashtable();
-		return ht;
+		return new Hashtable();
 	}
 	
 }

@@ -15,7 +15,6 @@ public class ResetNewFriendsCmd:AdvancedRequestCmd
 	/// </summary>
 	public override Hashtable ToHashtable()
 	{
-		Hashtable ht = new Hashtable();
-		return ht;
+		return new Hashtable();
 	}
 }
