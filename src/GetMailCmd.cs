@@ -11,18 +11,18 @@ public class GetMailCmd:AdvancedRequestCmd
 	/// <summary>
 	/// The constructor always replaces this default, so it never reaches the payload.
 	/// </summary>
-	private string local = "ru";
+	private string language = "ru";
 
-	public GetMailCmd(MainGameController mgc, string local, int _mailType):base("132",mgc)
+	public GetMailCmd(MainGameController mgc, string language, int _mailType):base("132",mgc)
 	{
-		this.local = local;
+		this.language = language;
 		this.mailType =_mailType;
 	}
 
 	public override Hashtable ToHashtable()
 	{
 		Hashtable ht = new Hashtable();
-		ht.Add((byte)0,local);
+		ht.Add((byte)0,language);
 		ht.Add((byte)1,mailType);
 		return ht;
 	}
