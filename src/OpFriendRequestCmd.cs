@@ -9,12 +9,12 @@ public class OpFriendRequestCmd:AdvancedRequestCmd
 	private int requestType;
 	private int actorNumber;
 	/// <summary>
-	/// rt and an are stored as the request type and actor number and sent under keys 0 and 1.
+	/// The request type and actor number are sent under keys 0 and 1.
 	/// </summary>
-	public OpFriendRequestCmd(MainGameController mgc, int rt, int an):base("135",mgc)
+	public OpFriendRequestCmd(MainGameController mgc, int requestType, int actorNumber):base("135",mgc)
 	{
-		requestType = rt;
-		actorNumber = an;
+		this.requestType = requestType;
+		this.actorNumber = actorNumber;
 	}
 
 	public override Hashtable ToHashtable()
