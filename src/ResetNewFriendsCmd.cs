@@ -11,7 +11,7 @@ public class ResetNewFriendsCmd:AdvancedRequestCmd
 	}
 
 	/// <summary>
-	/// Command "138" sends an empty table; the constructor takes no arguments.
+	/// Command "138" sends an empty table.
 	/// </summary>
 	public override Hashtable ToHashtable()
 	{
