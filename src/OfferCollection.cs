@@ -45,10 +45,10 @@ public class OfferCollection
         {
             int type = (int)items[keys[currentOfferIndex]].offerType;
             // FIRST offers show "4X MORE"; every other type shows "3 PACKAGES LEFT".
-            string packCoef_1 = type == 0 ? "4X" : "3";
-            string packCoef_2 = type == 0 ? "MORE" : "PACKAGES\nLEFT";
+            string packCoef_1 = type == (int)OfferModel.OfferType.FIRST ? "4X" : "3";
+            string packCoef_2 = type == (int)OfferModel.OfferType.FIRST ? "MORE" : "PACKAGES\nLEFT";
 
-            string text = type == 0 ? "FIRST TIME OFFER!":"GET MORE COINS NOW!";
+            string text = type == (int)OfferModel.OfferType.FIRST ? "FIRST TIME OFFER!":"GET MORE COINS NOW!";
             string oldValue = ValueToString(items[keys[currentOfferIndex]].oldValue);
             string newValue = ValueToString(items[keys[currentOfferIndex]].newValue);
             float price = items[keys[currentOfferIndex]].price;
