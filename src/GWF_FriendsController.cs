@@ -110,10 +110,10 @@ public class GWF_FriendsController : GameComponentBase, IGameComponent
         // One friend view per 0.1 s, e.g. 20 friends take about 2 s to appear.
         while (currentCount < models.Count)
         {
-            GameObject newRoom = Instantiate(friendPrefab);
-            newRoom.transform.SetParent(content, false);
+            GameObject newFriend = Instantiate(friendPrefab);
+            newFriend.transform.SetParent(content, false);
             
-            friends.Add(newRoom.GetComponent<GWF_FriendView>());
+            friends.Add(newFriend.GetComponent<GWF_FriendView>());
             friends[currentCount].Init(models[currentCount]);
             friends[currentCount].OnClick += HandleOnClick;
             friends[currentCount].OnStartTransition += HandleOnStartTransition;
@@ -135,24 +135,24 @@ public class GWF_FriendsController : GameComponentBase, IGameComponent
     void HandleOnStartTransition(object[] args) {
         ((Image)args[0]).rectTransform.SetParent(mainParent, true);
 
-        Vector3 pp = new Vector3();
+        Vector3 targetPosition = new Vector3();
         // Seats: A team index 1 and 3 go to positions 0 and 2, B team index 2 to position 1; any
         // other pair gives the zero position.
         switch (((GWF_FriendModel)args[1]).State)
         {
             case GWF_FriendModel.TeamInfoStatus.A_TEAM:
                 if (((GWF_FriendModel)args[1]).Index == 1)
-                    pp = teamPositions[0].localPosition;
+                    targetPosition = teamPositions[0].localPosition;
                 else if (((GWF_FriendModel)args[1]).Index == 3)
-                    pp = teamPositions[2].localPosition;
+                    targetPosition = teamPositions[2].localPosition;
                 break;
             case GWF_FriendModel.TeamInfoStatus.B_TEAM:
                 if (((GWF_FriendModel)args[1]).Index == 2)
-                    pp = teamPositions[1].localPosition;
+                    targetPosition = teamPositions[1].localPosition;
                 break;
         };
 
-        ((Image)args[0]).GetComponent<ParabolaTransition>().InitTransition(pp);
+        ((Image)args[0]).GetComponent<ParabolaTransition>().InitTransition(targetPosition);
     }
 
     /// <summary>

@@ -126,9 +126,9 @@ public class PhotonMultiplayerController : GameComponentBase, IGameComponent
           this.pongCtr = 0;
           PhotonNetwork.Disconnect();
         } else {
-          var response = new Dictionary<byte, object>();
+          var parameters = new Dictionary<byte, object>();
           // Operation code 249 serves as the ping; its reply arrives as end_ping_response.
-          PhotonNetwork.networkingPeer.OpCustom(249, response, true);
+          PhotonNetwork.networkingPeer.OpCustom(249, parameters, true);
           // Counts pings sent since the last pong.
           this.pongCtr += 1;
         }
@@ -181,8 +181,8 @@ public class PhotonMultiplayerController : GameComponentBase, IGameComponent
           // The payload has the form "create_room|bet|mode", as built by CreateRoomRequestCmd; a
           // mode of 0 means false and any other value means true.
           int bet = int.Parse(cmd.ToRequest().Split('|')[1]);
-          bool values = int.Parse(cmd.ToRequest().Split('|')[2]) == 0 ? false : true;
-          roomOptions.customRoomProperties = new ExitGames.Client.Photon.Hashtable { { "C0", bet }, { "C1", values }, { "logicName", "spades" }, };
+          bool mode = int.Parse(cmd.ToRequest().Split('|')[2]) != 0;
+          roomOptions.customRoomProperties = new ExitGames.Client.Photon.Hashtable { { "C0", bet }, { "C1", mode }, { "logicName", "spades" }, };
           // Only C0 and C1 are exposed to the lobby, so the SQL filter in join_room can match on
           // the bet stored in C0.
           roomOptions.customRoomPropertiesForLobby = new string[] { "C0", "C1" };
@@ -570,8 +570,8 @@ public class PhotonMultiplayerController : GameComponentBase, IGameComponent
         if (senderId == 0) senderId = PhotonNetwork.player.ID;
         senderId = MainSettings.IndexTranslator(senderId, PhotonNetwork.player.ID);
         // A target of 0 is passed through unchanged instead of being translated.
-        int pl_id = (int)eventData[(byte)0] == 0 ? 0 : MainSettings.IndexTranslator((int)eventData[(byte)0], PhotonNetwork.player.ID);
-        OnResult(this, new LogicEventArgs("on_send_gift", new object[]{ senderId, pl_id, (string)eventData[(byte)1] }));
+        int targetId = (int)eventData[(byte)0] == 0 ? 0 : MainSettings.IndexTranslator((int)eventData[(byte)0], PhotonNetwork.player.ID);
+        OnResult(this, new LogicEventArgs("on_send_gift", new object[]{ senderId, targetId, (string)eventData[(byte)1] }));
         break;
       case 72:
         this.mgc.photonResponseQueue.Enqueue(

@@ -11,11 +11,10 @@ public class ResetNewFriendsCmd:AdvancedRequestCmd
 	}
 
 	/// <summary>
-	/// Command "138" sends an empty table; the constructor takes no arguments.
+	/// Command "138" sends an empty table.
 	/// </summary>
 	public override Hashtable ToHashtable()
 	{
-		Hashtable ht = new Hashtable();
-		return ht;
+		return new Hashtable();
 	}
 }
