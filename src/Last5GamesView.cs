@@ -24,7 +24,7 @@ public class Last5GamesView : MonoBehaviour
 			if(i < count)
 			{
 				items[i].gameObject.SetActive(true);
-				items[i].SetItem(last5Games[i] == '1' ? true : false);
+				items[i].SetItem(last5Games[i] == '1');
 			}
 			else
 			{
