@@ -111,8 +111,8 @@ public class ItemCollectionsWidget : Widget {
 			int categoryId = int.Parse (((string)(items[j] ["id"])).Split ('_') [0]);
 			int itemId = int.Parse (((string)(items[j] ["id"])).Split ('_') [1]);
 			// Count and progress go through ToString so any boxed number type parses.
-			int count = int.Parse ((((object)items[j] ["count"])).ToString ());
-			int progress = int.Parse ((((object)items[j] ["progress"])).ToString ());
+			int count = int.Parse (items[j] ["count"].ToString ());
+			int progress = int.Parse (items[j] ["progress"].ToString ());
 
 			collections [categoryId].items [itemId].count = count;
 			collections [categoryId].items [itemId].currentValueProgress = progress;

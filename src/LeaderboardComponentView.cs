@@ -118,7 +118,7 @@ public class LeaderboardComponentView : GameComponentBase, IGameComponent
         // A row that was destroyed by Hide before its download finished is skipped.
         if(views.IndexOf((IGameComponent) dr.CustomData[0]) > -1)
         {
-        	(dr.CustomData[0] as IGameComponent).Do("SetAvatar", Sprite.Create(texture, rec, new Vector2(0.5f, 0.5f)) as Sprite);
+        	(dr.CustomData[0] as IGameComponent).Do("SetAvatar", Sprite.Create(texture, rec, new Vector2(0.5f, 0.5f)));
         }
     }
 }

@@ -45,13 +45,13 @@ public class MyGiftsWidget: Widget{
 
 		for (int i = 0; i < gifts.Length; i++) {
 
-			if (!IsAdded(int.Parse((((object)gifts [i] ["giftId"])).ToString()))) {
+			if (!IsAdded(int.Parse(gifts [i] ["giftId"].ToString()))) {
 				items.Add (new MyGiftsItem ((string)(gifts [i] ["name"]),
 					(string)(gifts [i] ["sender"]),
 					(string)(gifts [i] ["dateIn"]),
 					(string)(gifts [i] ["dateOut"]),
-					byte.Parse((((object)gifts [i] ["giftType"])).ToString()),
-					int.Parse((((object)gifts [i] ["giftId"])).ToString())));
+					byte.Parse(gifts [i] ["giftType"].ToString()),
+					int.Parse(gifts [i] ["giftId"].ToString())));
 			}
 		}
 	}

@@ -55,7 +55,7 @@ public class PPMyGiftsView : PlayerProfileComponentBase, IGameComponent
             Sprite sprite = giftFactory.GetGiftSprite(itemsModel[i].name);
             if (sprite != null)
             {
-                GameObject itemGO = Instantiate(myGiftPrefab) as GameObject;
+                GameObject itemGO = Instantiate(myGiftPrefab);
                 itemGO.transform.SetParent(container, false);
                 items.Add(itemGO.GetComponent<LatestGiftItemView>());
                 items[items.Count - 1].SetItem(sprite, itemsModel[i]);
