@@ -22,7 +22,7 @@ public class Help : SpadesUnityLogicAdvanced {
 		collections = new HelpCollection();
 
 		ParentAdvanced.DoGlobalEvent(this,"on_init_help", new object[]{collections});
-		ParentAdvanced.DoGlobalEvent(this,"on_show_page", new object[]{3});
+		ParentAdvanced.DoGlobalEvent(this,"on_show_page", new object[]{(int)MainGameController.PAGE.HELP});
 		ParentAdvanced.DoGlobalEvent(this,"on_refresh_help", new object[]{0});
 		ParentAdvanced.DoGlobalEvent(this,"on_show_help", new object[]{collections.AddMainRules(),0});
 	}
@@ -38,16 +38,16 @@ public class Help : SpadesUnityLogicAdvanced {
 
 			switch((int)args[0])
 			{
-			case 0:
+			case (int)MainGameController.PAGE.LOBBY:
 				Controller.SetActiveLogic("Lobby", new object[]{"key"});
 				break;
-			case 1:
+			case (int)MainGameController.PAGE.SHOP:
 				Controller.SetActiveLogic("Shop", new object[]{"Help"});
 				break;
-			case 2:
+			case (int)MainGameController.PAGE.LEADERBOARD:
 				Controller.SetActiveLogic("Leaderboard",new object[]{});
 				break;
-			case 4:
+			case (int)MainGameController.PAGE.OPTIONS:
 				Controller.SetActiveLogic("Options", new object[]{});
 				break;
 			}

@@ -8,7 +8,7 @@ using ru.evrevex.spades;
 public class Options : SpadesUnityLogicAdvanced {
 	public override void OnEnter(params object[] args) {
 		Controller.MainGameMode = MainGameController.GameMode.Options;
-		ParentAdvanced.DoGlobalEvent(this, "on_show_page", 4);
+		ParentAdvanced.DoGlobalEvent(this, "on_show_page", (int)MainGameController.PAGE.OPTIONS);
 		ParentAdvanced.DoGlobalEvent(this, "on_show_options", "sound", Controller.gameOptions.sound);
 		ParentAdvanced.DoGlobalEvent(this, "on_show_options", "music", Controller.gameOptions.music);
 		ParentAdvanced.DoGlobalEvent(this, "on_show_options", "vibration", Controller.gameOptions.vibration);
@@ -26,17 +26,17 @@ public class Options : SpadesUnityLogicAdvanced {
 		case "btn_show_page":
 			args = args[1] as object[];
 			switch( (int)args[0] ) {
-			case 0:
+			case (int)MainGameController.PAGE.LOBBY:
 				// Page 0 and the back button both return to the lobby with the "key" argument.
 				Controller.SetActiveLogic("Lobby", "key");
 				break;
-			case 1:
+			case (int)MainGameController.PAGE.SHOP:
 				Controller.SetActiveLogic("Shop", "Options");
 				break;
-			case 2:
+			case (int)MainGameController.PAGE.LEADERBOARD:
 				Controller.SetActiveLogic("Leaderboard");
 				break;
-			case 3:
+			case (int)MainGameController.PAGE.HELP:
 				Controller.SetActiveLogic("Help");
 				break;
 			}
