@@ -24,7 +24,7 @@ public class Help : SpadesUnityLogicAdvanced {
 		ParentAdvanced.DoGlobalEvent(this,"on_init_help", new object[]{collections});
 		ParentAdvanced.DoGlobalEvent(this,"on_show_page", new object[]{(int)MainGameController.PAGE.HELP});
 		ParentAdvanced.DoGlobalEvent(this,"on_refresh_help", new object[]{0});
-		ParentAdvanced.DoGlobalEvent(this,"on_show_help", new object[]{collections.AddMainRules(),0});
+		ParentAdvanced.DoGlobalEvent(this,"on_show_help", new object[]{collections.AddMainRules(),(int)CategoryTypes.MAIN_RULES});
 	}
 
 	public override void Btn(params object[] args)
@@ -57,7 +57,7 @@ public class Help : SpadesUnityLogicAdvanced {
 		case "btn_main_rules":
 			
 			ParentAdvanced.DoGlobalEvent(this,"on_refresh_help", new object[]{0});
-			ParentAdvanced.DoGlobalEvent(this,"on_show_help", new object[]{collections.AddMainRules(),0});
+			ParentAdvanced.DoGlobalEvent(this,"on_show_help", new object[]{collections.AddMainRules(),(int)CategoryTypes.MAIN_RULES});
 			
 			break;
 			
@@ -65,7 +65,7 @@ public class Help : SpadesUnityLogicAdvanced {
 			
 			ParentAdvanced.DoGlobalEvent(this,"on_refresh_help", new object[]{1});
 			
-			ParentAdvanced.DoGlobalEvent(this,"on_show_help", new object[]{collections.AddGameCurrency(),1});
+			ParentAdvanced.DoGlobalEvent(this,"on_show_help", new object[]{collections.AddGameCurrency(),(int)CategoryTypes.GAME_CURRENCY});
 			
 			break;
 			
