@@ -12,19 +12,19 @@ using ChartBoost;
 
 public class Help : SpadesUnityLogicAdvanced {
 
-	private HelpCollection collections;
+	private HelpCollection helpCollection;
 
 	public Help():base(){}
 	
 	public override void OnEnter(params object[] args)
 	{
 		Controller.MainGameMode = MainGameController.GameMode.Help;
-		collections = new HelpCollection();
+		helpCollection = new HelpCollection();
 
-		ParentAdvanced.DoGlobalEvent(this,"on_init_help", new object[]{collections});
+		ParentAdvanced.DoGlobalEvent(this,"on_init_help", new object[]{helpCollection});
 		ParentAdvanced.DoGlobalEvent(this,"on_show_page", new object[]{(int)MainGameController.PAGE.HELP});
 		ParentAdvanced.DoGlobalEvent(this,"on_refresh_help", new object[]{0});
-		ParentAdvanced.DoGlobalEvent(this,"on_show_help", new object[]{collections.AddMainRules(),(int)CategoryTypes.MAIN_RULES});
+		ParentAdvanced.DoGlobalEvent(this,"on_show_help", new object[]{helpCollection.AddMainRules(),(int)CategoryTypes.MAIN_RULES});
 	}
 
 	public override void Btn(params object[] args)
@@ -57,7 +57,7 @@ public class Help : SpadesUnityLogicAdvanced {
 		case "btn_main_rules":
 			
 			ParentAdvanced.DoGlobalEvent(this,"on_refresh_help", new object[]{0});
-			ParentAdvanced.DoGlobalEvent(this,"on_show_help", new object[]{collections.AddMainRules(),(int)CategoryTypes.MAIN_RULES});
+			ParentAdvanced.DoGlobalEvent(this,"on_show_help", new object[]{helpCollection.AddMainRules(),(int)CategoryTypes.MAIN_RULES});
 			
 			break;
 			
@@ -65,7 +65,7 @@ public class Help : SpadesUnityLogicAdvanced {
 			
 			ParentAdvanced.DoGlobalEvent(this,"on_refresh_help", new object[]{1});
 			
-			ParentAdvanced.DoGlobalEvent(this,"on_show_help", new object[]{collections.AddGameCurrency(),(int)CategoryTypes.GAME_CURRENCY});
+			ParentAdvanced.DoGlobalEvent(this,"on_show_help", new object[]{helpCollection.AddGameCurrency(),(int)CategoryTypes.GAME_CURRENCY});
 			
 			break;
 			
@@ -90,7 +90,7 @@ public class Help : SpadesUnityLogicAdvanced {
 	
 	public override void OnExit(params object[] args)
 	{
-		collections.RemoveAll();
+		helpCollection.RemoveAll();
 		ParentAdvanced.DoGlobalEvent(this,"on_hide_help");
 	}
 }
