@@ -93,15 +93,15 @@ public class LeaderboardComponentView : GameComponentBase, IGameComponent
     	
     	if(!string.IsNullOrEmpty(record.Url))
 		{
-			DownloadRequest dmd = new DownloadRequest();
+			DownloadRequest request = new DownloadRequest();
 			
-			dmd.url = record.Url;
-			dmd.onFinished = OnGotAvatarImage;
+			request.url = record.Url;
+			request.onFinished = OnGotAvatarImage;
 			// The item is carried with the request so the avatar can find its row when the
 			// download finishes.
-			dmd.CustomData = new object[]{item};
+			request.CustomData = new object[]{item};
 			
-			downloader.download(dmd);
+			downloader.download(request);
 		}
     }
 	
