@@ -94,8 +94,8 @@ public class PPCollectionsScrollController : MonoBehaviour
 
         Count = count;
 
-        float hh = (ItemHeight) * count * 1f;
-        _content.sizeDelta = new Vector2(_content.sizeDelta.x, hh);
+        float contentHeight = (ItemHeight) * count * 1f;
+        _content.sizeDelta = new Vector2(_content.sizeDelta.x, contentHeight);
 
         var pos = _content.anchoredPosition;
         pos.y = 0f;
