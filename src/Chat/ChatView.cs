@@ -69,7 +69,7 @@ namespace Chat
         /// </summary>
         public void OnSliderPointerUp()
         {
-            var state = slider.value > 0.7f ? true : false;
+            var state = slider.value > 0.7f;
             ChatActive = state;
             // Repeats the visual switch already done by the ChatActive setter; the result is the
             // same state.
