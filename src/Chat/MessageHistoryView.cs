@@ -55,7 +55,7 @@ namespace Chat
 		private void AddMessageView(GameObject m)
 		{
 			//стоит обратить внимание, при SetParent по умолчанию после этого идет смена размера
-			//это обнуляет локальные scale!!! для избежания добавляем stayAtCurrenstScale=false
+			//это обнуляет локальные scale!!! для избежания добавляем worldPositionStays=false
 			m.transform.SetParent(ScrollRect.content, false);
 			StartCoroutine(DelayedScroll());
 		}

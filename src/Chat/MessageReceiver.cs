@@ -3,7 +3,7 @@ using System;
 namespace Chat
 {
     /// <summary>
-    /// Default realization of IMessageReceived interfce 
+    /// Default realization of IMessageReceiver interface 
     /// Receiving mesages from outside 
     /// </summary>
     public class MessageReceiver : IMessageReceiver

@@ -35,7 +35,7 @@ namespace Chat
 		}
 
 		/// <summary>
-		/// Handler attached to each item's Selected event by SubscribeToItem, so an item's own
+		/// Handler attached to each item's Selected event (MessageTemplates.SetTemplates does it), so an item's own
 		/// selection is forwarded as ItemSelected.
 		/// </summary>
 		public void OnItemSelected(T item)
