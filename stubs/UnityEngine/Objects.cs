@@ -49,7 +49,7 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             if (original is GameObject go)
-                return (T)map0(go, parent);
+                return (T)CloneGameObject(go, parent);
             if (original is Component c)
             {
                 var map = Cloner.CloneTree(c.gameObject, parent);
@@ -60,7 +60,7 @@ namespace UnityEngine
             return (T)plain;
         }
 
-        private static Object map0(GameObject go, Transform parent) => Cloner.CloneTree(go, parent)[go];
+        private static Object CloneGameObject(GameObject go, Transform parent) => Cloner.CloneTree(go, parent)[go];
 
         /// <summary>Called when the object is destroyed for real.</summary>
         internal virtual void DestroyNow()
