@@ -138,8 +138,7 @@ namespace GameServer
 
 		public static GameState Load(string path)
 		{
-			GameState s = JsonSerializer.Deserialize<GameState>(File.ReadAllText(path), JsonOptions) ?? new GameState();
-			return s;
+			return JsonSerializer.Deserialize<GameState>(File.ReadAllText(path), JsonOptions) ?? new GameState();
 		}
 
 		public void AddMail(ServerPlayer to, string type, int fromId, string text)
