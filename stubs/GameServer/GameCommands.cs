@@ -10,9 +10,9 @@ namespace GameServer
 {
 	public class GameCommands
 	{
-		readonly GameState S;
+		readonly GameState state;
 
-		public GameCommands(GameState state) { S = state; }
+		public GameCommands(GameState state) { this.state = state; }
 
 		/// <summary>Coins of each store product id (UnityIAPController's list); the number in the id is the amount.</summary>
 		public static readonly Dictionary<string, int> ProductCoins = new Dictionary<string, int> {
@@ -85,7 +85,7 @@ namespace GameServer
 
 		string Date(DateTime d) { return d.ToString("yyyy-MM-dd HH:mm:ss"); }
 
-		ServerPlayer Me(JsonObject p) { return S.ByUid(Str(p, "uid")); }
+		ServerPlayer Me(JsonObject p) { return state.ByUid(Str(p, "uid")); }
 
 		#endregion
 
@@ -93,9 +93,9 @@ namespace GameServer
 		{
 			string uid = Str(p, "uid");
 			if (uid == "") return Err("init", "uid required");
-			ServerPlayer me = S.ByUid(uid);
+			ServerPlayer me = state.ByUid(uid);
 			bool created = me == null;
-			if (created) me = S.AddPlayer(new ServerPlayer { Uid = uid, Username = Str(p, "username") });
+			if (created) me = state.AddPlayer(new ServerPlayer { Uid = uid, Username = Str(p, "username") });
 			else if (Str(p, "username") != "") me.Username = Str(p, "username");
 			if (Str(p, "avatar") != "") me.Avatar = Str(p, "avatar");
 			if (Str(p, "acc_id") != "") { me.AccId = Str(p, "acc_id"); me.AccType = Int(p, "acc_type"); }
@@ -105,12 +105,12 @@ namespace GameServer
 			if (Str(p, "region") != "") me.Region = Str(p, "region");
 			string refer = Str(p, "refer_id");
 			if (created && refer != "") {
-				ServerPlayer r = int.TryParse(refer, out int rid) ? S.ById(rid) : null;
-				r = r ?? S.Players.FirstOrDefault(x => x.AccId == refer && x != me);
+				ServerPlayer r = int.TryParse(refer, out int rid) ? state.ById(rid) : null;
+				r = r ?? state.Players.FirstOrDefault(x => x.AccId == refer && x != me);
 				if (r != null && r != me) MakeFriends(me, r);
 			}
 
-			int timer = S.BonusTimer(me);
+			int timer = state.BonusTimer(me);
 			JsonObject a = Ok("init");
 			a["id"] = me.Id;
 			a["username"] = me.Username;
@@ -147,7 +147,7 @@ namespace GameServer
 
 		IEnumerable<ServerPlayer> FriendsAndMe(ServerPlayer me)
 		{
-			return new[] { me }.Concat(me.Friends.Select(S.ById).Where(x => x != null));
+			return new[] { me }.Concat(me.Friends.Select(state.ById).Where(x => x != null));
 		}
 
 		/// <summary>
@@ -160,7 +160,7 @@ namespace GameServer
 			if (me == null) return Err(cmd, "player not found");
 			Func<ServerPlayer, int> score = cmd == "weekly" ? x => x.ScoreWeek : cmd == "monthly" ? x => x.ScoreMonth : x => x.Score;
 			bool friends = Int(p, "friends") == 1;
-			List<ServerPlayer> ranked = Rank(friends ? FriendsAndMe(me) : S.Players, score);
+			List<ServerPlayer> ranked = Rank(friends ? FriendsAndMe(me) : state.Players, score);
 			int myRank = ranked.IndexOf(me) + 1;
 			JsonObject a = Ok(cmd);
 			a["friends"] = friends ? 1 : 0;
@@ -182,7 +182,7 @@ namespace GameServer
 			if (me == null) return Err("rings", "player not found");
 			if (ring == "") return Err("rings", "ring required");
 			Func<ServerPlayer, int> score = x => x.RingCount(ring);
-			List<ServerPlayer> all = Rank(S.Players, score);
+			List<ServerPlayer> all = Rank(state.Players, score);
 			List<ServerPlayer> mine = Rank(FriendsAndMe(me), score);
 			JsonObject a = Ok("rings");
 			a["ring"] = ring;
@@ -204,7 +204,7 @@ namespace GameServer
 		JsonObject PlayerInfo(JsonObject p)
 		{
 			ServerPlayer me = Me(p);
-			ServerPlayer other = S.ById(Int(p, "player_id", -1));
+			ServerPlayer other = state.ById(Int(p, "player_id", -1));
 			if (other == null) return Err("player_info", "player not found");
 			int relation = me == null ? 0 : me == other || me.Friends.Contains(other.Id) ? 1 : me.Blocked.Contains(other.Id) ? 2 : 0;
 			var rings = new JsonObject();
@@ -243,7 +243,7 @@ namespace GameServer
 		JsonObject FriendRequest(JsonObject p)
 		{
 			ServerPlayer me = Me(p);
-			ServerPlayer other = S.ById(Int(p, "req_id", -1));
+			ServerPlayer other = state.ById(Int(p, "req_id", -1));
 			if (me == null || other == null || other == me) return Err("friend_request", "player not found");
 			int rel = Int(p, "rel_type");
 			if (rel == 1) {
@@ -253,7 +253,7 @@ namespace GameServer
 			}
 			else {
 				if (other.Blocked.Contains(me.Id)) return Err("friend_request", "blocked");
-				if (!me.Friends.Contains(other.Id)) S.AddMail(other, "friendship", me.Id, me.Username);
+				if (!me.Friends.Contains(other.Id)) state.AddMail(other, "friendship", me.Id, me.Username);
 				MakeFriends(me, other);
 			}
 			JsonObject a = Ok("friend_request");
@@ -280,13 +280,13 @@ namespace GameServer
 		JsonObject SendCoins(JsonObject p)
 		{
 			ServerPlayer me = Me(p);
-			ServerPlayer other = S.ById(Int(p, "rec_id", -1));
+			ServerPlayer other = state.ById(Int(p, "rec_id", -1));
 			if (me == null || other == null || other == me) return Err("send_coins", "player not found");
-			if (me.CoinsSent.TryGetValue(other.Id, out DateTime last) && (S.Now() - last).TotalSeconds < GameState.BonusPeriodSeconds)
+			if (me.CoinsSent.TryGetValue(other.Id, out DateTime last) && (state.Now() - last).TotalSeconds < GameState.BonusPeriodSeconds)
 				return Err("send_coins", "already sent");
-			me.CoinsSent[other.Id] = S.Now();
+			me.CoinsSent[other.Id] = state.Now();
 			other.Balance += GameState.CoinsGift;
-			S.AddMail(other, "coins", me.Id, GameState.CoinsGift.ToString());
+			state.AddMail(other, "coins", me.Id, GameState.CoinsGift.ToString());
 			JsonObject a = Ok("send_coins");
 			a["rec_id"] = other.Id;
 			a["amount"] = GameState.CoinsGift;
@@ -300,7 +300,7 @@ namespace GameServer
 			string name = Str(p, "item_name");
 			ServerPlayer me = Me(p);
 			ServerCollectionItem item = me?.Item(name, false);
-			ServerPlayer other = S.ById(Int(p, "rec_id", -1));
+			ServerPlayer other = state.ById(Int(p, "rec_id", -1));
 			JsonObject a;
 			if (me == null) a = Err("send_mail_item", "player not found");
 			else if (item == null || item.Count <= 0) a = Err("send_mail_item", "item not found");
@@ -308,7 +308,7 @@ namespace GameServer
 			else {
 				item.Count--;
 				other.Item(name, true).Count++;
-				S.AddMail(other, "collection_item", me.Id, name);
+				state.AddMail(other, "collection_item", me.Id, name);
 				a = Ok("send_mail_item");
 				a["acc_id"] = other.AccId;
 				a["rec_id"] = other.Id;
@@ -327,8 +327,8 @@ namespace GameServer
 			var ids = new List<string>();
 			if (p["req_acc_ids"] is JsonArray arr) foreach (JsonNode n in arr) if (n != null) ids.Add(n.GetValue<string>());
 			int sent = 0;
-			foreach (ServerPlayer other in S.Players.Where(x => x != me && x.AccId != "" && ids.Contains(x.AccId)).ToList()) {
-				S.AddMail(other, "collection_request", me.Id, name);
+			foreach (ServerPlayer other in state.Players.Where(x => x != me && x.AccId != "" && ids.Contains(x.AccId)).ToList()) {
+				state.AddMail(other, "collection_request", me.Id, name);
 				sent++;
 			}
 			JsonObject a = Ok("request_item");
@@ -354,7 +354,7 @@ namespace GameServer
 		int[] Spin(int n)
 		{
 			int[] wins = new int[n];
-			for (int i = 0; i < n; i++) wins[i] = SlotWins[S.Random.Next(SlotWins.Length)];
+			for (int i = 0; i < n; i++) wins[i] = SlotWins[state.Random.Next(SlotWins.Length)];
 			return wins;
 		}
 
@@ -371,20 +371,20 @@ namespace GameServer
 		{
 			ServerPlayer me = Me(p);
 			if (me == null) return Err("get_bonus", "player not found");
-			int timer = S.BonusTimer(me);
+			int timer = state.BonusTimer(me);
 			if (timer > 0) {
 				JsonObject e = Err("get_bonus", "bonus not ready");
 				e["bonus_timer"] = timer;
 				return e;
 			}
-			bool inRow = me.LastBonus != null && (S.Now() - me.LastBonus.Value).TotalSeconds < 2 * GameState.BonusPeriodSeconds;
+			bool inRow = me.LastBonus != null && (state.Now() - me.LastBonus.Value).TotalSeconds < 2 * GameState.BonusPeriodSeconds;
 			me.DaysInRow = inRow ? Math.Min(me.DaysInRow + 1, 4) : 0;
 			int mult = 1;
 			int[] wins = Spin(1);
 			int[] bonus = { (me.DaysInRow + 1) * 100, Math.Min(me.Friends.Count, 10) * 100, CompletedCollections(me) * 500 };
 			int reward = wins.Sum() * mult + bonus.Sum();
 			me.Balance += reward;
-			me.LastBonus = S.Now();
+			me.LastBonus = state.Now();
 			JsonObject a = Ok("get_bonus");
 			a["daily_bonus_level"] = me.DaysInRow;
 			a["mult"] = mult;
