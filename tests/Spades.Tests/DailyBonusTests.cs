@@ -37,7 +37,7 @@ public class DailyBonusTests
 			Assert.True(reward > 0);
 			Assert.Equal(reward, host.Events("on_do_totalwin")[0][0]);
 			Assert.Equal("$" + host.Events("on_show_slotmachine")[0][0], slot.totalWinText.text);
-			Assert.Equal(86400, host.Events("on_daily_bonus_start_timer").Last()[0]);
+			Assert.Equal(GameState.BonusPeriodSeconds, host.Events("on_daily_bonus_start_timer").Last()[0]);
 			host.Send("btn_leave_db");
 			Assert.Equal("Lobby", host.ActiveName);
 			Assert.Equal(GameState.StartBalance + reward, ApiTests.Coins(host));
