@@ -1,7 +1,6 @@
 using UnityEngine;
 using ru.evrevex.spades;
 using ru.evrevex.spades.models;
-using ru.evrevex.spades.models;
 
 #if UNITY_ANDROID
 using SpecialOffer;
