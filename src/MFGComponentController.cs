@@ -35,7 +35,7 @@ public class MFGComponentController : GameComponentBase
     private string currentUI = string.Empty;
     private IMFGCollection collection;
     private List<IGameComponent> views;
-    private bool isMute;
+    private bool isSoundOn;
 
     // Use this for initialization
     void Start ()
@@ -300,7 +300,7 @@ public class MFGComponentController : GameComponentBase
         collection.OnRemoved += new MainGameController.DChanged(HandleOnRemoved);
 
         currentUI = (string)args[1];
-        isMute = (bool)args[2];
+        isSoundOn = (bool)args[2];
 
         views = new List<IGameComponent>();
     }
@@ -361,7 +361,7 @@ public class MFGComponentController : GameComponentBase
             case MFGTypes.SEND_COINS:
                 go = Instantiate(mailItemPrefab);
                 go.transform.SetParent(content.transform, false);
-                go.GetComponent<MfgMailItemView>().Do("Create", this, im, isMute);
+                go.GetComponent<MfgMailItemView>().Do("Create", this, im, isSoundOn);
                 views.Add(go.GetComponent<MfgMailItemView>());
 
                 DownloadAvatar(im.AvatarUrl, go.GetComponent<MfgMailItemView>());
@@ -371,7 +371,7 @@ public class MFGComponentController : GameComponentBase
             case MFGTypes.COLLECTIONS_COMPLETED:
                 go = Instantiate(collectionsItemPrefab);
                 go.transform.SetParent(content.transform, false);
-                go.GetComponent<MfgCollectionsItemView>().Do("Create", this, im, isMute);
+                go.GetComponent<MfgCollectionsItemView>().Do("Create", this, im, isSoundOn);
                 views.Add(go.GetComponent<MfgCollectionsItemView>());
 
                 DownloadAvatar(im.AvatarUrl, go.GetComponent<MfgCollectionsItemView>());
@@ -380,7 +380,7 @@ public class MFGComponentController : GameComponentBase
             case MFGTypes.BLACKLIST_ITEM:
                 go = Instantiate(friendsItemPrefab);
                 go.transform.SetParent(content.transform, false);
-                go.GetComponent<MfgFriendsItemView>().Do("Create", this, im, isMute);
+                go.GetComponent<MfgFriendsItemView>().Do("Create", this, im, isSoundOn);
                 views.Add(go.GetComponent<MfgFriendsItemView>());
 
                 DownloadAvatar(im.AvatarUrl, go.GetComponent<MfgFriendsItemView>());

@@ -59,7 +59,7 @@ public class MfgCollectionsItemView : GameComponentBase, IGameComponent
         }
     }
 
-    private void Create(MFGComponentController _controller, IMFGModel _model, bool isMute)
+    private void Create(MFGComponentController _controller, IMFGModel _model, bool isSoundOn)
     {
         this.controller = _controller;
         model = _model;
@@ -102,8 +102,8 @@ public class MfgCollectionsItemView : GameComponentBase, IGameComponent
         Model_OnChangedNotRead(new object[] { model.NotRead });
         for (int i = 0; i < sounds.Length; i++)
         {
-            // Sounds are muted when isMute is false, so the flag works as "sound enabled".
-            sounds[i].mute = !isMute;
+            // Sounds are muted while the sound option is off.
+            sounds[i].mute = !isSoundOn;
         }
         icon.SetNativeSize();
     }

@@ -64,7 +64,7 @@ public class MfgMailItemView : GameComponentBase, IGameComponent
         }
     }
 
-    private void Create(MFGComponentController _controller, IMFGModel _model, bool isMute)
+    private void Create(MFGComponentController _controller, IMFGModel _model, bool isSoundOn)
     {
         controller = _controller;
         model = _model;
@@ -105,8 +105,8 @@ public class MfgMailItemView : GameComponentBase, IGameComponent
         {
             for (int i = 0; i < sounds.Length; i++)
             {
-                // Sounds are muted when isMute is false, so the flag works as "sound enabled".
-                sounds[i].mute = !isMute;
+                // Sounds are muted while the sound option is off.
+                sounds[i].mute = !isSoundOn;
             }
         }
     }
